@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class HeadColliderController : MonoBehaviour
+{
+    public HeadController headController;
+}

@@ -1,0 +1,9 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class BlendshapeProfile : ScriptableObject
+{
+    public Mesh mesh;
+    public BlendAnimationData[] blendshapes;
+}

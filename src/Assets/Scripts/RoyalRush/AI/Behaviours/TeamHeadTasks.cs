@@ -1,0 +1,505 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class TeamHeadTasks : LocomotionTasks
+{
+	internal static Behaviours.NodeResult CancelReceiveTheBall(BaseTreeAgent ia, float elapsed)
+	{
+		PlayerBaseBehaviour playerBaseBehaviour = (PlayerBaseBehaviour)ia;
+		playerBaseBehaviour.common.Reset("PassHead");
+		return Behaviours.NodeResult.Succeed;
+	}
+
+	internal static Behaviours.NodeResult CleanROAndHeadStatus(BaseTreeAgent ia, float elapsed)
+	{
+		PlayerBaseBehaviour playerBaseBehaviour = (PlayerBaseBehaviour)ia;
+		playerBaseBehaviour.memory.Reset("TeamLostHead");
+		playerBaseBehaviour.memory.Reset("RandomObjective");
+		playerBaseBehaviour.memory.Reset("HeadRandomObjective");
+		return Behaviours.NodeResult.Succeed;
+	}
+
+	internal static Behaviours.NodeResult EscapeFromAgyoExplosion(BaseTreeAgent ia, float elapsed)
+	{
+		Behaviours.NodeResult result = Behaviours.NodeResult.Fail;
+		PlayerBaseBehaviour playerBaseBehaviour = (PlayerBaseBehaviour)ia;
+		Vector3 position = playerBaseBehaviour.playerController.model.position;
+		Vector3 vector = playerBaseBehaviour.common.GetVector("Head");
+		Vector3 v = (position - vector).normalized;
+		Vector3 zero = Vector3.zero;
+		if (AIHelpers.RandomPoint(v, playerBaseBehaviour.data.agyoSafeDistance, out zero))
+		{
+			playerBaseBehaviour.memory.SetValue("RandomObjective", zero);
+			result = Behaviours.NodeResult.Succeed;
+		}
+		return result;
+	}
+
+	internal static Behaviours.NodeResult EscapeFromSkadiExplosion(BaseTreeAgent ia, float elapsed)
+	{
+		Behaviours.NodeResult result = Behaviours.NodeResult.Fail;
+		PlayerBaseBehaviour playerBaseBehaviour = (PlayerBaseBehaviour)ia;
+		Vector3 position = playerBaseBehaviour.playerController.model.position;
+		Vector3 vector = playerBaseBehaviour.common.GetVector("Head");
+		Vector3 v = (position - vector).normalized;
+		Vector3 zero = Vector3.zero;
+		if (AIHelpers.RandomPoint(v, playerBaseBehaviour.data.skadiSafeDistance, out zero))
+		{
+			playerBaseBehaviour.memory.SetValue("RandomObjective", zero);
+			result = Behaviours.NodeResult.Succeed;
+		}
+		return result;
+	}
+
+	internal static Behaviours.NodeResult EscapeFromZeusLightningBolts(BaseTreeAgent ia, float elapsed)
+	{
+		Behaviours.NodeResult result = Behaviours.NodeResult.Fail;
+		PlayerBaseBehaviour playerBaseBehaviour = (PlayerBaseBehaviour)ia;
+		Vector3 position = playerBaseBehaviour.playerController.model.position;
+		Vector3 vector = playerBaseBehaviour.common.GetVector("Head");
+		Vector3 v = (position - vector).normalized;
+		Vector3 zero = Vector3.zero;
+		if (AIHelpers.RandomPoint(v, playerBaseBehaviour.data.zeusSafeDistance, out zero))
+		{
+			playerBaseBehaviour.memory.SetValue("RandomObjective", zero);
+			result = Behaviours.NodeResult.Succeed;
+		}
+		return result;
+	}
+
+	internal static Behaviours.NodeResult ResetActionsOnDeath(BaseTreeAgent ia, float elapsed)
+	{
+		PlayerBaseBehaviour playerBaseBehaviour = (PlayerBaseBehaviour)ia;
+		PlayerController playerController = playerBaseBehaviour.common.GetBehaviour("PassHead") as PlayerController;
+		bool flag = playerController != null && playerController == playerBaseBehaviour.playerController;
+		if (flag)
+		{
+			playerBaseBehaviour.common.Reset("PassHead");
+		}
+		playerBaseBehaviour.memory.SetValue("IsJumping", false);
+		playerBaseBehaviour.common.Reset("MustActivateSwitch");
+		playerBaseBehaviour.locomotion.StopAgent();
+		playerBaseBehaviour.memory.Reset();
+		return Behaviours.NodeResult.Running;
+	}
+
+	internal static Behaviours.NodeResult FollowingEnemyTargetInCTH(BaseTreeAgent ia, float elapsed)
+	{
+		PlayerBaseBehaviour playerBaseBehaviour = (PlayerBaseBehaviour)ia;
+		Behaviours.NodeResult result = Behaviours.NodeResult.Running;
+		PlayerController playerController = playerBaseBehaviour.memory.GetBehaviour("EnemyTarget") as PlayerController;
+		Vector3 position = playerBaseBehaviour.playerController.model.position;
+		Transform model = playerController.model;
+		Vector3 position2 = model.position;
+		playerBaseBehaviour.locomotion.GoToTarget(model);
+		bool flag = AIHelpers.IsOnRange(position, position2, 6.25f);
+		if (flag)
+		{
+			result = Behaviours.NodeResult.Succeed;
+		}
+		else
+		{
+			bool flag2 = Conditions.MustReceiveHead(playerBaseBehaviour, elapsed);
+			if (flag2)
+			{
+				playerBaseBehaviour.memory.Reset("EnemyTarget");
+				playerBaseBehaviour.memory.Reset("RandomObjective");
+				result = Behaviours.NodeResult.Fail;
+			}
+		}
+		return result;
+	}
+
+	internal static Behaviours.NodeResult GetHead(BaseTreeAgent ia, float elapsed)
+	{
+		PlayerBaseBehaviour playerBaseBehaviour = (PlayerBaseBehaviour)ia;
+		Vector3 vector = playerBaseBehaviour.common.GetVector("Head");
+		playerBaseBehaviour.locomotion.GoToTarget(vector);
+		playerBaseBehaviour.memory.Reset("EnemyTarget");
+		playerBaseBehaviour.memory.Reset("RandomObjective");
+		return Behaviours.NodeResult.Succeed;
+	}
+
+	internal static Behaviours.NodeResult GoingToHeadRandomObjective(BaseTreeAgent ia, float elapsed)
+	{
+		PlayerBaseBehaviour playerBaseBehaviour = (PlayerBaseBehaviour)ia;
+		Behaviours.NodeResult result = Behaviours.NodeResult.Running;
+		Vector3 vector = playerBaseBehaviour.memory.GetVector("HeadRandomObjective");
+		PlayerController playerController = playerBaseBehaviour.memory.GetBehaviour("HeadRandomObjective") as PlayerController;
+		playerBaseBehaviour.locomotion.GoToTarget(vector);
+		bool flag = playerBaseBehaviour.locomotion.HasReachedTarget(vector);
+		if (flag)
+		{
+			playerBaseBehaviour.memory.Reset("HeadRandomObjective");
+			result = Behaviours.NodeResult.Succeed;
+		}
+		else
+		{
+			bool flag2 = playerController != null && !playerController.characterHealth.IsTargetSelectable();
+			if (flag2)
+			{
+				playerBaseBehaviour.memory.Reset("HeadRandomObjective");
+				result = Behaviours.NodeResult.Fail;
+			}
+		}
+		return result;
+	}
+
+	internal static Behaviours.NodeResult HandleAgyo(BaseTreeAgent ia, float elapsed)
+	{
+		Behaviours.NodeResult result = Behaviours.NodeResult.Fail;
+		PlayerBaseBehaviour playerBaseBehaviour = (PlayerBaseBehaviour)ia;
+		Transform model = playerBaseBehaviour.playerController.model;
+		PlayerController playerController = playerBaseBehaviour.memory.GetBehaviour("ClosestEnemy") as PlayerController;
+		bool flag = playerController != null;
+		if (flag)
+		{
+			Transform model2 = playerController.model;
+			playerBaseBehaviour.locomotion.GoToTarget(model2);
+			result = Behaviours.NodeResult.Running;
+			bool flag2 = AIHelpers.IsFacing(model, model2, playerBaseBehaviour.data.throwHeadAngle);
+			if (flag2)
+			{
+				playerBaseBehaviour.locomotion.ThrowHead(true, false);
+				playerBaseBehaviour.memory.SetValue("HeadEvilStartTime", float.MaxValue);
+				result = Behaviours.NodeResult.Succeed;
+			}
+		}
+		return result;
+	}
+
+	internal static Behaviours.NodeResult HandleBadb(BaseTreeAgent ia, float elapsed)
+	{
+		PlayerBaseBehaviour playerBaseBehaviour = (PlayerBaseBehaviour)ia;
+		playerBaseBehaviour.locomotion.StopAgent(0.5f);
+		return Behaviours.NodeResult.Succeed;
+	}
+
+	internal static Behaviours.NodeResult HandleBastet(BaseTreeAgent ia, float elapsed)
+	{
+		PlayerBaseBehaviour playerBaseBehaviour = (PlayerBaseBehaviour)ia;
+		playerBaseBehaviour.locomotion.ReverseControls(playerBaseBehaviour.memory.GetFloat("ReactionTime"));
+		return Behaviours.NodeResult.Succeed;
+	}
+
+	internal static Behaviours.NodeResult HandleSkadi(BaseTreeAgent ia, float elapsed)
+	{
+		Behaviours.NodeResult result = Behaviours.NodeResult.Fail;
+		PlayerBaseBehaviour playerBaseBehaviour = (PlayerBaseBehaviour)ia;
+		Transform model = playerBaseBehaviour.playerController.model;
+		Head head = playerBaseBehaviour.common.GetBehaviour("Head") as Head;
+		PlayerController playerController = playerBaseBehaviour.common.GetBehaviour("HeadClosestEnemy") as PlayerController;
+		bool flag = !head.evil;
+		if (flag)
+		{
+			playerBaseBehaviour.locomotion.ThrowHead(true, false);
+			playerBaseBehaviour.memory.Reset("HeadEvilDetected");
+			result = Behaviours.NodeResult.Succeed;
+		}
+		else
+		{
+			bool flag2 = playerController != null;
+			if (flag2)
+			{
+				Transform model2 = playerController.model;
+				playerBaseBehaviour.locomotion.GoToTarget(model2);
+				result = Behaviours.NodeResult.Running;
+				bool flag3 = AIHelpers.IsFacing(model, model2, playerBaseBehaviour.data.throwHeadAngle);
+				if (flag3)
+				{
+					playerBaseBehaviour.locomotion.ThrowHead(true, false);
+					playerBaseBehaviour.memory.Reset("HeadEvilDetected");
+					result = Behaviours.NodeResult.Succeed;
+				}
+			}
+		}
+		return result;
+	}
+
+	internal static Behaviours.NodeResult HandleZeus(BaseTreeAgent ia, float elapsed)
+	{
+		PlayerBaseBehaviour playerBaseBehaviour = (PlayerBaseBehaviour)ia;
+		PlayerController playerController = playerBaseBehaviour.common.GetBehaviour("HeadClosestEnemy") as PlayerController;
+		bool flag = playerController == null;
+		Behaviours.NodeResult result;
+		if (flag)
+		{
+			result = Behaviours.NodeResult.Fail;
+		}
+		else
+		{
+			float zeusSafeDistance = 80f;
+			bool flag2 = AIHelpers.IsOnRange(playerBaseBehaviour.playerController.model.position, playerController.model.position, zeusSafeDistance);
+			if (flag2)
+			{
+				playerBaseBehaviour.locomotion.Attack(true);
+			}
+			result = Behaviours.NodeResult.Succeed;
+		}
+		return result;
+	}
+
+	internal static Behaviours.NodeResult JumpToAvoidAttack(BaseTreeAgent ia, float elapsed)
+	{
+		PlayerBaseBehaviour playerBaseBehaviour = (PlayerBaseBehaviour)ia;
+		bool flag = playerBaseBehaviour.physController.CanJump();
+		if (flag)
+		{
+			playerBaseBehaviour.memory.SetValue("IsJumping", true);
+		}
+		return Behaviours.NodeResult.Succeed;
+	}
+
+	internal static Behaviours.NodeResult ReceiveTheBall(BaseTreeAgent ia, float elapsed)
+	{
+		PlayerBaseBehaviour playerBaseBehaviour = (PlayerBaseBehaviour)ia;
+		Head head = playerBaseBehaviour.common.GetBehaviour("Head") as Head;
+		Vector3 vector = playerBaseBehaviour.common.GetVector("PassHead");
+		bool flag = !head.wasThrown;
+		if (flag)
+		{
+			vector = head.transform.position;
+		}
+		playerBaseBehaviour.locomotion.GoToTarget(vector);
+		bool flag2 = playerBaseBehaviour.locomotion.HasReachedTarget(vector) || playerBaseBehaviour.playerController.useHead.holding;
+		if (flag2)
+		{
+			playerBaseBehaviour.common.Reset("PassHead");
+		}
+		playerBaseBehaviour.memory.Reset("EnemyTarget");
+		playerBaseBehaviour.memory.Reset("RandomObjective");
+		return Behaviours.NodeResult.Succeed;
+	}
+
+	internal static Behaviours.NodeResult RemoveHeadRandomObjective(BaseTreeAgent ia, float elapsed)
+	{
+		PlayerBaseBehaviour playerBaseBehaviour = (PlayerBaseBehaviour)ia;
+		playerBaseBehaviour.memory.Reset("HeadRandomObjective");
+		playerBaseBehaviour.memory.Reset("TeamLostHead");
+		return Behaviours.NodeResult.Succeed;
+	}
+
+	internal new static Behaviours.NodeResult ResetDecisions(BaseTreeAgent ia, float elapsed)
+	{
+		PlayerBaseBehaviour playerBaseBehaviour = (PlayerBaseBehaviour)ia;
+		LocomotionTasks.ResetDecisions(ia, elapsed);
+		playerBaseBehaviour.memory.Reset("HeadRandomObjective");
+		return Behaviours.NodeResult.Succeed;
+	}
+
+	internal static Behaviours.NodeResult SelectEnemyCloserToHead(BaseTreeAgent ia, float elapsed)
+	{
+		PlayerBaseBehaviour playerBaseBehaviour = (PlayerBaseBehaviour)ia;
+		Behaviours.NodeResult result = Behaviours.NodeResult.Fail;
+		PlayerController playerController = playerBaseBehaviour.common.GetBehaviour("HeadClosestEnemy") as PlayerController;
+		bool flag = playerController != null && playerController.characterHealth.IsTargetSelectable();
+		if (flag)
+		{
+			playerBaseBehaviour.locomotion.StopAgent();
+			playerBaseBehaviour.memory.SetValue("EnemyTarget", playerController);
+			result = Behaviours.NodeResult.Succeed;
+		}
+		return result;
+	}
+
+	internal static Behaviours.NodeResult SelectFurthestPositionToEscape(BaseTreeAgent ia, float elapsed)
+	{
+		PlayerBaseBehaviour playerBaseBehaviour = (PlayerBaseBehaviour)ia;
+		Behaviours.NodeResult result = Behaviours.NodeResult.Fail;
+		PlayerController playerController = playerBaseBehaviour.memory.GetBehaviour("ClosestEnemy") as PlayerController;
+		Vector3 zero = Vector3.zero;
+		bool flag = playerController != null;
+		if (flag)
+		{
+			Vector3 position = playerBaseBehaviour.playerController.model.position;
+			Vector3 position2 = playerController.model.position;
+			zero = (position - position2) * 100f;
+			zero = AIHelpers.GetFurthestValidPoint(position, zero);
+			bool flag2 = zero != Vector3.zero;
+			if (flag2)
+			{
+				playerBaseBehaviour.memory.SetValue("HeadRandomObjective", zero);
+				result = Behaviours.NodeResult.Succeed;
+			}
+		}
+		else
+		{
+			playerBaseBehaviour.locomotion.StopAgent();
+		}
+		return result;
+	}
+
+	internal static Behaviours.NodeResult SelectHeadHolder(BaseTreeAgent ia, float elapsed)
+	{
+		PlayerBaseBehaviour playerBaseBehaviour = (PlayerBaseBehaviour)ia;
+		Behaviours.NodeResult result = Behaviours.NodeResult.Fail;
+		PlayerController playerController = playerBaseBehaviour.common.GetBehaviour("PlayerOwningHead") as PlayerController;
+		bool flag = playerController != null && playerController.teamColor != playerBaseBehaviour.playerController.teamColor && playerController.characterHealth.IsAlive();
+		if (flag)
+		{
+			playerBaseBehaviour.memory.SetValue("EnemyTarget", playerController);
+			result = Behaviours.NodeResult.Succeed;
+		}
+		return result;
+	}
+
+	internal static Behaviours.NodeResult SelectPositionEnemyCloserToHead(BaseTreeAgent ia, float elapsed)
+	{
+		PlayerBaseBehaviour playerBaseBehaviour = (PlayerBaseBehaviour)ia;
+		Behaviours.NodeResult result = Behaviours.NodeResult.Fail;
+		PlayerController playerController = playerBaseBehaviour.common.GetBehaviour("HeadClosestEnemy") as PlayerController;
+		Vector3 v;
+		bool flag = playerController != null && playerController.characterHealth.IsTargetSelectable() && AIHelpers.IsOverValidPoint(playerController.model.position, out v);
+		if (flag)
+		{
+			playerBaseBehaviour.locomotion.StopAgent();
+			playerBaseBehaviour.memory.SetValue("RandomObjective", v);
+			playerBaseBehaviour.memory.SetValue("RandomObjective", playerController);
+			result = Behaviours.NodeResult.Succeed;
+		}
+		return result;
+	}
+
+	internal static Behaviours.NodeResult SelectPositionEvade(BaseTreeAgent ia, float elapsed)
+	{
+		PlayerBaseBehaviour playerBaseBehaviour = (PlayerBaseBehaviour)ia;
+		Behaviours.NodeResult result = Behaviours.NodeResult.Fail;
+		PlayerController playerController = playerBaseBehaviour.memory.GetBehaviour("ClosestEnemy") as PlayerController;
+		Vector3 zero = Vector3.zero;
+		bool flag = playerController != null && playerController.characterHealth.IsTargetSelectable();
+		if (flag)
+		{
+			bool flag2 = AIHelpers.RandomPoint(playerController.model.position, 6f, out zero);
+			if (flag2)
+			{
+				playerBaseBehaviour.memory.SetValue("RandomObjective", zero);
+				result = Behaviours.NodeResult.Succeed;
+			}
+			else
+			{
+				Debug.Log("No point was found for evade");
+			}
+		}
+		else
+		{
+			playerBaseBehaviour.locomotion.StopAgent();
+		}
+		return result;
+	}
+
+	internal static Behaviours.NodeResult SelectPositionToEvadeWithHead(BaseTreeAgent ia, float elapsed)
+	{
+		PlayerBaseBehaviour playerBaseBehaviour = (PlayerBaseBehaviour)ia;
+		Behaviours.NodeResult result = Behaviours.NodeResult.Fail;
+		PlayerController playerController = playerBaseBehaviour.memory.GetBehaviour("ClosestEnemy") as PlayerController;
+		Vector3 zero = Vector3.zero;
+		bool flag = playerController != null && playerController.characterHealth.IsTargetSelectable();
+		if (flag)
+		{
+			Vector3 position = playerBaseBehaviour.playerController.model.position;
+			Vector3 position2 = playerController.model.position;
+			Vector3 v = position2 - position;
+			v *= -1f;
+			bool flag2 = AIHelpers.RandomPoint(v, 6f, out zero);
+			if (flag2)
+			{
+				playerBaseBehaviour.memory.SetValue("HeadRandomObjective", zero);
+				result = Behaviours.NodeResult.Succeed;
+			}
+			else
+			{
+				Debug.Log("No point was found for evade");
+			}
+		}
+		else
+		{
+			playerBaseBehaviour.locomotion.StopAgent();
+		}
+		return result;
+	}
+
+	internal static Behaviours.NodeResult SelectPositionGetAway(BaseTreeAgent ia, float elapsed)
+	{
+		Behaviours.NodeResult result = Behaviours.NodeResult.Fail;
+		PlayerBaseBehaviour playerBaseBehaviour = (PlayerBaseBehaviour)ia;
+		List<AIWaypoint> waypoints = playerBaseBehaviour.common.GetWaypoints("WptsGetAway");
+		bool flag = 0 < waypoints.Count;
+		if (flag)
+		{
+			int index = Random.Range(0, waypoints.Count);
+			playerBaseBehaviour.memory.SetValue("RandomObjective", waypoints[index].transform.position);
+			result = Behaviours.NodeResult.Succeed;
+		}
+		return result;
+	}
+
+	internal static Behaviours.NodeResult SelectPositionHead(BaseTreeAgent ia, float elapsed)
+	{
+		PlayerBaseBehaviour playerBaseBehaviour = (PlayerBaseBehaviour)ia;
+		Vector3 vector = playerBaseBehaviour.common.GetVector("Head");
+		playerBaseBehaviour.memory.SetValue("RandomObjective", vector);
+		return Behaviours.NodeResult.Succeed;
+	}
+
+	internal static Behaviours.NodeResult SelectTeammatePosition(BaseTreeAgent ia, float elapsed)
+	{
+		Behaviours.NodeResult result = Behaviours.NodeResult.Fail;
+		PlayerBaseBehaviour playerBaseBehaviour = (PlayerBaseBehaviour)ia;
+		PlayerController playerController = playerBaseBehaviour.memory.GetBehaviour("ClosestTeammate") as PlayerController;
+		bool flag = playerController != null;
+		if (flag)
+		{
+			Transform model = playerController.model;
+			playerBaseBehaviour.memory.SetValue("HeadRandomObjective", playerController);
+			playerBaseBehaviour.memory.SetValue("HeadRandomObjective", model.position);
+			result = Behaviours.NodeResult.Succeed;
+		}
+		return result;
+	}
+
+	internal static Behaviours.NodeResult ThrowHead(BaseTreeAgent ia, float elapsed)
+	{
+		PlayerBaseBehaviour playerBaseBehaviour = (PlayerBaseBehaviour)ia;
+		playerBaseBehaviour.locomotion.ThrowHead(true, true);
+		return Behaviours.NodeResult.Succeed;
+	}
+
+	internal static Behaviours.NodeResult ThrowHeadToSelf(BaseTreeAgent ia, float elapsed)
+	{
+		PlayerBaseBehaviour playerBaseBehaviour = (PlayerBaseBehaviour)ia;
+		playerBaseBehaviour.locomotion.ThrowHead(true, true);
+		return Behaviours.NodeResult.Succeed;
+	}
+
+	internal static Behaviours.NodeResult ThrowHeadToAnyone(BaseTreeAgent ia, float elapsed)
+	{
+		PlayerBaseBehaviour playerBaseBehaviour = (PlayerBaseBehaviour)ia;
+		playerBaseBehaviour.locomotion.ThrowHead(true, false);
+		return Behaviours.NodeResult.Succeed;
+	}
+
+	internal static Behaviours.NodeResult ThrowHeadToTeammate(BaseTreeAgent ia, float elapsed)
+	{
+		PlayerBaseBehaviour playerBaseBehaviour = (PlayerBaseBehaviour)ia;
+		Behaviours.NodeResult result = Behaviours.NodeResult.Running;
+		PlayerController playerController = playerBaseBehaviour.memory.GetBehaviour("ClosestTeammate") as PlayerController;
+		bool flag = playerController != null;
+		if (flag)
+		{
+			Transform model = playerController.model;
+			playerBaseBehaviour.locomotion.GoToTarget(model.position);
+			Transform model2 = playerBaseBehaviour.playerController.model;
+			bool flag2 = AIHelpers.IsFacing(model2, model, playerBaseBehaviour.data.throwHeadAngle);
+			if (flag2)
+			{
+				playerBaseBehaviour.locomotion.ThrowHead(true, false);
+				result = Behaviours.NodeResult.Succeed;
+			}
+		}
+		else
+		{
+			result = Behaviours.NodeResult.Fail;
+		}
+		return result;
+	}
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class DontDestroy : MonoBehaviour
+{
+	static DontDestroy _instance;
+	
+	protected void Awake()
+	{
+		if(_instance == null)
+		{
+			_instance = this;
+			DontDestroyOnLoad(this);
+		} else if(this != _instance){
+			Destroy(gameObject);
+		}
+	}
+}

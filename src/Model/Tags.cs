@@ -1,0 +1,30 @@
+public class Tags {
+    public const string LEG             = "Leg";
+    public const string INTRO_CAMERA_TARGET = "Props/Camera/IntroTarget";
+    public const string INTRO_PATH      = "Props/Camera/IntroPath";
+    public const string ROTATION_PATH	= "Props/Camera/RotationPath";
+    public const string WORLD           = "World/World";
+    public const string GROUND          = "Ground";
+    public const string DEFLECT_AREA    = "Deflect";
+    public const string PLAYER          = "Player";
+    public const string PLAYER_MODEL    = "PlayerModel";
+    public const string PLAYER_FROZEN   = "Player/Frozen";
+    public const string PIE             = "Pie";
+    public const string PROJECTILE      = "Projectile";
+    public const string SWORD           = "Sword";
+    public const string HEAD            = "Head/Head";
+    public const string HEAD_COLLIDER   = "Head/Collision";
+    public const string AGYO_FRAGMENT   = "AgyoFragment";
+    public const string GUI             = "GUI/GUI";
+    public const string ANNOUNCEMENTS   = "GUI/Announcements";
+    public const string CANVAS_CONTROLLER= "GUI/CanvasController";
+    public const string DEBUG_CONTROLLER= "GUI/DebugController";
+    public const string INTRO_EFFECTS   = "GUI/IntroEffects";
+    public const string MAIN_CAMERA     = "MainCamera";
+    public const string INTRODUCTION_CAMERA = "Cameras/IntroductionCamera";
+	public const string SCREENSHOT_CAMERA = "Cameras/ScreenshotCamera";
+    public const string EYE_BALL        = "Props/Level/EyeBall";
+    public const string SPAWN_POINT     = "SpawnPoint";
+    public const string SPAWN_POINT_HEAD                = "SpawnPointHead";
+    public const string SPAWN_POINT_HEAD_MOUNTED        = "SpawnPointHeadMounted";
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class MakeLevelDark : MonoBehaviour
+{
+    void Awake()
+    {
+        RenderSettings.ambientLight = Color.black;
+    }
+}

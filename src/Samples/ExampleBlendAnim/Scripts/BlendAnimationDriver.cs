@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class BlendAnimationDriver : MonoBehaviour
+{
+    void Update()
+    {
+        Debug.Log("Local position " + transform.localPosition);
+    }
+}

@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class EyeBallDeathArea : MonoBehaviour
+{
+    void OnTriggerEnter(Collider collider)
+    {
+        this.ProcessCollision(collider.transform);
+    }
+
+    void ProcessCollision(Transform transform)
+    {
+        if (transform.CompareTag(Tags.PROPS_LEVEL_EYEBALL))
+        {
+            this.ProcessEyeBallCollided(transform);
+            return;
+        }
+    }
+
+    void ProcessEyeBallCollided(Transform transform)
+    {
+        Destroy(transform.parent.gameObject);
+    }
+}

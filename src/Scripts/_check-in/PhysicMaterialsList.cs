@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[System.Serializable]
+public class PhysicMaterialsList
+{
+    public PhysicMaterial zeroFriction;
+    public PhysicMaterial maxFriction;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class SpawnPointHead : MonoBehaviour
+{
+    public Transform headSpotPivot;
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class HideOnPlay : MonoBehaviour
+{
+	void Start()
+	{
+		transform.gameObject.SetActive(false);
+	}
+}
