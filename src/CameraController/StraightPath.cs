@@ -43,7 +43,7 @@ public class StraightPath : CameraPath
         }
         else
         {
-            if (targetMode == CameraPathTargetMode.MoveAndLookAt)
+            if (targetMode == TargetMode.LOOK_AT)
             {
                 cameraToMove.position = pos;
                 cameraToMove.transform.LookAt(lookAtTarget);

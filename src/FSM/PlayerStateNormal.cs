@@ -1,7 +1,7 @@
 using UnityEngine;
 
 public class PlayerStateNormal : MonoBehaviour, IFSMState {
-    private Fader fader;
+    private ColorFader fader;
 
     public void OnEnter() {
         Debug.Log("OnEnter State - Normal");

@@ -28,10 +28,10 @@ public class TezcatlipocaTrialer : PlayerBaseBehaviour {
 		tree.AddChild ("nobody_has_head", "get_head",                NodeType.EvaluateCondition, Conditions.IsCloserToHead, TeamHeadTasks.GetHead);
 		// This has_head, was used so far as a control if I have it.
 		tree.AddChild ("root",            "has_head",                NodeType.Sequence,          Conditions.HasHead);
-		tree.AddChild ("has_head",        "evade_with_head",         NodeType.EvaluateCondition, Action: TeamHeadTasks.SelectPositionToEvadeWithHead);
-		tree.AddChild ("has_head",        "retreat_to_furthest",     NodeType.EvaluateCondition, Action: TeamHeadTasks.SelectFurthestPositionToEscape);
+		tree.AddChild ("has_head",        "evade_with_head",         NodeType.EvaluateCondition, task: TeamHeadTasks.SelectPositionToEvadeWithHead);
+		tree.AddChild ("has_head",        "retreat_to_furthest",     NodeType.EvaluateCondition, task: TeamHeadTasks.SelectFurthestPositionToEscape);
 
-		tree.AddChild ("root",            "idle",                    NodeType.EvaluateCondition, Action: LocomotionTasks.Idle);
+		tree.AddChild ("root",            "idle",                    NodeType.EvaluateCondition, task: LocomotionTasks.Idle);
 	}
 
 	void CleanLastState() {

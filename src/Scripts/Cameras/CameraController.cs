@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using UnityStandardAssets.ImageEffects;
-using EGF;
 
 public class CameraController : MonoBehaviour {
 

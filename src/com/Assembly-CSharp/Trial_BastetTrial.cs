@@ -1,5 +1,4 @@
 using UnityEngine;
-using RSUnityToolkit;
 using System.Text;
 
 public class Trial_BastetTrial : TrialHandler {

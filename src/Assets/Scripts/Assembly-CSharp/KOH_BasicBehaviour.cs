@@ -1,6 +1,3 @@
-using Dt.CombatSystem;
-using Valteren.Game;
-using Valteren.Main;
 using UnityEngine;
 public class KOH_BasicBehaviour : PlayerBaseBehaviour
 {

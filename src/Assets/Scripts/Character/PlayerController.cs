@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using rrr;
 using Rewired;
 
 [System.Runtime.InteropServices.Guid("90FA3B3D-7E1B-43CC-9038-866DC8014C67")]

@@ -1,4 +1,3 @@
-using rrr;
 using UnityEngine;
 
 public class PlayerMono : MonoBehaviour {

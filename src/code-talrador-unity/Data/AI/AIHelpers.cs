@@ -50,7 +50,7 @@ public class AIHelpers : MonoBehaviour
                 result = go.AddComponent<AIIdleBehaviour>();
                 break;
             case AIBehaviour.RandomKiller:
-                result = go.AddComponent<AIRandomKillerBehaviour>();
+                result = go.AddComponent<RandomChaserBehaviour>();
                 break;
             case AIBehaviour.TeamPieThrower:
                 result = go.AddComponent<TeamPieThrowerBehaviour>();

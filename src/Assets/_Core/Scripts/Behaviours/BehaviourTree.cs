@@ -66,7 +66,7 @@ namespace Behaviours {
 			this.SetCurrent(node);
 		}
 
-		public Node CreateRoot(String name, NodeType type, Condition condition, Task task) {
+		public Node CreateRoot(String name, NodeType type = NodeType.Selector_Priority, Condition condition = null, Task task = null) {
 
 			var node = this.CreateNode(name, type);
 

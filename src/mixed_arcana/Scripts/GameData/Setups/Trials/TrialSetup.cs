@@ -1,4 +1,3 @@
-using PowerTools;
 using UnityEngine;
 
 [System.Serializable]

@@ -1,0 +1,5 @@
+public interface IFSMState {
+    void OnEnter();
+    void OnLeave();
+    void UpdateState();
+}

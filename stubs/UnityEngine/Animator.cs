@@ -1,0 +1,153 @@
+// Stand-in for Unity's Animator, AnimatorStateInfo, AnimatorTransitionInfo and StateMachineBehaviour:
+// parameters are kept and read back, Play records the current state per layer, each frame advances its normalized time
+// and calls the registered StateMachineBehaviours. There is no state graph: transitions never happen by themselves.
+using System.Collections.Generic;
+using System.Text;
+
+namespace UnityEngine
+{
+	public struct AnimatorStateInfo
+	{
+		internal int fullPath, shortName, tag;
+		internal float normTime, len;
+		public int fullPathHash { get { return fullPath; } }
+		public int shortNameHash { get { return shortName; } }
+		public int tagHash { get { return tag; } }
+		public float normalizedTime { get { return normTime; } }
+		public float length { get { return len; } }
+		public bool IsName(string name) { int h = Animator.StringToHash(name); return h == fullPath || h == shortName; }
+		public bool IsTag(string tag) { return Animator.StringToHash(tag) == this.tag; }
+	}
+
+	public struct AnimatorTransitionInfo
+	{
+		public int fullPathHash { get { return 0; } }
+	}
+
+	public abstract class StateMachineBehaviour : ScriptableObject
+	{
+		public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+		public virtual void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+		public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+	}
+
+	public class Animator : Behaviour
+	{
+		static readonly uint[] crcTable = BuildCrcTable();
+		readonly Dictionary<int, float> floats = new Dictionary<int, float>();
+		readonly Dictionary<int, int> ints = new Dictionary<int, int>();
+		readonly Dictionary<int, bool> bools = new Dictionary<int, bool>();
+		readonly Dictionary<int, AnimatorStateInfo> current = new Dictionary<int, AnimatorStateInfo>();
+
+		public float speed = 1f;
+		public bool applyRootMotion;
+		// Layer names used to build full path hashes ("Base Layer.Idle"); the host may set them.
+		public string[] layerNames = { "Base Layer" };
+		// Clip length per state name (seconds), 1 when unknown; the host may fill it.
+		public readonly Dictionary<string, float> stateLengths = new Dictionary<string, float>();
+		// Behaviours called on state enter/update/exit, as the controller's states would; the host may add them.
+		public readonly List<StateMachineBehaviour> behaviours = new List<StateMachineBehaviour>();
+
+		public static int StringToHash(string name)
+		{
+			uint crc = 0xFFFFFFFF;
+			foreach (byte b in Encoding.UTF8.GetBytes(name ?? "")) crc = crcTable[(crc ^ b) & 0xFF] ^ (crc >> 8);
+			return (int)~crc;
+		}
+
+		static uint[] BuildCrcTable()
+		{
+			var t = new uint[256];
+			for (uint i = 0; i < 256; i++)
+			{
+				uint c = i;
+				for (int k = 0; k < 8; k++) c = (c & 1) != 0 ? 0xEDB88320 ^ (c >> 1) : c >> 1;
+				t[i] = c;
+			}
+			return t;
+		}
+
+		public void SetFloat(string name, float value) { SetFloat(StringToHash(name), value); }
+		public void SetFloat(int id, float value) { floats[id] = value; }
+		public void SetFloat(string name, float value, float dampTime, float deltaTime) { SetFloat(StringToHash(name), value, dampTime, deltaTime); }
+		public void SetFloat(int id, float value, float dampTime, float deltaTime)
+		{
+			float from = GetFloat(id);
+			floats[id] = dampTime <= 0f ? value : from + (value - from) * Mathf.Clamp01(deltaTime / dampTime);
+		}
+		public float GetFloat(string name) { return GetFloat(StringToHash(name)); }
+		public float GetFloat(int id) { float v; return floats.TryGetValue(id, out v) ? v : 0f; }
+
+		public void SetInteger(string name, int value) { ints[StringToHash(name)] = value; }
+		public void SetInteger(int id, int value) { ints[id] = value; }
+		public int GetInteger(string name) { return GetInteger(StringToHash(name)); }
+		public int GetInteger(int id) { int v; return ints.TryGetValue(id, out v) ? v : 0; }
+
+		public void SetBool(string name, bool value) { bools[StringToHash(name)] = value; }
+		public void SetBool(int id, bool value) { bools[id] = value; }
+		public bool GetBool(string name) { return GetBool(StringToHash(name)); }
+		public bool GetBool(int id) { bool v; return bools.TryGetValue(id, out v) && v; }
+
+		public void SetTrigger(string name) { bools[StringToHash(name)] = true; }
+		public void SetTrigger(int id) { bools[id] = true; }
+		public void ResetTrigger(string name) { bools[StringToHash(name)] = false; }
+		public void ResetTrigger(int id) { bools[id] = false; }
+
+		public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
+		{
+			if (layer < 0) layer = 0;
+			string shortName = stateName, fullName = stateName;
+			int dot = stateName.LastIndexOf('.');
+			if (dot >= 0) shortName = stateName.Substring(dot + 1);
+			else fullName = LayerName(layer) + "." + stateName;
+			float len;
+			if (!stateLengths.TryGetValue(shortName, out len)) len = 1f;
+			AnimatorStateInfo old;
+			bool had = current.TryGetValue(layer, out old);
+			var info = new AnimatorStateInfo
+			{
+				fullPath = StringToHash(fullName), shortName = StringToHash(shortName),
+				normTime = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime, len = len
+			};
+			current[layer] = info;
+			if (had) foreach (var b in behaviours.ToArray()) b.OnStateExit(this, old, layer);
+			foreach (var b in behaviours.ToArray()) b.OnStateEnter(this, info, layer);
+		}
+
+		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
+		{
+			AnimatorStateInfo info;
+			return current.TryGetValue(layerIndex, out info) ? info : default(AnimatorStateInfo);
+		}
+
+		public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) { return default(AnimatorStateInfo); }
+
+		public bool IsInTransition(int layerIndex) { return false; }
+		public AnimatorTransitionInfo GetAnimatorTransitionInfo(int layerIndex) { return default(AnimatorTransitionInfo); }
+
+		public bool isInitialized { get { return isActiveAndEnabled; } }
+
+		public void Rebind()
+		{
+			floats.Clear(); ints.Clear(); bools.Clear(); current.Clear();
+		}
+
+		// Sent each frame by Host while enabled: advances the recorded states' normalized time.
+		void Update()
+		{
+			float deltaTime = Time.deltaTime;
+			foreach (var layer in new List<int>(current.Keys))
+			{
+				var info = current[layer];
+				info.normTime += deltaTime * speed / (info.len > 0f ? info.len : 1f);
+				current[layer] = info;
+				foreach (var b in behaviours.ToArray()) b.OnStateUpdate(this, info, layer);
+			}
+		}
+
+		string LayerName(int layer)
+		{
+			return layerNames != null && layer < layerNames.Length ? layerNames[layer] : "Layer " + layer;
+		}
+	}
+}

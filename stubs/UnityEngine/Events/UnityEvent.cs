@@ -1,0 +1,56 @@
+// Stand-in for Unity's UnityEngine.Events: UnityAction delegates and UnityEvent with runtime listeners
+// (no persistent, inspector-made listeners exist here).
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+	public delegate void UnityAction();
+	public delegate void UnityAction<T0>(T0 arg0);
+	public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
+	public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
+	public delegate void UnityAction<T0, T1, T2, T3>(T0 arg0, T1 arg1, T2 arg2, T3 arg3);
+
+	[Serializable]
+	public abstract class UnityEventBase
+	{
+		internal readonly List<Delegate> listeners = new List<Delegate>();
+		public void RemoveAllListeners() => listeners.Clear();
+		public int GetPersistentEventCount() => 0;
+		protected void Add(Delegate d) { if (d != null) listeners.Add(d); }
+		protected void Remove(Delegate d) => listeners.Remove(d);
+		protected void Raise(Action<Delegate> call) { foreach (Delegate d in listeners.ToArray()) call(d); }
+	}
+
+	[Serializable]
+	public class UnityEvent : UnityEventBase
+	{
+		public void AddListener(UnityAction call) => Add(call);
+		public void RemoveListener(UnityAction call) => Remove(call);
+		public void Invoke() => Raise(d => ((UnityAction)d)());
+	}
+
+	[Serializable]
+	public class UnityEvent<T0> : UnityEventBase
+	{
+		public void AddListener(UnityAction<T0> call) => Add(call);
+		public void RemoveListener(UnityAction<T0> call) => Remove(call);
+		public void Invoke(T0 arg0) => Raise(d => ((UnityAction<T0>)d)(arg0));
+	}
+
+	[Serializable]
+	public class UnityEvent<T0, T1> : UnityEventBase
+	{
+		public void AddListener(UnityAction<T0, T1> call) => Add(call);
+		public void RemoveListener(UnityAction<T0, T1> call) => Remove(call);
+		public void Invoke(T0 arg0, T1 arg1) => Raise(d => ((UnityAction<T0, T1>)d)(arg0, arg1));
+	}
+
+	[Serializable]
+	public class UnityEvent<T0, T1, T2> : UnityEventBase
+	{
+		public void AddListener(UnityAction<T0, T1, T2> call) => Add(call);
+		public void RemoveListener(UnityAction<T0, T1, T2> call) => Remove(call);
+		public void Invoke(T0 arg0, T1 arg1, T2 arg2) => Raise(d => ((UnityAction<T0, T1, T2>)d)(arg0, arg1, arg2));
+	}
+}
