@@ -137,3 +137,8 @@ namespace Behaviours {
 	}
 	public enum NodeResult { Running, Succeed, Fail }
 }
+
+// AI memory, facial animation, level platforms
+public enum BlackboardItem { Boolean, Float, GameObject, MonoBehaviour, String, Vector3 }
+public enum Blendshapes { Angry }
+public enum VulcanoPlatformSet { Set1, Set2, Set3, Set4 }

@@ -15,7 +15,7 @@ public class ParticleSystemsColorHandler : MonoBehaviour
         for (int i = 0; i < particleSystems.Length; i++)
         {
             ParticleSystem.MainModule psMain = particleSystems[i].main;
-            Color startColor = psMain.startColor.color;
+            Color startColor = psMain.startColor;
             Color newColor = color;
             newColor.a = startColor.a;
             psMain.startColor = newColor;

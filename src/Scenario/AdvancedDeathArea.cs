@@ -41,7 +41,7 @@ public class AdvancedDeathArea : MonoBehaviour
             return;
         }
 
-        if (transform.CompareTag(Tags.HEAD_COLLISION))
+        if (transform.CompareTag(Tags.HEAD_COLLIDER))
         {
             this.ProcessHeadBodyCollided(transform);
             return;

@@ -10,7 +10,7 @@ public class DeathArea : MonoBehaviour
             health.Die(AttackedWith.OutOfBounds, true);
             return;
         }
-        if (other.CompareTag(Tags.HEAD_COLLISION))
+        if (other.CompareTag(Tags.HEAD_COLLIDER))
         {
             HeadColliderController head = other.transform.GetComponent<HeadColliderController>();
             head.headController.Restart(HeadRestartReason.OutOfBounds);

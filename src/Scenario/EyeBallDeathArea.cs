@@ -9,7 +9,7 @@ public class EyeBallDeathArea : MonoBehaviour
 
     void ProcessCollision(Transform transform)
     {
-        if (transform.CompareTag(Tags.PROPS_LEVEL_EYEBALL))
+        if (transform.CompareTag(Tags.EYE_BALL))
         {
             this.ProcessEyeBallCollided(transform);
             return;

@@ -12,7 +12,7 @@ public class RollArea : MonoBehaviour
         {
             this.ProcessPlayerFrozenRoll(other);
         }
-        else if (other.CompareTag(Tags.HEAD_COLLISION))
+        else if (other.CompareTag(Tags.HEAD_COLLIDER))
         {
             this.ProcessHeadRoll(other);
         }

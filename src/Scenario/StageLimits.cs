@@ -18,7 +18,7 @@ public class StageLimits : MonoBehaviour
             return;
         }
 
-        if (other.CompareTag(Tags.HEAD_COLLISION))
+        if (other.CompareTag(Tags.HEAD_COLLIDER))
         {
             this.ProcessHeadExit(other);
             return;

@@ -110,4 +110,26 @@ public class JSONObject
 	{
 		AddField(name, new JSONObject(Type.NUMBER) { n = val });
 	}
+
+	public void AddField(string name, string val)
+	{
+		AddField(name, new JSONObject(Type.STRING) { str = val });
+	}
+
+	public override string ToString()
+	{
+		switch (type)
+		{
+			case Type.STRING: return JsonSerializer.Serialize(str);
+			case Type.NUMBER: return n.ToString(System.Globalization.CultureInfo.InvariantCulture);
+			case Type.BOOL: return b ? "true" : "false";
+			case Type.ARRAY: return "[" + string.Join(",", list) + "]";
+			case Type.OBJECT:
+				List<string> fields = new List<string>();
+				for (int i = 0; i < list.Count; i++)
+					fields.Add(JsonSerializer.Serialize(keys[i]) + ":" + list[i]);
+				return "{" + string.Join(",", fields) + "}";
+			default: return "null";
+		}
+	}
 }

@@ -77,7 +77,7 @@ public class ItemSpawner : MonoBehaviour, IRestartable
             if (g.useItem.CanGrabIt(currItemType))
             {
                 audioManager.PlaySfx(Assets.fx.itemGrabbed, transform.position);
-                g.useItem.AssignItem(currItemType);
+                g.useItem.AssignItem(currItemType, -1);
                 hasItem = false;
                 currItemType = ItemType.None;
                 nextItemSpawn = Time.time + GetSpawnFrequency();

@@ -145,7 +145,7 @@ public class DisplayTabController : OptionsTabController
 
         audioManager.PlayUI(Assets.ui.change);
 
-        Resolution currentResolution = Screen.currentResolution;
+        UnityEngine.Resolution currentResolution = Screen.currentResolution;
         Screen.SetResolution(currentResolution.width, Screen.currentResolution.height, selFullscreen.GetValue());
 
         settings.display.fullscreen = selFullscreen.GetValue();

@@ -91,11 +91,11 @@ public class KOH_BasicBehaviour : PlayerBaseBehaviour
 
 	private void CleanLastState()
 	{
-		locomotion.Attack(attack: false);
-		locomotion.SlideAttack(attack: false);
+		locomotion.Attack(false);
+		locomotion.SlideAttack(false);
 		locomotion.StopJump();
 		locomotion.ThrowHead(false, false);
-		locomotion.ThrowPie(isThrowing: false);
+		locomotion.ThrowPie(false);
 		locomotion.StopDodging();
 	}
 

@@ -56,18 +56,18 @@ public class FFA_BasicBehaviour : PlayerBaseBehaviour
 
 	private void CleanLastState()
 	{
-		locomotion.Attack(isAttacking: false);
-		locomotion.SlideAttack(isAttacking: false);
+		locomotion.Attack(false);
+		locomotion.SlideAttack(false);
 		locomotion.StopJump();
 		locomotion.ThrowHead(false, false);
-		locomotion.ThrowPie(isThrowing: false);
+		locomotion.ThrowPie(false);
 		locomotion.StopDodging();
 	}
 
 	protected override void ProcessWaitingTasks()
 	{
-		memory.SetValue("IsJumping", value: false);
-		memory.SetValue("IsJumpAttacking", value: false);
-		memory.SetValue("IsItemJumpAttacking", value: false);
+		memory.SetValue("IsJumping", false);
+		memory.SetValue("IsJumpAttacking", false);
+		memory.SetValue("IsItemJumpAttacking", false);
 	}
 }

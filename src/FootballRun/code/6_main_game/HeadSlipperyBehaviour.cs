@@ -34,17 +34,17 @@ public class HeadSlipperyBehaviour : PlayerBaseBehaviour
 
 	private void CleanLastState()
 	{
-		locomotion.Attack(isAttacking: false);
-		locomotion.SlideAttack(isAttacking: false);
+		locomotion.Attack(false);
+		locomotion.SlideAttack(false);
 		locomotion.StopJump();
 		locomotion.ThrowHead(false, false);
-		locomotion.ThrowPie(isThrowing: false);
+		locomotion.ThrowPie(false);
 		locomotion.StopDodging();
 	}
 
 	protected override void ProcessWaitingTasks()
 	{
-		memory.SetValue("IsJumping", value: false);
-		memory.SetValue("IsJumpAttacking", value: false);
+		memory.SetValue("IsJumping", false);
+		memory.SetValue("IsJumpAttacking", false);
 	}
 }

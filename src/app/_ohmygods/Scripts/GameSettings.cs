@@ -150,13 +150,13 @@ public class GameSettings : MonoBehaviour {
 	}
 
 	internal int GetCurrentResolutionIdx() {
-		Resolution curRes = Screen.currentResolution;
+		UnityEngine.Resolution curRes = Screen.currentResolution;
 		int curWidth = curRes.width;
 		int curHeight = curRes.height;
 		int x = Screen.resolutions.Length - 1;
-		Resolution[] resolutions = Screen.resolutions;
+		UnityEngine.Resolution[] resolutions = Screen.resolutions;
 		while (0 <= x) {
-			Resolution r = resolutions[x];
+			UnityEngine.Resolution r = resolutions[x];
 			if (r.height == curHeight && r.width == curWidth) {
 				return x;
 			}

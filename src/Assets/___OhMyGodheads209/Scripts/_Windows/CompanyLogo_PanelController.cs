@@ -42,6 +42,6 @@ public class CompanyLogo_PanelController : MonoBehaviour
     IEnumerator DelayedCompanyVoice()
     {
         yield return new WaitForSeconds(companyVoiceDelay);
-        GameManager.instance.audioManager.PlayUI(Assets.comment.zentaren);
+        GameManager.instance.audioManager.PlayUI(Assets.comment.titutitech);
     }
 }

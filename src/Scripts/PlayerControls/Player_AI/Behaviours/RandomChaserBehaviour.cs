@@ -80,8 +80,8 @@ public class RandomChaserBehaviour : PlayerBaseBehaviour
 	protected override void ProcessWaitingTasks()
 	{
 		//if a jump animation was interrupted, we ensure it doesn't set us as jumping
-		memory.SetValue<bool>("IsJumping", false);
-		memory.SetValue<bool>("IsJumpAttacking", false);
-		memory.SetValue<bool>("IsItemJumpAttacking", false);
+		memory.SetValue("IsJumping", false);
+		memory.SetValue("IsJumpAttacking", false);
+		memory.SetValue("IsItemJumpAttacking", false);
 	}
 }

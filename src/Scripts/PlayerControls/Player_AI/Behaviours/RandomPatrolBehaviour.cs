@@ -56,14 +56,14 @@ public class RandomPatrolBehaviour : PlayerBaseBehaviour
 	protected override void ProcessWaitingTasks()
 	{
 		//if a jump animation was interrupted, we ensure it doesn't set us as jumping
-		memory.SetValue<bool>("IsJumping", false);
-		memory.SetValue<bool>("IsJumpAttacking", false);
-		memory.SetValue<bool>("IsItemJumpAttacking", false);
+		memory.SetValue("IsJumping", false);
+		memory.SetValue("IsJumpAttacking", false);
+		memory.SetValue("IsItemJumpAttacking", false);
 	}
 
 	public override void Reset()
 	{
 		base.Reset();
-		memory.SetValue<float>("CurrentWaypoint", -1);
+		memory.SetValue("CurrentWaypoint", -1f);
 	}
 }

@@ -7,7 +7,7 @@ public class TargetFollowerBehaviour : PlayerBaseBehaviour
 	{
 		base.Start();		
 		tree.PreExecution += CleanLastState;
-		memory.SetValue<UnityEngine.Vector3>("RandomObjective", playerController.model.position);
+		memory.SetValue("RandomObjective", playerController.model.position);
 	}
 	protected override void OnDestroy()
 	{

@@ -31,7 +31,7 @@ public class Spawner : MonoBehaviour
 
     public void SpawnBases()
     {
-        MatchSetup matchSetup = MatchSettings.instance.levelSetup;
+        LevelSetup matchSetup = MatchSettings.instance.levelSetup;
         dynamicObjects.InstantiateProp(matchSetup.basesPrefab, "Bases");
     }
 

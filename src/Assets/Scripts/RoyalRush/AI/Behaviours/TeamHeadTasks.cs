@@ -348,7 +348,7 @@ public class TeamHeadTasks : LocomotionTasks
 		PlayerBaseBehaviour playerBaseBehaviour = (PlayerBaseBehaviour)ia;
 		Behaviours.NodeResult result = Behaviours.NodeResult.Fail;
 		PlayerController playerController = playerBaseBehaviour.common.GetBehaviour("HeadClosestEnemy") as PlayerController;
-		Vector3 v;
+		Vector3 v = Vector3.zero;
 		bool flag = playerController != null && playerController.characterHealth.IsTargetSelectable() && AIHelpers.IsOverValidPoint(playerController.model.position, out v);
 		if (flag)
 		{

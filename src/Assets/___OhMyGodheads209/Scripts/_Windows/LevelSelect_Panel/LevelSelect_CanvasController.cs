@@ -133,7 +133,7 @@ public class LevelSelect_CanvasController : MonoBehaviour
         mainController.DisableOnTranstionComponents(true);
 
         buttonsPanel.SetActive(false);
-        settingsController.Show(initialShowing : false);
+        settingsController.Show();
         audioManager.PlayUI(Assets.ui.transitionIn);
     }
 

@@ -267,7 +267,7 @@ public class LocomotionController : PlayerMono
 
     internal void ReverseControls()
     {
-        if (playerController.playerType != PlayerController.PlayerType.LOCAL)
+        if (playerController.playerType != PlayerType.Human)
         {
             return;
         }

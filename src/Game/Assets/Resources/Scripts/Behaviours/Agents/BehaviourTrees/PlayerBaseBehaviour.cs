@@ -76,13 +76,13 @@ public class PlayerBaseBehaviour : BaseTreeAgent
 		memory.SetValue(Keys.AccumIdleTime, 0.0f);
 		memory.SetValue(Keys.AccumWandererTime, 0.0f);
 		memory.SetValue(Keys.AngleMarginOfError, 0.0f);
-		memory.SetValue(Keys.ClosestEnemy, null);
-		memory.SetValue(Keys.ClosestItem, null);
-		memory.SetValue(Keys.ClosestTeammate, null);
+		memory.SetValue(Keys.ClosestEnemy, (MonoBehaviour)null);
+		memory.SetValue(Keys.ClosestItem, (MonoBehaviour)null);
+		memory.SetValue(Keys.ClosestTeammate, (MonoBehaviour)null);
 		memory.SetValue(Keys.CurrentWaypoint, -1.0f);
-		memory.SetValue(Keys.DangerousItem, null);
+		memory.SetValue(Keys.DangerousItem, (MonoBehaviour)null);
 		memory.SetValue(Keys.DistanceMarginOfError, 0.0f);
-		memory.SetValue(Keys.EnemyTarget, null);
+		memory.SetValue(Keys.EnemyTarget, (MonoBehaviour)null);
 		memory.SetValue(Keys.ExistInterceptor, false);
 		memory.SetValue(Keys.GrabItem, false);
 		memory.SetValue(Keys.HomeLocation, transform.position);
