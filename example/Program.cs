@@ -1,8 +1,71 @@
-// The start: does Unity's part and no more. Builds the game's first scene as Unity would load it, then runs frames.
+// The start: does Unity's part and no more. Builds the game's first scene as Unity would load it (Scenes.cs),
+// then runs frames until Application.Quit() or a frame limit. Lines typed on standard input press buttons:
+// "0 SUBMIT" (or "0 9") presses that action for player 0 for one frame; "wait 60" runs 60 frames first.
+// `dotnet run --project example -- Title` is a try that begins behind the licence guards: it builds the
+// services and that scene directly, as the tests do.
+using System;
+using System.Collections.Concurrent;
+using System.Threading;
+using Rewired;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
 public static class Program
 {
-    public static int Main(string[] args)
-    {
-        return 0;
-    }
+	public static int Main(string[] args)
+	{
+		string scene = args.Length > 0 ? args[0] : Scenes.First;
+		int maxFrames = args.Length > 1 ? int.Parse(args[1]) : 60 * 60 * 10;
+		Scenes.Register();
+		if (scene != Scenes.First)
+		{
+			Scenes.Services();
+		}
+		SceneManager.LoadScene(scene);
+
+		bool interactive = !System.Console.IsInputRedirected;
+		var lines = new BlockingCollection<string>();
+		var reader = new Thread(() => { string l; while ((l = System.Console.ReadLine()) != null) lines.Add(l); lines.CompleteAdding(); }) { IsBackground = true };
+		reader.Start();
+
+		int wait = 0;
+		for (int frame = 0; frame < maxFrames && !Host.IsQuitting; frame++)
+		{
+			while (wait == 0 && (interactive ? lines.TryTake(out string line) : TakeScripted(lines, out line)))
+			{
+				wait = Apply(line);
+			}
+			if (wait > 0) wait--;
+			Host.RunFrame();
+			if (interactive) Thread.Sleep((int)(Host.FrameTime * 1000));
+		}
+		System.Console.WriteLine(Host.IsQuitting ? "The game quit." : "Frame limit reached.");
+		return 0;
+	}
+
+	static bool TakeScripted(BlockingCollection<string> lines, out string line)
+	{
+		line = null;
+		return !lines.IsCompleted && lines.TryTake(out line, Timeout.Infinite);
+	}
+
+	// Applies one typed line; returns the frames to run before the next line
+	public static int Apply(string line)
+	{
+		string[] parts = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+		if (parts.Length == 2 && parts[0] == "wait" && int.TryParse(parts[1], out int frames))
+		{
+			return frames;
+		}
+		if (parts.Length == 2 && int.TryParse(parts[0], out int player))
+		{
+			ReInput.Host.Press(player, Scenes.ActionId(parts[1]));
+			return 1;
+		}
+		if (parts.Length > 0)
+		{
+			Debug.LogWarning("Type \"<player> <action>\" (for instance \"0 SUBMIT\") or \"wait <frames>\"");
+		}
+		return 0;
+	}
 }

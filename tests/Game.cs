@@ -1,0 +1,39 @@
+// Test helpers: a fresh engine, a fresh save folder, the start's scenes, and the log
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public static class Game
+{
+	public static readonly List<string> Errors = new List<string>();
+	static bool hooked;
+
+	// A new run of the game with an empty save folder (or the one given, to see what a restart finds)
+	public static string Reset(string dataDir = null)
+	{
+		dataDir = dataDir ?? Path.Combine(Path.GetTempPath(), "omg-tests", Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(dataDir);
+		Host.Reset();
+		Environment.SetEnvironmentVariable("OMG_DATA_DIR", dataDir);
+		Scenes.Register();
+		Errors.Clear();
+		if (!hooked)
+		{
+			hooked = true;
+			Application.logMessageReceived += (text, stack, type) => { if (type == LogType.Error || type == LogType.Exception) Errors.Add(text); };
+		}
+		return dataDir;
+	}
+
+	// Begins behind the licence guards: the services, then the scene
+	public static void Load(string scene)
+	{
+		Scenes.Services();
+		UnityEngine.SceneManagement.SceneManager.LoadScene(scene);
+		Host.RunFrames(2);
+	}
+}
