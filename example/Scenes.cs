@@ -13,19 +13,19 @@ public static partial class Scenes
 {
 	public const string First = "Disclaimer";
 
+	// Each scene's builder is the method of this class named as the scene (the game names its scenes by `Levels`)
 	public static void Register()
 	{
 		Host.SceneBuilders[First] = Disclaimer;
-		Host.SceneBuilders["Intro"] = Intro;
-		Host.SceneBuilders["Loading"] = Loading;
-		foreach (KeyValuePair<string, Action> scene in More)
+		foreach (string scene in Enum.GetNames(typeof(Levels)))
 		{
-			Host.SceneBuilders[scene.Key] = scene.Value;
+			MethodInfo builder = typeof(Scenes).GetMethod(scene, BindingFlags.Public | BindingFlags.Static, Type.EmptyTypes);
+			if (builder != null)
+			{
+				Host.SceneBuilders[scene] = (Action)Delegate.CreateDelegate(typeof(Action), builder);
+			}
 		}
 	}
-
-	// Scenes that other files of the start add
-	static readonly Dictionary<string, Action> More = new Dictionary<string, Action>();
 
 	// The first scene: the licence guards, the services and the disclaimer
 	public static void Disclaimer()
