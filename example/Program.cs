@@ -1,6 +1,7 @@
 // The start: does Unity's part and no more. Builds the game's first scene as Unity would load it (Scenes.cs),
 // then runs frames until Application.Quit() or a frame limit. Lines typed on standard input press buttons:
-// "0 SUBMIT" (or "0 9") presses that action for player 0 for one frame; "wait 60" runs 60 frames first.
+// "0 SUBMIT" (or "0 9") presses that action for player 0 for one frame; "0 UIHorizontal -1" pushes that axis for
+// one frame; "type ANA" types into the selected text field; "wait 60" runs 60 frames first.
 // `dotnet run --project example -- Title` is a try that begins behind the licence guards: it builds the
 // services and that scene directly, as the tests do.
 using System;
@@ -37,6 +38,8 @@ public static class Program
 			}
 			if (wait > 0) wait--;
 			Host.RunFrame();
+			foreach ((int player, string axis) in pushed) ReInput.Host.SetAxis(player, axis, 0f);
+			pushed.Clear();
 			if (interactive) Thread.Sleep((int)(Host.FrameTime * 1000));
 		}
 		System.Console.WriteLine(Host.IsQuitting ? "The game quit." : "Frame limit reached.");
@@ -49,6 +52,8 @@ public static class Program
 		return !lines.IsCompleted && lines.TryTake(out line, Timeout.Infinite);
 	}
 
+	static readonly System.Collections.Generic.List<(int, string)> pushed = new System.Collections.Generic.List<(int, string)>();
+
 	// Applies one typed line; returns the frames to run before the next line
 	public static int Apply(string line)
 	{
@@ -57,9 +62,23 @@ public static class Program
 		{
 			return frames;
 		}
+		if (parts.Length == 2 && parts[0] == "type")
+		{
+			GameObject selected = UnityEngine.EventSystems.EventSystem.current?.currentSelectedGameObject;
+			UnityEngine.UI.InputField field = selected != null ? selected.GetComponent<UnityEngine.UI.InputField>() : null;
+			if (field != null) field.text = parts[1];
+			return 1;
+		}
+		if (parts.Length == 3 && int.TryParse(parts[0], out int axisPlayer) && float.TryParse(parts[2], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float value))
+		{
+			ReInput.Host.SetAxis(axisPlayer, parts[1], value);
+			pushed.Add((axisPlayer, parts[1]));
+			return 1;
+		}
 		if (parts.Length == 2 && int.TryParse(parts[0], out int player))
 		{
-			ReInput.Host.Press(player, Scenes.ActionId(parts[1]));
+			int id = Scenes.ActionId(parts[1]);
+			if (id >= 0) ReInput.Host.Press(player, id); else ReInput.Host.Press(player, parts[1]);
 			return 1;
 		}
 		if (parts.Length > 0)

@@ -57,7 +57,8 @@ public static partial class Scenes
 		{
 			FillSetups(setup);
 		}
-		Activate(gm, go => go.transform.Find("FPSCounter").gameObject.SetActive(false));
+		Transitions(gm);
+		Activate(gm, go => { go.transform.Find("FPSCounter").gameObject.SetActive(false); MatchProfile(go.GetComponent<MatchDefaultSettings>().settingsProfile); });
 		Activate(Make("LoadingSceneManager", typeof(LoadingSceneManager)));
 	}
 
@@ -65,9 +66,9 @@ public static partial class Scenes
 	{
 		GameObject canvas = Canvas("Intro");
 		GameObject couch = Make("CouchLogo", canvas.transform, typeof(CouchLogo_PanelController));
-		GameObject company = Make("CompanyLogo", canvas.transform, typeof(CompanyLogo_PanelController));
+		GameObject company = Make("CompanyLogo", canvas.transform, typeof(RectTransform), typeof(EasingController), typeof(CompanyLogo_PanelController));
 		company.GetComponent<CompanyLogo_PanelController>().publisherLogoPanel = couch;
-		Activate(canvas, go => couch.SetActive(false));
+		Activate(canvas, go => { couch.SetActive(false); FixEasings(go); });
 	}
 
 	public static void Loading()
@@ -207,7 +208,7 @@ public static partial class Scenes
 		}
 	}
 
-	// Rewired action id for a typed name: the game's own action constants, or a number
+	// Rewired action id for a typed name: the game's own action constants, or a number; -1 for another name
 	public static int ActionId(string action)
 	{
 		if (int.TryParse(action, out int id))
@@ -219,6 +220,6 @@ public static partial class Scenes
 			FieldInfo f = t.GetField(action, BindingFlags.Public | BindingFlags.Static | BindingFlags.IgnoreCase);
 			if (f != null) return (int)f.GetValue(null);
 		}
-		return (int)Enum.Parse(typeof(GameInput), action, true);
+		return Enum.TryParse(action, true, out GameInput input) ? (int)input : -1;
 	}
 }

@@ -79,7 +79,7 @@ public enum Levels {
 }
 public enum LevelType { Unknown, Playable, UI }
 public enum LevelDifficulty { }
-public enum SceneType { UI, CharacterSelect }
+public enum SceneType { UI, CharacterSelect, Playable }
 public enum MaskType { Heads, Character, Tower, Head = Heads }
 public enum UnlockableType { None, Badb, Flag, MrAI, Vulcano, TowerLevel, TowerMedium }
 public enum UnlockModeType { None, GoldTrials, MatchesPlayed }
@@ -133,7 +133,7 @@ namespace Behaviours {
 	public enum NodeType {
 		NoNodeType, Task, Selector_Priority, Selector_Probability, Selector_Random, Selector_Sequence,
 		Task_Main = Task, Action = Task, Leaf = Task, EvaluateCondition = Task,
-		Selector = Selector_Priority, Sequence = Selector_Sequence, Sequential = Selector_Sequence
+		Selector = Selector_Priority, Sequence = Selector_Sequence, Sequential = Selector_Priority // Sequential: TeamPieThrower's has_target, the priority of PieThrower's
 	}
 	public enum NodeResult { Running, Succeed, Fail }
 }

@@ -1,6 +1,7 @@
 // Stand-in for Steamworks.NET (Valve's Steam client API), which is not available here. Only the members the game
 // calls. One fixed local user is signed in; its stats, achievements and leaderboards live in memory for the run, and
 // requests are answered through Callback<T> / CallResult<T> on SteamAPI.RunCallbacks, as the Steam client would.
+// A new run of the engine (UnityEngine.Host.Reset) is a new run of the game: the stand-in starts empty again.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -131,6 +132,8 @@ namespace Steamworks
 		static readonly List<Callback<T>> registered = new List<Callback<T>>();
 		DispatchDelegate func;
 
+		static Callback() { SteamAPI.NewRun += registered.Clear; }
+
 		public static Callback<T> Create(DispatchDelegate func)
 		{
 			Callback<T> callback = new Callback<T> { func = func };
@@ -152,6 +155,8 @@ namespace Steamworks
 		static readonly Dictionary<ulong, CallResult<T>> waiting = new Dictionary<ulong, CallResult<T>>();
 		APIDispatchDelegate func;
 		ulong handle;
+
+		static CallResult() { SteamAPI.NewRun += waiting.Clear; }
 
 		public static CallResult<T> Create(APIDispatchDelegate func = null)
 		{
@@ -187,6 +192,17 @@ namespace Steamworks
 		internal static readonly CSteamID user = new CSteamID(76561197960265729UL);
 		static readonly Queue<Action> pending = new Queue<Action>();
 		static ulong lastCall;
+		internal static event Action NewRun;
+
+		static SteamAPI()
+		{
+			UnityEngine.Host.Resetting += () =>
+			{
+				running = false;
+				pending.Clear();
+				NewRun?.Invoke();
+			};
+		}
 
 		public static bool RestartAppIfNecessary(AppId_t unOwnAppID)
 		{
@@ -290,6 +306,18 @@ namespace Steamworks
 		static readonly List<Board> boards = new List<Board>();
 		static readonly Dictionary<ulong, List<LeaderboardEntry_t>> downloads = new Dictionary<ulong, List<LeaderboardEntry_t>>();
 		static ulong lastDownload;
+
+		static SteamUserStats()
+		{
+			SteamAPI.NewRun += () =>
+			{
+				stats.Clear();
+				achievements.Clear();
+				newlyAchieved.Clear();
+				boards.Clear();
+				downloads.Clear();
+			};
+		}
 
 		static ulong GameID { get { return SteamUtils.GetAppID().m_AppId; } }
 

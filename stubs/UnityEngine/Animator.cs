@@ -47,6 +47,10 @@ namespace UnityEngine
 		public readonly Dictionary<string, float> stateLengths = new Dictionary<string, float>();
 		// Behaviours called on state enter/update/exit, as the controller's states would; the host may add them.
 		public readonly List<StateMachineBehaviour> behaviours = new List<StateMachineBehaviour>();
+		// Behaviours of each state (by state name), as the controller asset holds them; each Animator runs its own copies.
+		public Dictionary<string, StateMachineBehaviour[]> stateBehaviours = new Dictionary<string, StateMachineBehaviour[]>();
+		readonly Dictionary<StateMachineBehaviour, StateMachineBehaviour> copies = new Dictionary<StateMachineBehaviour, StateMachineBehaviour>();
+		readonly Dictionary<int, string> stateNames = new Dictionary<int, string>();
 
 		public static int StringToHash(string name)
 		{
@@ -110,8 +114,11 @@ namespace UnityEngine
 				normTime = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime, len = len
 			};
 			current[layer] = info;
-			if (had) foreach (var b in behaviours.ToArray()) b.OnStateExit(this, old, layer);
-			foreach (var b in behaviours.ToArray()) b.OnStateEnter(this, info, layer);
+			string oldName;
+			stateNames.TryGetValue(layer, out oldName);
+			stateNames[layer] = shortName;
+			if (had) foreach (var b in Behaviours(oldName)) b.OnStateExit(this, old, layer);
+			foreach (var b in Behaviours(shortName)) b.OnStateEnter(this, info, layer);
 		}
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
@@ -129,7 +136,7 @@ namespace UnityEngine
 
 		public void Rebind()
 		{
-			floats.Clear(); ints.Clear(); bools.Clear(); current.Clear();
+			floats.Clear(); ints.Clear(); bools.Clear(); current.Clear(); stateNames.Clear();
 		}
 
 		// Sent each frame by Host while enabled: advances the recorded states' normalized time.
@@ -141,8 +148,24 @@ namespace UnityEngine
 				var info = current[layer];
 				info.normTime += deltaTime * speed / (info.len > 0f ? info.len : 1f);
 				current[layer] = info;
-				foreach (var b in behaviours.ToArray()) b.OnStateUpdate(this, info, layer);
+				string name;
+				stateNames.TryGetValue(layer, out name);
+				foreach (var b in Behaviours(name)) b.OnStateUpdate(this, info, layer);
 			}
+		}
+
+		List<StateMachineBehaviour> Behaviours(string state)
+		{
+			var all = new List<StateMachineBehaviour>(behaviours);
+			StateMachineBehaviour[] own;
+			if (state != null && stateBehaviours != null && stateBehaviours.TryGetValue(state, out own))
+				foreach (var b in own)
+				{
+					StateMachineBehaviour copy;
+					if (!copies.TryGetValue(b, out copy)) copies[b] = copy = Object.Instantiate(b);
+					all.Add(copy);
+				}
+			return all;
 		}
 
 		string LayerName(int layer)

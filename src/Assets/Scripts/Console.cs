@@ -44,6 +44,10 @@ class Console : MonoBehaviour
 		Application.logMessageReceived -= HandleLog;
 		Application.logMessageReceived += HandleLog;
 	}
+
+	void OnDestroy() {
+		Application.logMessageReceived -= HandleLog;
+	}
 	void Update()
 	{
 		if( !this.newLogReceived ) return;

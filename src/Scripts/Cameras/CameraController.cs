@@ -35,7 +35,7 @@ public class CameraController : MonoBehaviour {
     internal string GetCameraInfo() {
 		if (playerTurnAroundCameraController != null && playerTurnAroundCamera.enabled) {
 			return playerTurnAroundCameraController.GetInfo ();
-		} else if (playerCamera != null && playerCamera.enabled) {
+		} else if (playerCameraController != null && playerCamera.enabled) {
 			return playerCameraController.GetInfo ();
 		}
 		return string.Empty;

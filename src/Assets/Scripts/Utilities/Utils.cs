@@ -68,9 +68,13 @@ public static class Utils
 		}
 	}
 
-	// Returns a random index in [0, count) different from the last one when possible
+	// Returns a random index in [0, count) different from the last one when possible, -1 when there is none
 	public static int GetNoRepeatingRandom(int lastIndex, int count)
 	{
+		if (count == 0)
+		{
+			return -1;
+		}
 		if (count <= 1)
 		{
 			return 0;

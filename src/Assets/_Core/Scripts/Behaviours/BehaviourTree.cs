@@ -37,7 +37,7 @@ namespace Behaviours {
 
 		public Node AddChild(String parent, String name, NodeType type, Condition condition = null, Task task = null) {
 			var p = FindNode(parent);
-			var node = this.CreateNode(name, type);
+			var node = this.CreateNode(name, task != null ? NodeType.Task : type);
 
 			if (p == null) {
 				throw new ArgumentException("Could not found the specified Behaviour tree node parent for node: " + name);

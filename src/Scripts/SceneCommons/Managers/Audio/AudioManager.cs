@@ -297,6 +297,7 @@ public class AudioManager : MonoBehaviour
 
     private AudioSource PlayClipAt(GameObject clipPrefab, AudioClip clip, Vector3 pos, float volume, float spatialBlend, float pitchLerp = 0f)
     {
+        if (dynamicObjects == null) dynamicObjects = FindObjectOfType<DynamicObjectsController>();
         GameObject instance = dynamicObjects.InstantiateAudio(clipPrefab, pos, "Clip_" + clip.name);
         AudioSource audioSource = instance.GetComponent<AudioSource>();
 
@@ -314,6 +315,7 @@ public class AudioManager : MonoBehaviour
 
     private AudioSource PlayClipAt(GameObject clipPrefab, AudioClip clip, Vector3 pos, bool loop, float volume, float pitchLerp, float pitchMultiply, float spatialBlend, float spread, float minDist, float maxDist)
     {
+        if (dynamicObjects == null) dynamicObjects = FindObjectOfType<DynamicObjectsController>();
         GameObject instance = dynamicObjects.InstantiateAudio(clipPrefab, pos, "Clip_" + clip.name);
         AudioSource audioSource = instance.GetComponent<AudioSource>();
 

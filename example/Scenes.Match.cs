@@ -1,0 +1,298 @@
+// A local match: the level scenes (one builder for every playable level) and the prefabs the Database's setups hand
+// the match: each mode's match controller, the HUDs, the intro cutscene, the bases, the spawn points, the head.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+public static partial class Scenes
+{
+	public static void EgyptianPyramid() => Level("EgyptianPyramid");
+	public static void ForestRuins() => Level("ForestRuins");
+	public static void JapaneseGarden() => Level("JapaneseGarden");
+	public static void VikingVillage() => Level("VikingVillage");
+	public static void TropicalIsland() => Level("TropicalIsland");
+	public static void SkyCity() => Level("SkyCity");
+	public static void Vulcano() => Level("Vulcano");
+	public static void AztecPyramid() => Level("AztecPyramid");
+	public static void SwitchPlinth() => Level("SwitchPlinth");
+	public static void TreasureRoom() => Level("TreasureRoom");
+
+	// A playable level: the scene controller with its spawner, the world, the cameras and the GUI canvases, under one root
+	// so that each Awake finds the others as in a loaded Unity scene
+	public static void Level(string name)
+	{
+		UIInput();
+		MatchPrefabs();
+		StandaloneMatch((SelectableLevelType)Enum.Parse(typeof(SelectableLevelType), name));
+
+		GameObject level = Make(name, typeof(FairModeManager));
+		Transform root = level.transform;
+		GameObject scene = Make("SceneController", root, typeof(SceneController), typeof(Spawner));
+		GameObject world = Make("World", root, typeof(DynamicObjectsController));
+		world.tag = Tags.WORLD;
+		foreach (string part in new[] { "audioClips", "effects", "players", "projectors", "props" })
+		{
+			Make(part, world.transform);
+		}
+		Make("DeathArea", world.transform, typeof(BoxCollider), typeof(DeathArea)).GetComponent<Collider>().isTrigger = true;
+		AIPoints(world.transform);
+
+		GameObject cameras = Make("Cameras", root, typeof(CameraController));
+		GameObject main = Make("MainCamera", cameras.transform, typeof(Camera), typeof(MidPointCamera), typeof(CameraShake),
+			typeof(UnityStandardAssets.ImageEffects.VignetteAndChromaticAberration), typeof(UnityStandardAssets.ImageEffects.DepthOfField),
+			typeof(UnityStandardAssets.ImageEffects.Blur));
+		main.tag = Tags.MAIN_CAMERA;
+
+		GameObject gui = Make("GUI", root, typeof(Canvas));
+		gui.tag = Tags.GUI;
+		GameObject announcements = Make("Announcements", gui.transform, typeof(Announcements_CanvasController), typeof(EndTimerController));
+		announcements.tag = Tags.ANNOUNCEMENTS;
+		Make("StartTimer", gui.transform, typeof(StartTimer_CanvasController));
+		Make("IntroEffects", gui.transform, typeof(IntroEffects_CanvasController)).tag = Tags.INTRO_EFFECTS;
+		Make("MatchInfoPanel", Make("MatchInfo", gui.transform, typeof(MatchInfoController)).transform, typeof(MatchInfoPanelController));
+		Results_CanvasController results = Make("Results", gui.transform, typeof(Results_CanvasController)).GetComponent<Results_CanvasController>();
+		results.playerPanels = Make("PlayerPanels", results.transform);
+		results.playerResultsPanels = new List<PlayerResults_PanelController>();
+		results.buttonsPanel = Make("Buttons", results.transform, typeof(EasingController));
+		results.easingButtonsPanel = results.buttonsPanel.GetComponent<EasingController>();
+		results.replayButton = Action(results.buttonsPanel, "Replay", "UISubmit", "PAU_RSM", results.OnClickReplay);
+		results.levelSelectButton = Action(results.buttonsPanel, "LevelSelect", "UICancel", "PAU_LSC", results.OnClickMatchSettings);
+		results.titleButton = Action(results.buttonsPanel, "Title", "UIStart", "PAU_TSC", results.OnClickTitleScreen);
+		for (int i = 0; i < 4; i++)
+		{
+			GameObject card = Make("Player" + (i + 1), results.playerPanels.transform, typeof(PlayerResults_PanelController));
+			foreach (Type part in new[] { typeof(MatchResultsCardController), typeof(MatchStatsCardController), typeof(MatchReadyCardController), typeof(IconTextTuple) })
+			{
+				Make(part.Name, card.transform, part).SetActive(part == typeof(IconTextTuple));
+			}
+			card.SetActive(false);
+			results.playerResultsPanels.Add(card.GetComponent<PlayerResults_PanelController>());
+		}
+		results.playerPanels.SetActive(false);
+		results.buttonsPanel.SetActive(false);
+		GameObject pause = Make("Pause", gui.transform, typeof(Pause_CanvasController));
+		foreach (Type panel in new[] { typeof(PauseMain_PanelController), typeof(MatchSettingsOverlay_PanelController),
+			typeof(NextTrialOverlay_PanelController), typeof(RestartMatchOverlay_PanelController), typeof(RestartPointOverlay_PanelController),
+			typeof(ReturnToTitleOverlay_PanelController), typeof(RestartTrialOverlay_PanelController), typeof(TrialSelectOverlay_PanelController) })
+		{
+			Panel(pause, panel.Name, panel);
+		}
+		pause.GetComponent<Pause_CanvasController>().optionsPanel = Options(pause, pause.GetComponent<Pause_CanvasController>().ReturnToPauseMenuFromOptions);
+		DebugTools(gui.transform);
+
+		Activate(level, go =>
+		{
+			scene.GetComponent<SceneController>().sceneType = SceneType.Playable;
+			scene.GetComponent<SceneController>().spawner = scene.GetComponent<Spawner>();
+			scene.GetComponent<Spawner>().headOutOfCameraPrefab = MatchPrefab("HeadOutOfCamera");
+			scene.GetComponent<Spawner>().itemSpawnerPrefab = MatchPrefab("ItemSpawner", typeof(ItemSpawner));
+			DynamicObjectsController d = world.GetComponent<DynamicObjectsController>();
+			d.audioClips = world.transform.Find("audioClips"); d.effects = world.transform.Find("effects"); d.players = world.transform.Find("players");
+			d.projectors = world.transform.Find("projectors"); d.props = world.transform.Find("props");
+			cameras.GetComponent<CameraController>().mainCamera = main.GetComponent<Camera>();
+			cameras.GetComponent<CameraController>().followablePrefab = FollowablePrefab();
+			Announcements_CanvasController a = announcements.GetComponent<Announcements_CanvasController>();
+			a.messageWindows = Parts<TeamMessageWindow>(announcements.transform, "MessageWindow", typeof(TMPro.TextMeshProUGUI), typeof(TeamMessageRow));
+			a.placeholdersScores = Parts<TMPro.TextMeshProUGUI>(announcements.transform, "Score");
+			FixEasings(go);
+		});
+	}
+
+	// One part for each team, each under its own panel
+	static T[] Parts<T>(Transform parent, string name, params Type[] with) where T : Component
+	{
+		return Enumerable.Range(0, 4).Select(i =>
+		{
+			GameObject part = Make(name + (TeamColor)i, Make(name + "Panel" + (TeamColor)i, parent).transform, new[] { typeof(T) }.Concat(with).ToArray());
+			part.SetActive(false);
+			foreach (Component c in part.GetComponents<Component>())
+			{
+				Serialize(c, part, 0);
+			}
+			return part.GetComponent<T>();
+		}).ToArray();
+	}
+
+	// A level loaded by itself (a try or a test) plays the match the settings hold, on this level, with two players if none were chosen
+	static void StandaloneMatch(SelectableLevelType level)
+	{
+		MatchSettings settings = MatchSettings.instance;
+		LevelSetup levelSetup = Database.instance.levels.GetLevelSetup(level);
+		if (settings.levelSetup != levelSetup)
+		{
+			settings.SetLevelSettings(settings.headSetup ?? Database.instance.heads.GetHeadSetup(levelSetup.defaultHead), levelSetup);
+		}
+		if (settings.IsPlayerConfigAvailable())
+		{
+			return;
+		}
+		Teams teams = new Teams();
+		var players = new List<PlayerSetup>();
+		foreach (TeamColor color in new[] { TeamColor.Red, TeamColor.Blue })
+		{
+			TeamData team = teams.AddTeam(Database.instance.teams.GetTeamSetup(color));
+			bool human = color == TeamColor.Red;
+			InputSetup input = new InputSetup { playerId = human ? 0 : -1 };
+			PlayerNumber number = (PlayerNumber)(players.Count + 1);
+			PlayerSetup player = new PlayerSetup(human ? PlayerType.Human : PlayerType.CPU, number, number.ToString(),
+				Database.instance.characters.characters[0], input, team.teamSetup, human ? AIBehaviour.None : AIHelpers.GetDefaultBehaviour(settings.matchType), AILevel.Easy);
+			team.AddPlayer(player);
+			players.Add(player);
+		}
+		settings.SetPlayers(players, teams);
+	}
+
+	// The default match settings asset: a last man standing round is one point
+	static void MatchProfile(MatchSettingsProfile profile)
+	{
+		profile.lmsModeSettings.points = 1;
+		profile.modeSettings = profile.cthModeSettings;
+	}
+
+	// ---- prefabs the Database's setups hand the match
+
+	static void MatchPrefabs()
+	{
+		Database db = Database.instance;
+		if (db.matchTypes.matchTypes.First().matchControllerPrefab.GetComponent<MatchController>() != null)
+		{
+			return;
+		}
+		GameplayAssets();
+		MatchAudio();
+		GameObject head = MatchPrefab("Head", typeof(Rigidbody), typeof(BoxCollider), typeof(BobUpDown), typeof(Restart), typeof(Head), typeof(HeadController), typeof(LocomotionHead));
+		MatchPrefab("NavAgent", head.transform, typeof(UnityEngine.AI.NavMeshAgent));
+		GameObject projector = MatchPrefab("HeadProjector", typeof(ScalableProjector));
+		foreach (HeadSetup setup in db.heads.heads.Where(h => h.objectPrefab.GetComponent<HeadController>() == null))
+		{
+			setup.objectPrefab = head;
+			setup.projectorPrefab = projector;
+		}
+		GameObject spawnModel = MatchPrefab("SpawnModel", typeof(ColorFader));
+		MatchPrefab("Center", MatchPrefab("Model", spawnModel.transform).transform, typeof(MeshRenderer));
+		foreach (SpawnModelSetup setup in db.spawnModels.spawnModels)
+		{
+			setup.model = spawnModel;
+		}
+		var controllers = new Dictionary<MatchType, Type>
+		{
+			{ MatchType.CTH, typeof(MatchController_CTH) }, { MatchType.KOH, typeof(MatchController_KOH) },
+			{ MatchType.LMS, typeof(MatchController_LMS) }, { MatchType.HHS, typeof(MatchController_HHS) },
+		};
+		GameObject hud = MatchPrefab("HUD", typeof(HUDController));
+		foreach (MatchTypeSetup setup in db.matchTypes.matchTypes)
+		{
+			if (controllers.TryGetValue(setup.type, out Type controller))
+			{
+				setup.matchControllerPrefab = MatchPrefab("MatchController_" + setup.type, controller, typeof(PlayerManager), typeof(AIDirector), typeof(EffectManager), typeof(ProjectileManager));
+				setup.matchControllerPrefab.GetComponent<MatchController>().roundTimePrefab = MatchPrefab("RoundTime", typeof(RoundTime_CanvasController));
+				AIDirectorPrefab(setup.matchControllerPrefab);
+			}
+			setup.hudPrefab = hud;
+			setup.hud2Prefab = hud;
+		}
+
+		GameObject intro = MatchPrefab("IntroCutscene", typeof(CutsceneController));
+		CutsceneController cutscene = intro.GetComponent<CutsceneController>();
+		foreach (string path in new[] { "Path1", "Path2" })
+		{
+			GameObject p = MatchPrefab(path, intro.transform, typeof(StraightPath));
+			p.GetComponent<StraightPath>().duration = 1f;
+			cutscene.paths.Add(p.GetComponent<StraightPath>());
+		}
+
+		GameObject bases = MatchPrefab("Bases");
+		foreach (TeamColor color in new[] { TeamColor.Red, TeamColor.Blue, TeamColor.Green, TeamColor.Yellow })
+		{
+			GameObject plinth = MatchPrefab("Base_" + color, bases.transform);
+			MatchPrefab("Base", plinth.transform, typeof(BoxCollider), typeof(Base), typeof(BaseBehaviour)).GetComponent<Base>().teamColor = color;
+			MatchPrefab("MountedHead", plinth.transform, typeof(BobUpDown), typeof(MountedHead));
+		}
+
+		Color32[] colors = { new Color32(220, 40, 40, 255), new Color32(40, 80, 220, 255), new Color32(40, 180, 60, 255), new Color32(230, 200, 40, 255) };
+		foreach (TeamSetup team in db.teams.teams)
+		{
+			Color32 color = colors[(int)team.teamColor];
+			team.color = color;
+			team.uiColors = new UIColors(color, color, color);
+			team.selectable = (MatchType[])Enum.GetValues(typeof(MatchType));
+			team.spawnColors.teamColors = Enumerable.Repeat((Color)color, 4).ToList();
+		}
+
+		foreach (LevelSetup level in db.levels.levels)
+		{
+			level.introCutscenePrefab = intro;
+			level.basesPrefab = bases;
+			level.CTHSpawnData = SpawnData("CTH");
+			level.KOHSpawnData = SpawnData("KOH");
+			level.FFASpawnData = SpawnData("FFA");
+		}
+	}
+
+	// Sound: every clip profile of the Assets lists holds a blank clip, played through a prefab with an AudioSource
+	static void MatchAudio()
+	{
+		AudioManager audio = GameManager.instance.audioManager;
+		audio.announcerClipPrefab = audio.musicClipPrefab = audio.sfxClipPrefab = MatchPrefab("Clip", typeof(AudioSource));
+		Assets assets = GameManager.instance.GetComponent<Assets>();
+		foreach (object list in typeof(Assets).GetFields().Select(f => f.GetValue(assets)).Where(l => l != null))
+		{
+			foreach (AudioClipProfile profile in list.GetType().GetFields().Select(f => f.GetValue(list)).OfType<AudioClipProfile>().Where(p => p.clips.Count == 0))
+			{
+				profile.clips.Add(new AudioClip { name = profile.name });
+			}
+		}
+	}
+
+	// Spawn points for every formation of up to four teams of up to four players, a head spawn and two item spawns
+	static SpawnDataProfile SpawnData(string name)
+	{
+		SpawnDataProfile data = ScriptableObject.CreateInstance<SpawnDataProfile>();
+		data.name = name;
+		data.spawnConfigs = new List<SpawnConfig>();
+		foreach (string formation in new[] { "1_1", "2_2", "1_1_1", "1_1_1_1", "2_1", "1_2", "3_1", "1_3", "2_1_1", "1_2_1", "1_1_2" })
+		{
+			SpawnConfig config = new SpawnConfig { name = formation, teamSpawnConfigs = new List<TeamSpawnConfig>() };
+			string[] sizes = formation.Split('_');
+			for (int t = 0; t < sizes.Length; t++)
+			{
+				TeamSpawnConfig team = new TeamSpawnConfig { name = "Team" + t, teamSpawnPrefabs = new List<GameObject>() };
+				for (int p = 0; p < int.Parse(sizes[t]); p++)
+				{
+					GameObject spawn = MatchPrefab("SpawnPoint", typeof(SpawnPoint));
+					spawn.transform.position = new Vector3(t % 2 == 0 ? -6 : 6, 0, (t / 2) * 6 + p * 2);
+					MatchPrefab("Player", spawn.transform);
+					MatchPrefab("Base", spawn.transform);
+					team.teamSpawnPrefabs.Add(spawn);
+				}
+				config.teamSpawnConfigs.Add(team);
+			}
+			data.spawnConfigs.Add(config);
+		}
+		GameObject head = MatchPrefab("HeadSpawn", typeof(SpawnPointHead));
+		head.transform.position = new Vector3(0f, 0f, 3f); // off the origin: the AI takes a zero point for no target
+		head.GetComponent<SpawnPointHead>().headSpotPivot = MatchPrefab("HeadSpot", head.transform).transform;
+		data.headSpawnPointPrefab = head;
+		data.itemSpawnpoints = new[] { MatchPrefab("ItemSpot1"), MatchPrefab("ItemSpot2") };
+		return data;
+	}
+
+	// A prefab as an asset: never active in a scene, its serialized fields filled as Unity's serializer would
+	static GameObject MatchPrefab(string name, params Type[] components) => MatchPrefab(name, null, components);
+
+	static GameObject MatchPrefab(string name, Transform parent, params Type[] components)
+	{
+		GameObject go = Host.CreatePrefab(name, parent);
+		foreach (Type t in components)
+		{
+			go.AddComponent(t);
+		}
+		foreach (Component c in go.GetComponents<Component>())
+		{
+			Serialize(c, go, 0);
+		}
+		return go;
+	}
+}

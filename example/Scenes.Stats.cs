@@ -1,0 +1,110 @@
+// The stats menu (StatsMenuController) as the Title and GameModeSelect scenes hold it, hidden until a menu shows it:
+// five tab headers in a row (selecting one shows its tab; "0 0" steps along them, NEXT "0 61" / PREV "0 62" select the
+// next/previous one), the page buttons above them ("0 1" from the headers; submit on "NextPage"/"PrevPage" turns the
+// page), the general/session switch and back above those, and the eight content rows below, where a tab puts the focus
+// ("0 1" from there reaches the headers). A tab fills the rows from its row prefab, eight profiles (or session players) a page.
+using System;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+public static partial class Scenes
+{
+	public static StatsMenuController StatsMenu(Transform parent, MainMenuController mainMenu = null)
+	{
+		StatsMenuController menu = StatsPart<StatsMenuController>("StatsPanel", parent, 0, typeof(Image));
+		menu.mainMenuController = mainMenu;
+		menu.alphaBackground = menu.GetComponent<Image>();
+		menu.contentRows = new Image[StatsTabController.ROWS_PER_PAGE];
+		for (int i = 0; i < menu.contentRows.Length; i++)
+		{
+			menu.contentRows[i] = StatsPart<Image>("Row" + i, menu.transform, -100 - 40 * i, typeof(Image));
+		}
+		menu.buttonsPanel = StatsPart<RectTransform>("Buttons", menu.transform, 200).gameObject;
+		menu.generalStatsButton = StatsButton("GeneralStats", menu.buttonsPanel.transform, 0, 0, menu.OnClickGeneralStats).gameObject;
+		menu.sessionStatsButton = StatsButton("SessionStats", menu.buttonsPanel.transform, 0, 0, menu.OnClickSessionStats).gameObject;
+		menu.prevNextPageButton = StatsPart<RectTransform>("PrevNextPage", menu.transform, 100).gameObject;
+		// the page buttons call the menu's page turns, as the scene's buttons are wired
+		StatsButton("PrevPage", menu.prevNextPageButton.transform, 0, 0, (UnityAction)Delegate.CreateDelegate(typeof(UnityAction), menu, "MoveToPrevStatsPage"));
+		StatsButton("NextPage", menu.prevNextPageButton.transform, 150, 0, (UnityAction)Delegate.CreateDelegate(typeof(UnityAction), menu, "MoveToNextStatsPage"));
+
+		menu.generalTab = StatsTab<GeneralStats_Row>(menu, StatTabType.General, 0, menu.OnSelectedTabGeneral);
+		menu.playerTab = StatsTab<PlayerStats_Row>(menu, StatTabType.Player, 1, menu.OnSelectedTabPlayer);
+		menu.accuracyTab = StatsTab<CombatStats_Row>(menu, StatTabType.Accuracy, 2, menu.OnSelectedTabAccuracy);
+		menu.deathsTab = StatsTab<DeathStats_Row>(menu, StatTabType.Deaths, 3, menu.OnSelectedTabDeaths);
+		menu.headTab = StatsTab<HeadStats_Row>(menu, StatTabType.Head, 4, menu.OnSelectedTabHead);
+		StatsPanel_BaseController[] tabs = { menu.generalTab, menu.playerTab, menu.accuracyTab, menu.deathsTab, menu.headTab };
+		for (int i = 0; i < tabs.Length; i++)
+		{
+			tabs[i].prevButton = tabs[(i + tabs.Length - 1) % tabs.Length].tabPlaceholder.GetComponent<AdvancedButton>();
+			tabs[i].nextButton = tabs[(i + 1) % tabs.Length].tabPlaceholder.GetComponent<AdvancedButton>();
+		}
+		StatsButton("Back", menu.transform, 150, 200, menu.OnClickCancel);
+		menu.gameObject.SetActive(false);
+		return menu;
+	}
+
+	// A tab: its header (selecting it shows the tab), the tab itself with its column headers and row prefab
+	static StatsPanel_BaseController StatsTab<TRow>(StatsMenuController menu, StatTabType type, int index, UnityAction selected) where TRow : Stats_BaseRow
+	{
+		AdvancedButton header = StatsButton(type + "TabHeader", menu.transform, index * 150, 0, null);
+		EventTrigger trigger = header.gameObject.AddComponent<EventTrigger>();
+		StatsTrigger(trigger, EventTriggerType.Select, selected);
+		StatsTrigger(trigger, EventTriggerType.Deselect, menu.OnUnselectedTab);
+
+		StatsPanel_BaseController tab = StatsPart<StatsPanel_BaseController>(type + "Tab", menu.transform, -50);
+		tab.tabType = type;
+		tab.tabPlaceholder = header.GetComponent<Image>();
+		tab.tabNote = StatsPart<Image>("Note", header.transform, 0, typeof(Image));
+		tab.underline = StatsPart<RectTransform>("Underline", header.transform, -20).gameObject;
+		// the tab takes the focus on its rows, from where up reaches the headers and down the page buttons
+		tab.firstSelected = StatsPart<AdvancedSlider>("Rows", tab.transform, -200, typeof(Image));
+		tab.noProfilesAvailable = StatsPart<RectTransform>("NoProfilesAvailable", tab.transform, 0).gameObject;
+		tab.noStatsAvailable = StatsPart<RectTransform>("NoStatsAvailable", tab.transform, 0).gameObject;
+		tab.rowEven = Color.white;
+		tab.rowEmpty = Color.gray;
+
+		GameObject row = Host.CreatePrefab(type + "Row");
+		row.AddComponent<RectTransform>();
+		Stats_BaseRow columns = row.AddComponent<TRow>();
+		columns.background = row.AddComponent<Image>();
+		Text[] texts = new Text[6];
+		for (int i = 0; i < texts.Length; i++)
+		{
+			texts[i] = Host.CreatePrefab("Column" + (i + 1), row.transform).AddComponent<Text>();
+		}
+		columns.column1 = texts[0]; columns.column2 = texts[1]; columns.column3 = texts[2];
+		columns.column4 = texts[3]; columns.column5 = texts[4]; columns.column6 = texts[5];
+		tab.rowPrefab = row;
+
+		Type headerType = type == StatTabType.General ? typeof(GeneralStats_Header) : type == StatTabType.Player ? typeof(PlayerStats_Header)
+			: type == StatTabType.Accuracy ? typeof(CombatStats_Header) : type == StatTabType.Deaths ? typeof(DeathStats_Header) : typeof(HeadStats_Header);
+		Make("ColumnHeaders", tab.transform, headerType);
+		tab.gameObject.SetActive(false);
+		return tab;
+	}
+
+	static AdvancedButton StatsButton(string name, Transform parent, float x, float y, UnityAction click)
+	{
+		AdvancedButton button = StatsPart<AdvancedButton>(name, parent, y, typeof(Image));
+		button.transform.localPosition = new Vector3(x, y, 0);
+		if (click != null) button.onClick.AddListener(click);
+		return button;
+	}
+
+	static T StatsPart<T>(string name, Transform parent, float y, params Type[] more) where T : Component
+	{
+		GameObject go = Make(name, parent, typeof(RectTransform));
+		foreach (Type t in more) go.AddComponent(t);
+		go.transform.localPosition = new Vector3(0, y, 0);
+		return go.GetComponent<T>() ?? go.AddComponent<T>();
+	}
+
+	static void StatsTrigger(EventTrigger trigger, EventTriggerType type, UnityAction call)
+	{
+		EventTrigger.Entry entry = new EventTrigger.Entry { eventID = type };
+		entry.callback.AddListener(data => call());
+		trigger.triggers.Add(entry);
+	}
+}

@@ -1,0 +1,155 @@
+// The debug tools: the debug menu's buttons, the console window's filters, the debug levels per component
+using System.Linq;
+using Steamworks;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+public class DebugTests
+{
+	// A level with its match going and the debug tools shown
+	static PlayerManager LoadLevel()
+	{
+		Game.Reset();
+		Game.Load("EgyptianPyramid");
+		PlayerManager players = Object.FindObjectOfType<PlayerManager>();
+		Host.RunUntil(() => players.players.Count == 2 && players.players.TrueForAll(p => p.characterHealth.IsAlive()), 1200);
+		ShowDebug();
+		return players;
+	}
+
+	// F1 shows the debug tools, as the player does it
+	static void ShowDebug()
+	{
+		Input.SetKey(KeyCode.F1, true);
+		Host.RunFrame();
+		Input.SetKey(KeyCode.F1, false);
+	}
+
+	// A mouse click on the debug button or toggle labelled so
+	static void Click(string label)
+	{
+		GameObject target = GameObject.Find("GUI/DebugController").GetComponentsInChildren<Selectable>().Single(s => s.name == label).gameObject;
+		ExecuteEvents.Execute(target, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+		Host.RunFrame();
+	}
+
+	static GameObject Row(string message)
+	{
+		return GameObject.Find("GUI/DebugController/Console").GetComponentsInChildren<LogEntry_Data>(true).Single(r => r.messageText.text == message).gameObject;
+	}
+
+	[Fact]
+	public void TheKillButtonKillsThatPlayer()
+	{
+		PlayerManager players = LoadLevel();
+		PlayerController p1 = players.players.Single(p => p.playerNumber == PlayerNumber.P1);
+		PlayerController p2 = players.players.Single(p => p.playerNumber == PlayerNumber.P2);
+
+		Click("Kill P2");
+		Assert.False(p2.characterHealth.IsAlive());
+		Assert.True(p1.characterHealth.IsAlive());
+		Click("Kill all");
+		Assert.False(p1.characterHealth.IsAlive());
+	}
+
+	[Fact]
+	public void CameraButtonsShowThatCameraAndEscapeTheNormalOne()
+	{
+		LoadLevel();
+		CameraController cameras = Object.FindObjectOfType<CameraController>();
+
+		Click("Fly camera");
+		Assert.True(cameras.flyCamera.gameObject.activeInHierarchy);
+		Assert.False(cameras.mainCamera.gameObject.activeInHierarchy);
+		Click("Player camera");
+		Assert.True(cameras.playerCamera.gameObject.activeInHierarchy);
+		Assert.False(cameras.flyCamera.gameObject.activeInHierarchy);
+		Assert.StartsWith("CAM: Player", Object.FindObjectOfType<DebugMenu>().debugInfo.text);
+		Click("Turnaround camera");
+		Assert.True(cameras.playerTurnAroundCamera.gameObject.activeInHierarchy);
+
+		Input.SetKey(KeyCode.Escape, true);
+		Host.RunFrame();
+		Input.SetKey(KeyCode.Escape, false);
+		Assert.True(cameras.mainCamera.gameObject.activeInHierarchy);
+		Assert.False(cameras.playerTurnAroundCamera.gameObject.activeInHierarchy);
+	}
+
+	[Fact]
+	public void TeamMessageAndHideGuiButtonsReachTheMatch()
+	{
+		LoadLevel();
+		TeamMessageWindow[] windows = Object.FindObjectOfType<Announcements_CanvasController>().messageWindows;
+		Click("Team message Blue");
+		Click("Team message Blue");
+		Assert.Equal(TeamMessageType.AutoPass, windows[(int)TeamColor.Blue].row.GetCurrentMessage());
+
+		Click("Hide GUI");
+		GameObject gui = GameObject.FindGameObjectWithTag(Tags.GUI);
+		Assert.All(gui.GetComponentsInChildren<Text>(), t => Assert.False(t.enabled));
+		Assert.All(gui.GetComponentsInChildren<Image>(), i => Assert.False(i.enabled));
+	}
+
+	[Fact]
+	public void ALogLineReachesTheConsoleUnderItsFilter()
+	{
+		LoadLevel();
+		Debug.LogWarning("The head fell off the map");
+		Debug.Log("Round started");
+		Host.RunFrame();
+		Assert.True(Row("The head fell off the map").activeInHierarchy);
+		Assert.True(Row("Round started").activeInHierarchy);
+
+		Click("Warnings");
+		Assert.False(Row("The head fell off the map").activeInHierarchy);
+		Assert.True(Row("Round started").activeInHierarchy);
+	}
+
+	[Fact]
+	public void AComponentsDebugLevelBelowTheControllersHidesItsDrawing()
+	{
+		LoadLevel();
+		Object.FindObjectOfType<DebugController>().debugLevel = DebugLevel.Release;
+
+		Assert.Null(Explode(DebugLevel.Development));
+		Assert.NotNull(Explode(DebugLevel.Release));
+	}
+
+	// An explosion whose debug filter draws its blast sphere (OnBlowUp) at that level; the sphere it left, if any
+	static GameObject Explode(DebugLevel level)
+	{
+		GameObject go = Scenes.Make("Explosion", typeof(Explosion));
+		DebugComponentFilter filter = go.GetComponent<DebugComponentFilter>();
+		filter.source = go.GetComponent<Explosion>();
+		filter.debugLevel = level;
+		go.GetComponent<Explosion>().debugSphere = Host.CreatePrefab("BlastSphere");
+		Scenes.Activate(go);
+		Host.RunFrame();
+		filter.methodIdx = filter.availableMethods.FindIndex(m => m.Name == nameof(Explosion.OnBlowUp));
+		go.GetComponent<Explosion>().Explode(new Vector3(100, 0, 100));
+		Host.RunFrame();
+		return GameObject.Find("BlastSphere(Clone)");
+	}
+
+	[Fact]
+	public void ResetStatsAndAchievementsClearsTheSteamStatsAndAchievements()
+	{
+		LoadLevel();
+		SocialBridge social = GameManager.instance.socialClient.socialBridge;
+		for (int i = 0; i < 99; i++) social.IncPiesThrown();
+		Host.RunFrames(40);
+		SteamUserStats.GetStat("PiesThrown", out int thrown);
+		SteamUserStats.GetAchievement(AchievementType.ACH_SERIOUS_BAKER.ToString(), out bool baker);
+		Assert.Equal(99, thrown);
+		Assert.True(baker);
+
+		Click("Reset stats and achievements");
+		Host.RunFrames(40);
+		SteamUserStats.GetStat("PiesThrown", out thrown);
+		SteamUserStats.GetAchievement(AchievementType.ACH_SERIOUS_BAKER.ToString(), out baker);
+		Assert.Equal(0, thrown);
+		Assert.False(baker);
+	}
+}
