@@ -1,7 +1,8 @@
 // The start: does Unity's part and no more. Builds the game's first scene as Unity would load it (Scenes.cs),
 // then runs frames until Application.Quit() or a frame limit. Lines typed on standard input press buttons:
 // "0 SUBMIT" (or "0 9") presses that action for player 0 for one frame; "0 UIHorizontal -1" pushes that axis for
-// one frame; "type ANA" types into the selected text field; "wait 60" runs 60 frames first.
+// one frame; "type ANA" types into the selected text field; "key F1" presses a keyboard key for one frame;
+// "click Kill P2" clicks the active button of that name (the mouse); "wait 60" runs 60 frames first.
 // `dotnet run --project example -- Title` is a try that begins behind the licence guards: it builds the
 // services and that scene directly, as the tests do.
 using System;
@@ -40,6 +41,8 @@ public static class Program
 			Host.RunFrame();
 			foreach ((int player, string axis) in pushed) ReInput.Host.SetAxis(player, axis, 0f);
 			pushed.Clear();
+			foreach (KeyCode key in keys) Input.SetKey(key, false);
+			keys.Clear();
 			if (interactive) Thread.Sleep((int)(Host.FrameTime * 1000));
 		}
 		System.Console.WriteLine(Host.IsQuitting ? "The game quit." : "Frame limit reached.");
@@ -53,6 +56,7 @@ public static class Program
 	}
 
 	static readonly System.Collections.Generic.List<(int, string)> pushed = new System.Collections.Generic.List<(int, string)>();
+	static readonly System.Collections.Generic.List<KeyCode> keys = new System.Collections.Generic.List<KeyCode>();
 
 	// Applies one typed line; returns the frames to run before the next line
 	public static int Apply(string line)
@@ -67,6 +71,21 @@ public static class Program
 			GameObject selected = UnityEngine.EventSystems.EventSystem.current?.currentSelectedGameObject;
 			UnityEngine.UI.InputField field = selected != null ? selected.GetComponent<UnityEngine.UI.InputField>() : null;
 			if (field != null) field.text = parts[1];
+			return 1;
+		}
+		if (parts.Length == 2 && parts[0] == "key" && Enum.TryParse(parts[1], true, out KeyCode key))
+		{
+			Input.SetKey(key, true);
+			keys.Add(key);
+			return 1;
+		}
+		if (parts.Length > 1 && parts[0] == "click")
+		{
+			string name = line.Trim().Substring(6).Trim();
+			foreach (UnityEngine.UI.Button button in UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Button>())
+			{
+				if (button.name == name && button.IsInteractable()) { button.onClick.Invoke(); break; }
+			}
 			return 1;
 		}
 		if (parts.Length == 3 && int.TryParse(parts[0], out int axisPlayer) && float.TryParse(parts[2], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float value))

@@ -1,15 +1,39 @@
 // What a level holds for its CPU players: the board the AIDirector instantiates for each team, each team's waypoints
-// (to get away with the head and to protect its base), a patrol route and the ground the head is found on. AIChoices logs what each CPU player's
-// behaviour tree chose, so a try shows the AI's decisions.
+// (to get away with the head and to protect its base), a patrol route and the ground the head's point is found on;
+// the CPU levels' profiles. AIChoices logs what each CPU player's behaviour tree chose, so a try shows the decisions.
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 
 public static partial class Scenes
 {
-	// The match controller prefab's AIDirector gets its team board prefab
+	// The match controller prefab's AIDirector gets its team board prefab; the CPU levels get their profiles
 	public static void AIDirectorPrefab(GameObject matchController)
 	{
 		matchController.GetComponent<AIDirector>().boardPrefab = MatchPrefab("TeamBoard", typeof(MemoryBoard));
+		AIProfiles();
+	}
+
+	// Easy CPU players keep the profile's defaults (no dodging, jump or slide attacks, items or passes); Normal and Hard
+	// ones may do all a player does, each range the whole span the profile's slider allows
+	static void AIProfiles()
+	{
+		foreach (AIProfile profile in new[] { Assets.ai.normal, Assets.ai.hard })
+		{
+			foreach (FieldInfo f in typeof(AIProfile).GetFields())
+			{
+				MinMaxRangeAttribute span = f.GetCustomAttribute<MinMaxRangeAttribute>();
+				if (f.FieldType == typeof(bool))
+				{
+					f.SetValue(profile, true);
+				}
+				else if (span != null)
+				{
+					f.SetValue(profile, new MinMaxRange { rangeStart = span.minLimit, rangeEnd = span.maxLimit,
+						rangeStartSqr = span.minLimit * span.minLimit, rangeEndSqr = span.maxLimit * span.maxLimit });
+				}
+			}
+		}
 	}
 
 	// The level's AI points under its world, and the log of the CPU players' choices
@@ -49,7 +73,7 @@ public static partial class Scenes
 	}
 }
 
-// Logs each CPU player's newly chosen task: "AI Player P2 (FFA_BasicBehaviour): follow_target"
+// Logs each CPU player's newly chosen task: "AI Player_P2_Robot (FFA_BasicBehaviour): follow_target"
 public class AIChoices : MonoBehaviour
 {
 	readonly Dictionary<PlayerBaseBehaviour, string> last = new Dictionary<PlayerBaseBehaviour, string>();

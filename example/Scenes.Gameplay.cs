@@ -61,11 +61,19 @@ public static partial class Scenes
 		vfx.suicideFishTrail = Asset("SuicideFishTrail", typeof(ParticleSystemsColorHandler));
 		vfx.runningTrails = Asset("RunningTrails", typeof(CloneDestroyer));
 		vfx.shockwave = Asset("Shockwave", typeof(Shockwave));
+		vfx.skadiExplosion = Asset("SkadiExplosion");
+		Part("FreezingWave", vfx.skadiExplosion.transform, typeof(BoxCollider), typeof(SphereWave));
+		Filled(vfx.skadiExplosion);
+		vfx.namazuStumbleWave = Asset("NamazuStumbleWave", typeof(MeshCollider), typeof(StumbleWave));
+		// the gods' faces: the head reads a blend's end by the profile's name
+		Assets.anims.agyoAngry.name = "Agyo_Angry";
+		Assets.anims.bastetAngry.name = "Bastet_Angry";
 		ProjectorsList proj = Assets.proj;
 		proj.powerBar = Asset("PowerBar", typeof(PowerBar));
 		proj.playerIcon = Asset("PlayerIcon", typeof(PlayerIcon));
 		proj.pieProjector = Asset("PieProjector", typeof(PieProjectorController));
 		proj.circleProjector = Asset("CircleProjector", typeof(CharacterCircleProjectorController));
+		ItemAssets();
 	}
 
 	// The character: the components on the root, the model (tag PlayerModel) with its collider, body and Animator
@@ -103,6 +111,25 @@ public static partial class Scenes
 			("JumpAttack", typeof(JumpAttackBehaviour)), ("DodgeFront", typeof(DodgeBehaviour)), ("DodgeBack", typeof(DodgeBehaviour)),
 			("DodgeLeft", typeof(DodgeBehaviour)), ("DodgeRight", typeof(DodgeBehaviour)), ("Die", typeof(DieBehaviour)), ("Roll", typeof(RollBehaviour)),
 		}.ToDictionary(s => s.Item1, s => new[] { (StateMachineBehaviour)ScriptableObject.CreateInstance(s.Item2) });
+		// the controller's transitions: the base layer's moves, the upper body's attacks, throws and carrying
+		foreach (string state in new[] { "Idle", "Locomotion" })
+		{
+			foreach (string move in new[] { "JumpCharge", "SlideAttack", "Stumble", "Fall", "DodgeFront", "DodgeBack", "DodgeLeft", "DodgeRight" })
+			{
+				animator.transitions.Add((0, state, move, move));
+			}
+		}
+		animator.transitions.AddRange(new (int, string, string, string)[]
+		{
+			(0, null, "Die", "Die"), (0, null, "Roll", "Roll"), (0, "Respawn", null, "Idle"), (0, "JumpCharge", null, "Jump"),
+			(0, "Jump", "JumpAttack", "JumpAttack"), (0, "Jump", "Land", "Land"), (0, "Fall", "Land", "Land"), (0, "JumpAttack", "JumpAttackEnd", "Idle"),
+			(0, "Land", "JumpCharge", "JumpCharge"), (0, "Land", "Stumble", "Stumble"), (0, "Land", null, "Idle"), (0, "SlideAttack", null, "Idle"),
+			(0, "Stumble", null, "Idle"), (0, "DodgeFront", null, "Idle"), (0, "DodgeBack", null, "Idle"), (0, "DodgeLeft", null, "Idle"), (0, "DodgeRight", null, "Idle"),
+			(1, "Empty", "SlashAttack", "SlashAttack"), (1, "Empty", "ThrowItemCharge", "ThrowItemCharge"), (1, "Empty", "HoldingHead", "HoldingHead"),
+			(1, "Empty", "RaisingItem", "RaisingItem"), (1, "Empty", "Celebrating", "Celebrate"), (1, "SlashAttack", null, "Empty"),
+			(1, "ThrowItemCharge", "ThrowItemRelease", "ThrowItem"), (1, "ThrowItem", null, "Empty"), (1, "HoldingHead", "!HoldingHead", "Empty"),
+			(1, "RaisingItem", "!RaisingItem", "Empty"), (1, "Celebrate", "!Celebrating", "Empty"),
+		});
 		animator.Play("Idle", 0);
 		animator.Play("Empty", 1);
 
@@ -126,21 +153,43 @@ public static partial class Scenes
 		return Filled(root);
 	}
 
-	// A god's head: its HeadController and the head class of its type, a body to carry, throw and bob
+	// A god's head: its HeadController and the head class of its type, a body to carry, throw and bob, a model with the
+	// materials its power colours, and what its power spawns
 	public static GameObject HeadPrefab(HeadType type)
 	{
 		GameObject root = Host.CreatePrefab("Head_" + type);
-		foreach (Type t in new[] { typeof(Rigidbody), typeof(BoxCollider), typeof(BobUpDown), typeof(Restart), typeof(HeadController), Type.GetType(type + ", Assembly-CSharp"), typeof(UnityEngine.AI.NavMeshAgent), typeof(LocomotionHead) })
+		foreach (Type t in new[] { typeof(Rigidbody), typeof(BoxCollider), typeof(AudioSource), typeof(BobUpDown), typeof(Restart), typeof(BlendAnimator),
+			typeof(HeadController), Type.GetType(type + ", Assembly-CSharp"), typeof(UnityEngine.AI.NavMeshAgent), typeof(LocomotionHead) })
 		{
 			root.AddComponent(t);
 		}
+		GameObject model = Part("Model", root.transform, typeof(SkinnedMeshRenderer));
+		Renderer renderer = model.GetComponent<Renderer>();
+		renderer.materials = Enumerable.Range(0, 6).Select(i => new Material((Shader)null)).ToArray();
 		HeadController head = root.GetComponent<HeadController>();
 		head.head = root.GetComponent<Head>();
 		head.rigidbody = root.GetComponent<Rigidbody>();
 		head.collider = root.GetComponent<Collider>();
 		head.bobUpDown = root.GetComponent<BobUpDown>();
+		head.renderer = renderer;
 		head.basePoint = Part("BasePoint", root.transform).transform;
 		head.carryPoint = Part("CarryPoint", root.transform).transform;
+		switch (head.head)
+		{
+			case Agyo agyo: agyo.model = model.transform; agyo.fragmentedHeadPrefab = Asset("AgyoFragments", typeof(AgyoWave)); break;
+			case Badb badb: badb.crowPrefab = Asset("Crow", typeof(Crow)); badb.eyesRdr = badb.eggsRdr = renderer; break;
+			case Flag flag: flag.flagColors = flag.flagEmissions = Enumerable.Repeat(Color.white, 4).ToList(); flag.flagRenderer = flag.handleRenderer = renderer; break;
+			case Namazu _: root.AddComponent<NamazuWaveAttack>(); break;
+			case Skadi skadi:
+				// the face's controller: attached, the head charges (its state's behaviour starts the charge)
+				skadi.anim = Part("Face", model.transform, typeof(Animator)).GetComponent<Animator>();
+				skadi.anim.stateBehaviours["Charge"] = new StateMachineBehaviour[] { ScriptableObject.CreateInstance<HeadChargedBehaviour>() };
+				skadi.anim.transitions.Add((0, null, "Attach", "Charge"));
+				skadi.anim.transitions.Add((0, "Charge", "Detach", "Idle"));
+				break;
+			case Tezcatlipoca tezca: tezca.smokeEffectPrefab = Asset("SmokeWall", typeof(ParticleLoopController)); break;
+			case Zeus zeus: zeus.emissiveRenderers = new System.Collections.Generic.List<Renderer> { renderer }; zeus.shinyMaterial = new Material((Shader)null); break;
+		}
 		return Filled(root);
 	}
 

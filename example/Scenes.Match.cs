@@ -17,7 +17,6 @@ public static partial class Scenes
 	public static void Vulcano() => Level("Vulcano");
 	public static void AztecPyramid() => Level("AztecPyramid");
 	public static void SwitchPlinth() => Level("SwitchPlinth");
-	public static void TreasureRoom() => Level("TreasureRoom");
 
 	// A playable level: the scene controller with its spawner, the world, the cameras and the GUI canvases, under one root
 	// so that each Awake finds the others as in a loaded Unity scene
@@ -38,6 +37,7 @@ public static partial class Scenes
 		}
 		Make("DeathArea", world.transform, typeof(BoxCollider), typeof(DeathArea)).GetComponent<Collider>().isTrigger = true;
 		AIPoints(world.transform);
+		LevelParts(name, world.transform);
 
 		GameObject cameras = Make("Cameras", root, typeof(CameraController));
 		GameObject main = Make("MainCamera", cameras.transform, typeof(Camera), typeof(MidPointCamera), typeof(CameraShake),
@@ -49,13 +49,20 @@ public static partial class Scenes
 		gui.tag = Tags.GUI;
 		GameObject announcements = Make("Announcements", gui.transform, typeof(Announcements_CanvasController), typeof(EndTimerController));
 		announcements.tag = Tags.ANNOUNCEMENTS;
+		Announcements_CanvasController a = announcements.GetComponent<Announcements_CanvasController>();
+		a.placeholderTopBounce = Eased("TopBounce", announcements.transform, typeof(TMPro.TextMeshProUGUI)).GetComponent<TMPro.TextMeshProUGUI>();
+		a.placeholderTopSliding = Eased("TopSliding", announcements.transform, typeof(TMPro.TextMeshProUGUI)).GetComponent<TMPro.TextMeshProUGUI>();
+		a.placeholderMidScale = Eased("MidScale", announcements.transform, typeof(TMPro.TextMeshProUGUI)).GetComponent<TMPro.TextMeshProUGUI>();
+		a.placeholderBot = Eased("Bot", announcements.transform, typeof(TMPro.TextMeshProUGUI)).GetComponent<TMPro.TextMeshProUGUI>();
+		a.scorePanel = Eased("ScorePanel", announcements.transform);
+		a.winBannerPanel = Eased("WinBanner", announcements.transform);
 		Make("StartTimer", gui.transform, typeof(StartTimer_CanvasController));
 		Make("IntroEffects", gui.transform, typeof(IntroEffects_CanvasController)).tag = Tags.INTRO_EFFECTS;
 		Make("MatchInfoPanel", Make("MatchInfo", gui.transform, typeof(MatchInfoController)).transform, typeof(MatchInfoPanelController));
 		Results_CanvasController results = Make("Results", gui.transform, typeof(Results_CanvasController)).GetComponent<Results_CanvasController>();
 		results.playerPanels = Make("PlayerPanels", results.transform);
 		results.playerResultsPanels = new List<PlayerResults_PanelController>();
-		results.buttonsPanel = Make("Buttons", results.transform, typeof(EasingController));
+		results.buttonsPanel = Make("Buttons", results.transform, typeof(RectTransform), typeof(EasingController));
 		results.easingButtonsPanel = results.buttonsPanel.GetComponent<EasingController>();
 		results.replayButton = Action(results.buttonsPanel, "Replay", "UISubmit", "PAU_RSM", results.OnClickReplay);
 		results.levelSelectButton = Action(results.buttonsPanel, "LevelSelect", "UICancel", "PAU_LSC", results.OnClickMatchSettings);
@@ -67,21 +74,33 @@ public static partial class Scenes
 			{
 				Make(part.Name, card.transform, part).SetActive(part == typeof(IconTextTuple));
 			}
-			card.SetActive(false);
 			results.playerResultsPanels.Add(card.GetComponent<PlayerResults_PanelController>());
+			ResultsCard(card.GetComponent<PlayerResults_PanelController>());
 		}
-		results.playerPanels.SetActive(false);
 		results.buttonsPanel.SetActive(false);
 		GameObject pause = Make("Pause", gui.transform, typeof(Pause_CanvasController));
 		foreach (Type panel in new[] { typeof(PauseMain_PanelController), typeof(MatchSettingsOverlay_PanelController),
 			typeof(NextTrialOverlay_PanelController), typeof(RestartMatchOverlay_PanelController), typeof(RestartPointOverlay_PanelController),
 			typeof(ReturnToTitleOverlay_PanelController), typeof(RestartTrialOverlay_PanelController), typeof(TrialSelectOverlay_PanelController) })
 		{
-			Panel(pause, panel.Name, panel);
+			GameObject p = Panel(pause, panel.Name, panel);
+			foreach (string choice in new[] { "Confirm", "Cancel" }.Where(c => panel.GetMethod("OnClick" + c) != null))
+			{
+				Button(p, choice, choice == "Confirm" ? 0 : 1, (UnityEngine.Events.UnityAction)Delegate.CreateDelegate(typeof(UnityEngine.Events.UnityAction), p.GetComponent(panel), "OnClick" + choice));
+			}
 		}
-		pause.GetComponent<Pause_CanvasController>().optionsPanel = Options(pause, pause.GetComponent<Pause_CanvasController>().ReturnToPauseMenuFromOptions);
+		Pause_CanvasController pauseCanvas = pause.GetComponent<Pause_CanvasController>();
+		PauseMain_PanelController pauseMain = pause.GetComponentInChildren<PauseMain_PanelController>(true);
+		pauseMain.firstSelected = Button(pauseMain.gameObject, "Resume", 0, pauseCanvas.OnClickResume);
+		pauseMain.restartPoint = Button(pauseMain.gameObject, "RestartPoint", 1, pauseCanvas.OnClickRestartPoint).gameObject;
+		pauseMain.restartMatch = Button(pauseMain.gameObject, "RestartMatch", 2, pauseCanvas.OnClickRestartMatch).gameObject;
+		Button(pauseMain.gameObject, "PauseOptions", 3, pauseCanvas.OnClickOptions);
+		pauseMain.levelSelect = Button(pauseMain.gameObject, "PauseLevelSelect", 4, pauseCanvas.OnClickMatchSettings).gameObject;
+		Button(pauseMain.gameObject, "TitleScreen", 5, pauseCanvas.OnClickTitleScreen);
+		pauseCanvas.optionsPanel = Options(pause, pauseCanvas.ReturnToPauseMenuFromOptions);
 		DebugTools(gui.transform);
 
+		levelParts?.Invoke(gui.transform);
 		Activate(level, go =>
 		{
 			scene.GetComponent<SceneController>().sceneType = SceneType.Playable;
@@ -93,11 +112,16 @@ public static partial class Scenes
 			d.projectors = world.transform.Find("projectors"); d.props = world.transform.Find("props");
 			cameras.GetComponent<CameraController>().mainCamera = main.GetComponent<Camera>();
 			cameras.GetComponent<CameraController>().followablePrefab = FollowablePrefab();
-			Announcements_CanvasController a = announcements.GetComponent<Announcements_CanvasController>();
 			a.messageWindows = Parts<TeamMessageWindow>(announcements.transform, "MessageWindow", typeof(TMPro.TextMeshProUGUI), typeof(TeamMessageRow));
 			a.placeholdersScores = Parts<TMPro.TextMeshProUGUI>(announcements.transform, "Score");
 			FixEasings(go);
 		});
+	}
+
+	// A UI part that eases in and out (the RectTransform the EasingController moves)
+	static GameObject Eased(string name, Transform parent, params Type[] with)
+	{
+		return Make(name, parent, new[] { typeof(RectTransform), typeof(EasingController) }.Concat(with).ToArray());
 	}
 
 	// One part for each team, each under its own panel
@@ -181,7 +205,12 @@ public static partial class Scenes
 			{ MatchType.CTH, typeof(MatchController_CTH) }, { MatchType.KOH, typeof(MatchController_KOH) },
 			{ MatchType.LMS, typeof(MatchController_LMS) }, { MatchType.HHS, typeof(MatchController_HHS) },
 		};
-		GameObject hud = MatchPrefab("HUD", typeof(HUDController));
+		GameObject hud = HUD("HUD");
+		GameObject hud2 = HUD("HUD_HeadMeter");
+		HeadMeter_EasingAnimator meter = MatchPrefab("HeadMeter", hud2.transform, typeof(RectTransform), typeof(EasingController), typeof(HeadMeter_EasingAnimator)).GetComponent<HeadMeter_EasingAnimator>();
+		meter.ecController = meter.GetComponent<EasingController>();
+		meter.ecController.targetToAnimate = meter.gameObject;
+		meter.headMeters = new[] { MatchPrefab("Meter", meter.transform, typeof(HeadMeter_Controller)).GetComponent<HeadMeter_Controller>() };
 		foreach (MatchTypeSetup setup in db.matchTypes.matchTypes)
 		{
 			if (controllers.TryGetValue(setup.type, out Type controller))
@@ -191,7 +220,7 @@ public static partial class Scenes
 				AIDirectorPrefab(setup.matchControllerPrefab);
 			}
 			setup.hudPrefab = hud;
-			setup.hud2Prefab = hud;
+			setup.hud2Prefab = setup.type == MatchType.KOH ? hud2 : hud;
 		}
 
 		GameObject intro = MatchPrefab("IntroCutscene", typeof(CutsceneController));
@@ -207,6 +236,7 @@ public static partial class Scenes
 		foreach (TeamColor color in new[] { TeamColor.Red, TeamColor.Blue, TeamColor.Green, TeamColor.Yellow })
 		{
 			GameObject plinth = MatchPrefab("Base_" + color, bases.transform);
+			plinth.transform.position = new Vector3((int)color % 2 == 0 ? -10f : 10f, 0f, (int)color / 2 * 6f); // each team's side, as its spawns
 			MatchPrefab("Base", plinth.transform, typeof(BoxCollider), typeof(Base), typeof(BaseBehaviour)).GetComponent<Base>().teamColor = color;
 			MatchPrefab("MountedHead", plinth.transform, typeof(BobUpDown), typeof(MountedHead));
 		}
@@ -229,6 +259,20 @@ public static partial class Scenes
 			level.KOHSpawnData = SpawnData("KOH");
 			level.FFASpawnData = SpawnData("FFA");
 		}
+	}
+
+	// The HUD: a banner for each team, shown for the teams that play
+	static GameObject HUD(string name)
+	{
+		GameObject hud = MatchPrefab(name, typeof(HUDController));
+		hud.GetComponent<HUDController>().banners = Enumerable.Range(0, 4).Select(i =>
+		{
+			GameObject banner = MatchPrefab("Banner" + (TeamColor)i, hud.transform, typeof(RectTransform), typeof(EasingController), typeof(Banner_PanelController));
+			banner.GetComponent<Banner_PanelController>().teamColor = (TeamColor)i;
+			banner.GetComponent<EasingController>().targetToAnimate = banner;
+			return banner.GetComponent<EasingController>();
+		}).ToArray();
+		return hud;
 	}
 
 	// Sound: every clip profile of the Assets lists holds a blank clip, played through a prefab with an AudioSource

@@ -3,7 +3,10 @@
 // next/previous one), the page buttons above them ("0 1" from the headers; submit on "NextPage"/"PrevPage" turns the
 // page), the general/session switch and back above those, and the eight content rows below, where a tab puts the focus
 // ("0 1" from there reaches the headers). A tab fills the rows from its row prefab, eight profiles (or session players) a page.
+// Also each player's card on a level's results screen (submit "0 SUBMIT" goes from the titles to the match stats, "0 UIHorizontal 1"
+// turns their page, submit again: ready). Both log what they show (ShownLog).
 using System;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -41,8 +44,42 @@ public static partial class Scenes
 			tabs[i].nextButton = tabs[(i + 1) % tabs.Length].tabPlaceholder.GetComponent<AdvancedButton>();
 		}
 		StatsButton("Back", menu.transform, 150, 200, menu.OnClickCancel);
+		menu.gameObject.AddComponent<ShownLog>();
 		menu.gameObject.SetActive(false);
 		return menu;
+	}
+
+	// A player's card on the results screen, as the level builds it (the results, match stats and ready cards and a tuple
+	// under it): its own name and number tuples and cards; the results card with kills, deaths, points, suicides and three
+	// titles, accepted by submit; the match stats card with its page selector and seven stats a page, submit to go on,
+	// cancel to go back; a ribbon for each team's ready card
+	static void ResultsCard(PlayerResults_PanelController card)
+	{
+		card.playerNameTuple = card.GetComponentInChildren<IconTextTuple>(true);
+		card.playerNumberTuple = Make("Number", card.transform, typeof(IconTextTuple)).GetComponent<IconTextTuple>();
+		card.matchResultsCard = card.GetComponentInChildren<MatchResultsCardController>(true);
+		card.matchStatsCard = card.GetComponentInChildren<MatchStatsCardController>(true);
+		card.matchReadyCard = card.GetComponentInChildren<MatchReadyCardController>(true);
+
+		MatchResultsCardController results = card.matchResultsCard;
+		IconTextTuple[] tuples = new[] { "Deaths", "Kills", "Points", "Suicides", "Title1", "Title2", "Title3" }
+			.Select(n => Make(n, results.transform, typeof(IconTextTuple)).GetComponent<IconTextTuple>()).ToArray();
+		results.deathsTuple = tuples[0]; results.killsTuple = tuples[1]; results.pointsTuple = tuples[2]; results.suicidesTuple = tuples[3];
+		results.titles = tuples.Skip(4).ToArray();
+		results.acceptButton = Action(results.gameObject, "Accept", "UISubmit", "", card.OnConfirmMatchResults);
+
+		MatchStatsCardController stats = card.matchStatsCard;
+		stats.panelController = card;
+		stats.pageSelector = Make("Page", stats.transform, typeof(PrevNextSelectorStatsPage)).GetComponent<PrevNextSelectorStatsPage>();
+		stats.statTuples = Enumerable.Range(1, 7).Select(i => Make("Stat" + i, stats.transform, typeof(KeyValueTuple)).GetComponent<KeyValueTuple>()).ToArray();
+		stats.acceptButton = Action(stats.gameObject, "Accept", "UISubmit", "", card.OnConfirmMatchStats);
+		stats.backButton = Action(stats.gameObject, "Back", "UICancel", "", card.OnBackFromMatchStats);
+
+		card.gameObject.AddComponent<ShownLog>();
+		foreach (TeamSetup team in Database.instance.teams.teams.Where(t => t.resultsRibbons == null || t.resultsRibbons.Length == 0))
+		{
+			team.resultsRibbons = new[] { new Sprite { name = "ribbon" } };
+		}
 	}
 
 	// A tab: its header (selecting it shows the tab), the tab itself with its column headers and row prefab
@@ -106,5 +143,27 @@ public static partial class Scenes
 		EventTrigger.Entry entry = new EventTrigger.Entry { eventID = type };
 		entry.callback.AddListener(data => call());
 		trigger.triggers.Add(entry);
+	}
+}
+
+// Logs what a stats screen shows each time it changes, for a try to read: the stats menu's rows ("StatsPanel: P1 | 1 | 0 | 0%
+// ..."), a results card's tuples (deaths, kills, points, titles, name) or its match stats ("Kills 1"); a change is logged once
+// it has held a frame (rows replaced in a frame are gone the next)
+public class ShownLog : MonoBehaviour
+{
+	string last = "", seen = "";
+
+	void LateUpdate()
+	{
+		string shown = string.Join(" / ", GetComponentsInChildren<Stats_BaseRow>()
+			.Select(r => string.Join(" | ", new[] { r.column1, r.column2, r.column3, r.column4, r.column5, r.column6 }.Select(t => t.text).Where(t => t != "")))
+			.Concat(GetComponentsInChildren<IconTextTuple>().Select(t => t.text.text))
+			.Concat(GetComponentsInChildren<KeyValueTuple>().Where(t => t.key.text != "").Select(t => t.key.text + " " + t.value.text)));
+		if (shown == seen && shown != last)
+		{
+			last = shown;
+			Debug.Log(name + ": " + shown);
+		}
+		seen = shown;
 	}
 }

@@ -106,9 +106,9 @@ public static partial class Scenes
 			tabs[i].nextButton = i < names.Length - 1 ? headers[i + 1] : null;
 			Rows(tabs[i]);
 		}
-		options.applyResolutionButton = Action(panel, "ApplyResolution", "UIStart", "OPT_RES", tabs[2].GetComponent<DisplayTabController>().ApplyResolutionChanges);
+		options.applyResolutionButton = Action(panel, "ApplyResolution", "UIStart", "OPT_APL", tabs[2].GetComponent<DisplayTabController>().ApplyResolutionChanges);
 		options.backButton = Action(panel, "Back", "UICancel", "COM_BCK", back);
-		options.defaultButton = Action(panel, "Default", "RestoreDefaults", "OPT_CAM_DEF", options.OnClickRestore);
+		options.defaultButton = Action(panel, "Default", "RestoreDefaults", "OPT_DEF", options.OnClickRestore);
 		options.creditsButton = null;
 		return options;
 	}
@@ -124,8 +124,8 @@ public static partial class Scenes
 			slider.maxValue = slider is ShadowDistanceSelector ? 100 : slider is AdvancedSlider ? 1 : 10;
 			if (slider is OnOffSelector onOff)
 			{
-				onOff.txtKeyOff = "OPT_VSY_DSY";
-				onOff.txtKeyOn = "OPT_PRT_HIG";
+				onOff.txtKeyOff = "COM_OFF";
+				onOff.txtKeyOn = "COM_ONN";
 			}
 			f.SetValue(tab, slider);
 			MethodInfo changed = tab.GetType().GetMethod("On" + f.Name.Substring(3) + "Changed");

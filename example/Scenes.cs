@@ -57,6 +57,7 @@ public static partial class Scenes
 		{
 			FillSetups(setup);
 		}
+		TrialsData(db);
 		Transitions(gm);
 		Activate(gm, go => { go.transform.Find("FPSCounter").gameObject.SetActive(false); MatchProfile(go.GetComponent<MatchDefaultSettings>().settingsProfile); });
 		Activate(Make("LoadingSceneManager", typeof(LoadingSceneManager)));
@@ -71,9 +72,16 @@ public static partial class Scenes
 		Activate(canvas, go => { couch.SetActive(false); FixEasings(go); });
 	}
 
+	// The loading screen, kept under the LoadingSceneManager until the level has loaded (the services keep one already)
 	public static void Loading()
 	{
-		Activate(Make("LoadingSceneManager", typeof(LoadingSceneManager)));
+		LoadingSceneManager kept = UnityEngine.Object.FindObjectOfType<LoadingSceneManager>();
+		GameObject manager = kept != null ? kept.gameObject : Activate(Make("LoadingSceneManager", typeof(LoadingSceneManager)));
+		GameObject canvas = Activate(Canvas("Loading", typeof(UILoadingMatchController)), go => go.GetComponent<UILoadingMatchController>().loadingCanvas = go);
+		canvas.transform.SetParent(manager.transform, false);
+		MatchSettings match = MatchSettings.instance;
+		Debug.Log("Loading " + match.levelSetup?.type + ": " + match.matchType + ", " + match.playerSetups.Count + " players in " + match.teams.GetTeamsWithPlayers().Count
+			+ " teams, " + match.rounds + " rounds of " + match.winScore + " points, " + match.roundTime + ", head " + match.headSetup?.type);
 	}
 
 	// ---- Unity's part: objects, serialized values, activation
@@ -175,13 +183,14 @@ public static partial class Scenes
 		foreach (FieldInfo f in setup.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
 		{
 			Type item = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.IsGenericType ? f.FieldType.GetGenericArguments()[0] : null;
-			FieldInfo key = item?.GetFields().FirstOrDefault(k => k.FieldType.IsEnum || k.Name == "playerId");
+			FieldInfo key = item?.GetFields().OrderBy(k => k.Name.EndsWith("familyType") ? 1 : 0).FirstOrDefault(k => k.FieldType.IsEnum || k.Name == "playerId");
 			if (key == null)
 			{
 				continue;
 			}
 			IList values = key.FieldType.IsEnum ? Enum.GetValues(key.FieldType) : Enumerable.Range(0, GameManager.MAX_PLAYERS).ToList();
 			IList list = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(item));
+			List<string> codes = new List<string>();
 			foreach (object value in values)
 			{
 				string name = value.ToString();
@@ -193,6 +202,7 @@ public static partial class Scenes
 				Serialize(entry, setup.gameObject, 1);
 				key.SetValue(entry, value);
 				item.GetField("name")?.SetValue(entry, name);
+				TextIds(entry, name, codes);
 				list.Add(entry);
 			}
 			if (f.FieldType.IsArray)
@@ -206,6 +216,36 @@ public static partial class Scenes
 				f.SetValue(setup, list);
 			}
 		}
+	}
+
+	// The entry's text ids in the game's style: a head's localizationId is its code (TextManager adds "HED_NAM_"/"HED_DSC_"),
+	// the others are group, part and code, as "LVL_NAM_VLC" for the Vulcano level's nameTextId
+	static void TextIds(object entry, string name, List<string> codes)
+	{
+		string code = null;
+		foreach (FieldInfo f in entry.GetType().GetFields().Where(f => f.FieldType == typeof(string) && f.Name.EndsWith("Id")))
+		{
+			if (code == null) codes.Add(code = Code(name, codes));
+			string part = f.Name.StartsWith("name") ? "NAM" : f.Name.StartsWith("title") ? "TIT" : "DSC";
+			f.SetValue(entry, f.Name == "localizationId" ? code : Code(entry.GetType().Name.Replace("Setup", ""), null) + "_" + part + "_" + code);
+		}
+	}
+
+	// Three letters for a name: its words' initials, then the last word without its vowels from the end ("DoubleKills" DKL,
+	// "Vulcano" VLC, "Zeus" ZES),
+	// a number added where another name of the list has them already
+	static string Code(string name, List<string> used)
+	{
+		string digits = new string(name.Reverse().TakeWhile(char.IsDigit).Reverse().ToArray());
+		string[] words = System.Text.RegularExpressions.Regex.Split(name.Substring(0, name.Length - digits.Length), "(?<!^)(?=[A-Z])");
+		string last = words[words.Length - 1];
+		for (int i = last.Length - 1; i > 0 && last.Length + words.Length > 4; i--)
+		{
+			if ("aeiou".IndexOf(last[i]) >= 0) last = last.Remove(i, 1);
+		}
+		string code = new string(words.Take(words.Length - 1).Select(w => w[0]).Concat(last).Take(3).ToArray()).ToUpper();
+		for (int n = 2; used != null && used.Contains(code + digits); n++) code = code.Substring(0, 3) + n;
+		return code + digits;
 	}
 
 	// Rewired action id for a typed name: the game's own action constants, or a number; -1 for another name

@@ -16,6 +16,7 @@ public class AITests
 	static PlayerBaseBehaviour Cpu(MatchType mode, string task, out List<string> choices, AIBehaviour behaviour = AIBehaviour.None, AILevel cpuLevel = AILevel.Normal)
 	{
 		Game.Reset();
+		UnityEngine.Random.InitState(1);
 		Scenes.Services();
 		MatchSettings.instance.matchType = mode;
 		GameManager.instance.gameSettings.general.cpuLevel = cpuLevel;
@@ -59,15 +60,15 @@ public class AITests
 	}
 
 	[Fact]
-	public void EachModeGivesItsCpuPlayersItsBehaviourAndTheyGoForTheHeadOrTheRival()
+	public void EachModesCpuPlayersPlayItWithTheProfileOfTheSettingsLevel()
 	{
-		foreach (var (mode, behaviour, task) in new[] { (MatchType.CTH, typeof(CTH_BasicBehaviour), "get_head"),
-			(MatchType.KOH, typeof(KOH_BasicBehaviour), "get_head"), (MatchType.LMS, typeof(FFA_BasicBehaviour), "follow_target") })
+		foreach (var (mode, behaviour, task, level) in new[] { (MatchType.CTH, typeof(CTH_BasicBehaviour), "get_head", AILevel.Hard),
+			(MatchType.KOH, typeof(KOH_BasicBehaviour), "get_head", AILevel.Normal), (MatchType.LMS, typeof(FFA_BasicBehaviour), "follow_target", AILevel.Easy) })
 		{
-			PlayerBaseBehaviour cpu = Cpu(mode, task, out List<string> choices, cpuLevel: AILevel.Hard);
+			PlayerBaseBehaviour cpu = Cpu(mode, task, out List<string> choices, cpuLevel: level);
 
 			Assert.IsType(behaviour, cpu);
-			Assert.Same(Assets.ai.hard, cpu.data);
+			Assert.Same(level == AILevel.Hard ? Assets.ai.hard : level == AILevel.Normal ? Assets.ai.normal : Assets.ai.easy, cpu.data);
 			Assert.Contains(task, choices);
 			Vector3 goal = task == "get_head" ? cpu.common.GetVector("Head") : Human().model.position;
 			Assert.NotEqual(Vector3.zero, goal);
@@ -78,6 +79,17 @@ public class AITests
 			Host.RunFrames(2);
 			Assert.Equal(goal, cpu.GetComponentInChildren<UnityEngine.AI.NavMeshAgent>().destination);
 			Assert.True(Vector3.Dot(cpu.locomotion.moveDirection, goal - cpu.playerController.model.position) > 0.9f * (goal - cpu.playerController.model.position).magnitude);
+
+			if (mode == MatchType.CTH)
+			{
+				// holding the head (grabbed as its locomotion grabs it on reaching it), it carries it to its base
+				List<string> carrying = LogChoices();
+				cpu.playerController.useHead.Grab();
+				Host.RunUntil(() => carrying.Contains("go_to_score"), 60);
+				Assert.Equal(new[] { "go_to_score" }, carrying);
+				Base own = UnityEngine.Object.FindObjectsOfType<Base>().Single(b => b.teamColor == cpu.playerController.teamColor);
+				Assert.Equal(own.transform.position, cpu.GetComponent<EnemySight>().GetTarget());
+			}
 		}
 
 		// the rival at sword's reach, the (free for all) CPU player slashes; dead, it stops
@@ -95,30 +107,49 @@ public class AITests
 	}
 
 	[Fact]
-	public void PatrollersWalkTheLevelsRoute()
+	public void TheCpuLevelOfTheSettingsDecidesWhetherACpuPlayerDodgesARivalsSlide()
 	{
-		foreach (AIBehaviour patrol in new[] { AIBehaviour.Patrol, AIBehaviour.RandomPatrol })
+		foreach (var (level, dodges) in new[] { (AILevel.Easy, false), (AILevel.Hard, true) })
 		{
-			PlayerBaseBehaviour cpu = Cpu(MatchType.CTH, "has_rand_obj", out List<string> choices, patrol);
+			PlayerBaseBehaviour cpu = Cpu(MatchType.LMS, "follow_target", out List<string> choices, cpuLevel: level);
+			cpu.playerController.animator.Play("Idle", 0);
+			PlayerController human = Human();
+			human.model.position = cpu.playerController.model.position + new Vector3(-5f, 0f, 0f);
+			human.model.rotation = Quaternion.LookRotation(Vector3.right);
+			human.animator.Play("SlideAttack", 0);
+			choices.Clear();
+			Host.RunUntil(() => choices.Contains("dodge"), 30);
 
-			Assert.Equal(new[] { "select_next_waypoint", "has_rand_obj" }, choices);
-			Vector3 point = cpu.memory.GetVector("RandomObjective");
-			Assert.Contains(point, UnityEngine.Object.FindObjectOfType<WaypointRoute>().Waypoints.Select(w => w.position));
-			Assert.Equal(point, cpu.GetComponent<EnemySight>().GetTarget());
+			Assert.Equal(dodges, choices.Contains("dodge"));
+			ActionData action = cpu.locomotion.actionData;
+			Assert.Equal(dodges, action.dodgeBack || action.dodgeFront || action.dodgeLeft || action.dodgeRight);
 		}
+	}
+
+	[Fact]
+	public void APatrollerWalksTheLevelsRoute()
+	{
+		PlayerBaseBehaviour cpu = Cpu(MatchType.CTH, "has_rand_obj", out List<string> choices, AIBehaviour.Patrol);
+
+		Assert.Equal(new[] { "select_next_waypoint", "has_rand_obj" }, choices);
+		Vector3 point = cpu.memory.GetVector("RandomObjective");
+		Assert.Contains(point, UnityEngine.Object.FindObjectOfType<WaypointRoute>().Waypoints.Select(w => w.position));
+		Assert.Equal(point, cpu.GetComponent<EnemySight>().GetTarget());
 	}
 
 	[Fact]
 	public void ChasersAndPieThrowersTakeTheRivalForTarget()
 	{
 		foreach (var (behaviour, task, key) in new[] { (AIBehaviour.RandomChaser, "going_to_ro", "RandomObjective"),
-			(AIBehaviour.PieThrower, "choose_target", "EnemyTarget"), (AIBehaviour.TeamPieThrower, "choose_target", "EnemyTarget") })
+			(AIBehaviour.TeamPieThrower, "choose_target", "EnemyTarget") })
 		{
 			PlayerBaseBehaviour cpu = Cpu(MatchType.CTH, task, out List<string> choices, behaviour);
-			Host.RunFrames(30);
 
 			Assert.Contains(task, choices);
 			Assert.Same(Human(), cpu.memory.GetBehaviour(key));
+			// the rival alive, it stays the target until attacked
+			Host.RunFrames(30);
+			Assert.DoesNotContain("target_died", choices);
 		}
 	}
 

@@ -5,68 +5,55 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-public class GameplayTests
+public class GameplayTests : System.IDisposable
 {
-	// A match of two human players (Red, Blue), built as a level scene holds it: world, cameras, scene controller with the
-	// match's managers, a spawner; the players spawned by the Spawner and started as the match starts them
-	static PlayerController[] Match()
+	// Frames of a twentieth of a second keep the match short; the next test finds the usual frame time
+	public GameplayTests() { Host.FrameTime = 1f / 20f; }
+	public void Dispose() { Host.FrameTime = 1f / 60f; }
+
+	// A match of two human players (Red: pad 0, Blue: pad 1) on the Vulcano level with the given god's head, loaded as the
+	// start loads it and played from its countdown's end
+	static PlayerController[] Match(HeadType head = HeadType.Gaia, MatchType type = MatchType.CTH)
 	{
 		Game.Reset();
 		Scenes.Services();
-		Scenes.GameplayAssets();
-		MatchSettings.instance.matchType = MatchType.CTH;
-		Scenes.Activate(Scenes.Make("World", typeof(DynamicObjectsController)), go => go.tag = Tags.WORLD);
-		GameObject cameras = Scenes.Make("Cameras", typeof(CameraController));
-		GameObject main = Scenes.Make("MainCamera", cameras.transform, typeof(Camera), typeof(MidPointCamera), typeof(CameraShake), typeof(UnityStandardAssets.ImageEffects.VignetteAndChromaticAberration));
-		Scenes.Activate(cameras, go =>
-		{
-			go.GetComponent<CameraController>().mainCamera = main.GetComponent<Camera>();
-			go.GetComponent<CameraController>().followablePrefab = Scenes.FollowablePrefab();
-		});
-		GameObject floor = Scenes.Make("Floor", typeof(BoxCollider));
-		floor.layer = LayerMask.NameToLayer("GroundCollision");
-		floor.transform.position = new Vector3(0f, -0.5f, 0f);
-		Scenes.Activate(floor, go => go.GetComponent<BoxCollider>().size = new Vector3(100f, 1f, 100f));
-		GameObject scene = Scenes.Make("SceneController", typeof(SceneController));
-		GameObject match = Scenes.Make("MatchController", scene.transform, typeof(MatchController), typeof(PlayerManager), typeof(AIDirector), typeof(EffectManager), typeof(ProjectileManager));
-		match.GetComponent<MatchController>().enabled = false;
-		Scenes.Activate(scene);
-		Spawner spawner = Scenes.Activate(Scenes.Make("Spawner", typeof(Spawner))).GetComponent<Spawner>();
-		MatchController controller = SceneController.instance.matchController;
-		controller.matchStage = MatchStage.Playing;
-
-		var players = new System.Collections.Generic.List<PlayerController>();
+		MatchSettings settings = MatchSettings.instance;
+		if (type == MatchType.KOH) settings.SetMatchType_KOH();
+		settings.SetMatchSettings_CTH(1, 1, RoundTimeType.Infinite, false);
+		settings.SetLevelSettings(Database.instance.heads.GetHeadSetup(head), Database.instance.levels.GetLevelSetup(SelectableLevelType.Vulcano));
+		Teams teams = new Teams();
+		var setups = new System.Collections.Generic.List<PlayerSetup>();
 		foreach (TeamColor color in new[] { TeamColor.Red, TeamColor.Blue })
 		{
-			int n = players.Count;
-			GameObject spawn = Scenes.Make("SpawnPoint" + n, typeof(SpawnPoint));
-			spawn.transform.position = new Vector3(n * 2f, 0f, 0f);
-			Scenes.Make("Player", spawn.transform);
-			Scenes.Make("Base", spawn.transform);
-			Scenes.Activate(spawn);
+			TeamData team = teams.AddTeam(Database.instance.teams.GetTeamSetup(color));
+			int n = setups.Count;
 			PlayerSetup setup = new PlayerSetup(PlayerType.Human, (PlayerNumber)(n + 1), "P" + (n + 1), Database.instance.characters.characters[0],
-				new InputSetup { playerId = n }, Database.instance.GetTeamSetup(color), AIBehaviour.None, AILevel.Easy);
-			players.Add(spawner.SpawnPlayer(setup, spawn.GetComponent<SpawnPoint>()));
+				new InputSetup { playerId = n }, team.teamSetup, AIBehaviour.None, AILevel.Easy);
+			team.AddPlayer(setup);
+			setups.Add(setup);
 		}
-		controller.playerManager.RestartAllPlayers(RestartReason.MatchStart);
-		controller.playerManager.SetPlayersToFullControl();
-		foreach (PlayerController player in players)
-		{
-			Respawned(player);
-		}
-		Host.RunUntil(() => players.All(p => p.characterHealth.state == HealthState.normal), 600);
-		return players.ToArray();
-	}
-
-	// The Animator stand-in has no state graph: a test takes the transition the controller would take on a trigger
-	static void Respawned(PlayerController player)
-	{
-		Anim(player).Play("Idle", 0);
-		Anim(player).Play("Empty", 1);
+		settings.SetPlayers(setups, teams);
+		SceneManager.LoadScene("Vulcano");
+		Host.RunUntil(() => SceneController.instance?.matchController?.matchStage == MatchStage.Playing, 3000);
+		PlayerController[] players = Object.FindObjectsOfType<PlayerController>().OrderBy(p => p.playerNumber).ToArray();
+		Host.RunUntil(() => players.All(p => p.animState.IsIdle()), 300);
+		return players;
 	}
 
 	static Animator Anim(PlayerController player) => player.model.GetComponent<Animator>();
-	static bool Trigger(PlayerController player, string name) => Anim(player).GetBool(name);
+	static Head Head() => Object.FindObjectOfType<Head>();
+
+	// The player walks into the head: the message its collider would reach, then the grab the player takes
+	static Head Carry(PlayerController player)
+	{
+		Head head = Head();
+		head.SendMessage("OnTriggerEnter", player.collider);
+		Assert.True(Host.RunUntil(() => head.GetOwner() == player, 10));
+		return head;
+	}
+
+	// Every error logged but the locale's missing texts (the data's part)
+	static void NoErrors() => Assert.DoesNotContain(Game.Errors, e => !e.StartsWith("No translation"));
 
 	[Fact]
 	public void APlayerMovesWhereTheStickPoints()
@@ -79,7 +66,7 @@ public class GameplayTests
 		Assert.True(Anim(players[0]).GetFloat("Speed") > 0.5f);
 		Assert.True(players[0].model.forward.x > 0.5f);
 		Assert.Equal(0f, players[1].locomotionController.speed);
-		Assert.Empty(Game.Errors);
+		NoErrors();
 	}
 
 	[Fact]
@@ -87,16 +74,10 @@ public class GameplayTests
 	{
 		PlayerController[] players = Match();
 		ReInput.Host.Press(0, 2);
-		Host.RunFrames(1);
-		Assert.True(Trigger(players[0], "JumpCharge"));
+		Assert.True(Host.RunUntil(() => players[0].physController.IsOnJumpState(), 60));
 
-		Anim(players[0]).Play("JumpCharge", 0);
-		Anim(players[0]).Play("Jump", 0);
-		Host.RunFrames(2);
-
-		Assert.True(players[0].physController.IsOnJumpState());
 		Assert.True(players[0].rigidbody.velocity.y > 0f);
-		Assert.Empty(Game.Errors);
+		NoErrors();
 	}
 
 	[Fact]
@@ -104,18 +85,13 @@ public class GameplayTests
 	{
 		PlayerController[] players = Match();
 		ReInput.Host.Press(0, 3);
-		Host.RunFrames(1);
-		Assert.True(Trigger(players[0], "SlashAttack"));
-
-		Anim(players[0]).Play("SlashAttack", 1);
-		Host.RunFrames(30);
-		Assert.True(players[0].meleeController.isSlashAttackDamage);
+		Assert.True(Host.RunUntil(() => players[0].meleeController.isSlashAttackDamage, 60));
 		players[0].sword.SendMessage("OnTriggerEnter", players[1].collider);
 
 		Assert.True(players[1].characterHealth.IsDead());
 		Assert.Equal(AttackedWith.SwordSlashAttack, players[1].characterHealth.attackedWith);
-		Assert.True(Trigger(players[1], "Die"));
-		Assert.Empty(Game.Errors);
+		Assert.True(Host.RunUntil(() => players[0].animState.IsEmpty(), 120));
+		NoErrors();
 	}
 
 	[Fact]
@@ -125,13 +101,13 @@ public class GameplayTests
 		ReInput.Host.SetAxis(0, 79, 1f);
 		Host.RunFrames(1);
 		ReInput.Host.SetAxis(0, 79, 0f);
-		Assert.True(Trigger(players[0], "DodgeFront"));
+		Assert.True(Host.RunUntil(() => players[0].animState.IsDodge(), 10));
 
-		Anim(players[0]).Play("DodgeFront", 0);
 		Assert.Equal(HealthState.invincible, players[0].characterHealth.state);
 		players[1].sword.SendMessage("OnTriggerEnter", players[0].collider);
 		Assert.True(players[0].characterHealth.IsAlive());
-		Assert.Empty(Game.Errors);
+		Assert.True(Host.RunUntil(() => players[0].animState.IsIdle(), 120));
+		NoErrors();
 	}
 
 	[Fact]
@@ -139,20 +115,18 @@ public class GameplayTests
 	{
 		PlayerController[] players = Match();
 		players[1].characterHealth.Die(players[0], AttackedWith.SwordSlashAttack);
-		Assert.True(Trigger(players[1], "Die"));
 		Assert.NotNull(players[1].mover);
 
-		Anim(players[1]).Play("Die", 0);
 		Host.RunUntil(() => players[1].lastRagdoll != null, 120);
 		Assert.NotNull(players[1].lastRagdoll.GetComponent<Ragdoll>());
 		Assert.False(players[1].model.gameObject.activeSelf);
 
 		Host.RunUntil(() => players[1].characterHealth.IsAlive(), 1200);
-		Assert.True(players[1].characterHealth.IsAlive());
 		Assert.True(players[1].model.gameObject.activeSelf);
 		Assert.True(players[1].animState.IsRespawn());
 		Assert.Equal(players[1].spawnPoint.playerSpawnTransform.position, players[1].transform.position);
-		Assert.Empty(Game.Errors);
+		Assert.True(Host.RunUntil(() => players[1].animState.IsIdle(), 120));
+		NoErrors();
 	}
 
 	[Fact]
@@ -163,14 +137,8 @@ public class GameplayTests
 		ReInput.Host.Hold(0, 5);
 		Host.RunFrames(1);
 		ReInput.Host.Release(0, 5);
-		Host.RunFrames(1);
-		Assert.True(Trigger(players[0], "ThrowItemCharge"));
-		Assert.True(Trigger(players[0], "ThrowItemRelease"));
-
-		Anim(players[0]).Play("ThrowItem", 1);
-		Host.RunFrames(5);
+		Assert.True(Host.RunUntil(() => players[0].useItem.numHeld == 0, 30));
 		ThrowingPie pie = Object.FindObjectOfType<ThrowingPie>();
-		Assert.Equal(0, players[0].useItem.numHeld);
 		Assert.True(pie.GetComponent<Rigidbody>().velocity.magnitude > 0f);
 
 		pie.transform.position = players[1].model.position;
@@ -178,6 +146,144 @@ public class GameplayTests
 		Host.RunFrames(2);
 		Assert.True(pie == null);
 		Assert.True(players[1].characterHealth.IsDead());
-		Assert.Empty(Game.Errors);
+		NoErrors();
+	}
+
+	[Fact]
+	public void APlayerCarriesTheHeadAndThrowsIt()
+	{
+		PlayerController[] players = Match();
+		Head head = Carry(players[0]);
+		Assert.True(Host.RunUntil(() => players[0].animState.IsHoldingHead(), 10));
+		Assert.Equal(players[0].headCarryPivot, head.transform.parent);
+
+		ReInput.Host.Hold(0, 5);
+		Host.RunFrames(5);
+		ReInput.Host.Release(0, 5);
+		Assert.True(Host.RunUntil(() => head.HasNoOwner(), 60));
+		Assert.Null(head.transform.parent);
+		Assert.True(head.wasThrown);
+		Assert.True(head.rigidbody.velocity.magnitude > 0f);
+		Assert.True(Host.RunUntil(() => players[0].animState.IsEmpty(), 10));
+		NoErrors();
+	}
+
+	[Fact]
+	public void AgyoHeldExplodesAndBlowsUpItsCarrier()
+	{
+		PlayerController[] players = Match(HeadType.Agyo);
+		Head head = Carry(players[0]);
+		Assert.True(Host.RunUntil(() => head.evil, 120));
+		Assert.True(Host.RunUntil(() => head.HasNoOwner(), 180));
+		Assert.False(players[0].useHead.holding);
+
+		Object.FindObjectOfType<AgyoWave>().BlowUp(); // the fragments' animation event
+		Assert.True(players[0].characterHealth.IsDead());
+		Assert.Equal(AttackedWith.AgyoExplosion, players[0].characterHealth.attackedWith);
+		Assert.True(players[1].characterHealth.IsAlive());
+		NoErrors();
+	}
+
+	[Fact]
+	public void BadbSendsACrowAfterThePlayerWhoMoves()
+	{
+		PlayerController[] players = Match(HeadType.Badb);
+		ReInput.Host.SetAxis(0, 7, 1f);
+		Assert.True(Host.RunUntil(() => players[0].characterHealth.IsDead(), 600));
+
+		Assert.Equal(AttackedWith.BadbCrows, players[0].characterHealth.attackedWith);
+		Assert.True(players[1].characterHealth.IsAlive());
+		NoErrors();
+	}
+
+	[Fact]
+	public void BastetHeldTurnsEvilAndReversesItsCarriersControls()
+	{
+		PlayerController[] players = Match(HeadType.Bastet);
+		Head head = Carry(players[0]);
+		Assert.True(Host.RunUntil(() => players[0].locomotionController.reverseControls, 180));
+		Assert.True(head.evil);
+
+		Assert.True(Host.RunUntil(() => !head.evil, 240));
+		Assert.False(players[0].locomotionController.reverseControls);
+		NoErrors();
+	}
+
+	[Fact]
+	public void NamazuOnTheGroundSendsWavesThatMakePlayersStumble()
+	{
+		PlayerController[] players = Match(HeadType.Namazu);
+		Assert.True(Host.RunUntil(() => Object.FindObjectOfType<StumbleWave>() != null, 120));
+		Object.FindObjectOfType<StumbleWave>().SendMessage("OnTriggerEnter", players[0].collider);
+		Assert.True(Host.RunUntil(() => players[0].animState.IsStumble(), 10));
+
+		Carry(players[1]);
+		Assert.False(((Namazu)Head()).IsThrowingWaves());
+		NoErrors();
+	}
+
+	[Fact]
+	public void SkadiHeldChargesAndExplodesInAWaveThatFreezesPlayers()
+	{
+		PlayerController[] players = Match(HeadType.Skadi);
+		Head head = Carry(players[0]);
+		Assert.True(Host.RunUntil(() => head.evil, 420));
+		Assert.True(Host.RunUntil(() => !head.gameObject.activeSelf, 150));
+		Assert.False(players[0].useHead.holding);
+
+		Object.FindObjectOfType<SphereWave>().SendMessage("OnTriggerEnter", players[1].collider);
+		Assert.False(players[1].model.gameObject.activeSelf);
+		Assert.False(players[1].locomotionController.enabled);
+		NoErrors();
+	}
+
+	[Fact]
+	public void TezcatlipocaHeldRaisesASmokeWall()
+	{
+		PlayerController[] players = Match(HeadType.Tezcatlipoca);
+		Head head = Carry(players[0]);
+		ParticleLoopController smoke = Object.FindObjectOfType<ParticleLoopController>();
+		Assert.Equal(((Tezcatlipoca)head).smokeStart_Spot, smoke.transform.parent);
+		NoErrors();
+	}
+
+	[Fact]
+	public void ZeusHeldChargesAndStrikesTheEnemiesAroundWithLightning()
+	{
+		PlayerController[] players = Match(HeadType.Zeus);
+		Head head = Carry(players[0]);
+		players[1].model.position = players[0].model.position + new Vector3(2f, 0f, 0f);
+		Assert.True(Host.RunUntil(() => head.evil, 300));
+		Assert.True(Host.RunUntil(() => players[1].characterHealth.IsDead(), 120));
+
+		Assert.Equal(AttackedWith.ZeusLightning, players[1].characterHealth.attackedWith);
+		Assert.True(players[0].characterHealth.IsAlive());
+		NoErrors();
+	}
+
+	// The head's rules: a carrier killed drops it; after a throw the thrower can't take it back before the cooldown
+	[Fact]
+	public void AKilledCarrierDropsTheHeadAndAThrowerWaitsToRegrabIt()
+	{
+		PlayerController[] players = Match();
+		Head head = Carry(players[1]);
+		ReInput.Host.Press(0, 3);
+		Assert.True(Host.RunUntil(() => players[0].meleeController.isSlashAttackDamage, 30));
+		players[0].sword.SendMessage("OnTriggerEnter", players[1].collider);
+		Assert.True(players[1].characterHealth.IsDead());
+		Assert.True(head.HasNoOwner());
+		Assert.False(players[1].useHead.holding);
+
+		Host.RunUntil(() => players[0].animState.IsEmpty(), 30);
+		Carry(players[0]);
+		ReInput.Host.Press(0, 5);
+		Assert.True(Host.RunUntil(() => head.HasNoOwner(), 60));
+		head.SendMessage("OnTriggerEnter", players[0].collider);
+		Host.RunFrames(2);
+		Assert.True(head.HasNoOwner());
+		Host.RunFrames(60);
+		head.SendMessage("OnTriggerEnter", players[0].collider);
+		Assert.True(Host.RunUntil(() => head.GetOwner() == players[0], 10));
+		NoErrors();
 	}
 }

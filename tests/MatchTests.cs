@@ -17,9 +17,18 @@ public class MatchTests
 		Scenes.Services();
 		settings(MatchSettings.instance);
 		SceneManager.LoadScene(level);
-		Host.RunUntil(() => SceneController.instance?.matchController?.matchStage == MatchStage.Playing, 3000);
+		Wait(() => SceneController.instance?.matchController?.matchStage == MatchStage.Playing, 20);
 		Assert.Equal(MatchStage.Playing, SceneController.instance.matchController.matchStage);
 		return SceneController.instance.matchController;
+	}
+
+	// Runs frames of a tenth of a second (or the step given) until the condition holds or the seconds have passed
+	static bool Wait(Func<bool> condition, float seconds, float step = 0.1f)
+	{
+		float frame = Host.FrameTime;
+		Host.FrameTime = step;
+		try { return Host.RunUntil(condition, (int)(seconds / step)); }
+		finally { Host.FrameTime = frame; }
 	}
 
 	static PlayerController Player(PlayerNumber number) => Object.FindObjectsOfType<PlayerController>().Single(p => p.playerNumber == number);
@@ -29,6 +38,20 @@ public class MatchTests
 	{
 		target.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)
 			.Invoke(target, new object[] { other.GetComponent<Collider>() });
+	}
+
+	// What a sword hitbox on the victim's body calls, once the victim can be hit
+	static void Slash(PlayerController killer, PlayerController victim)
+	{
+		Assert.True(Wait(() => victim.characterHealth.IsAlive() && victim.characterHealth.state == HealthState.normal, 10));
+		victim.characterHealth.ReceiveSwordAttack(killer, AttackedWith.SwordSlashAttack, 1, killer.model.position, false);
+		Assert.False(victim.characterHealth.IsAlive());
+	}
+
+	static void Click(string name)
+	{
+		Object.FindObjectsOfType<UnityEngine.UI.Button>().Single(b => b.name == name && b.IsInteractable()).onClick.Invoke();
+		Host.RunFrame();
 	}
 
 	// The results screen: the panels of the winning team show the happy face
@@ -41,27 +64,52 @@ public class MatchTests
 
 	static void RunToResults(MatchController match)
 	{
-		Host.RunUntil(() => match.matchStage == MatchStage.Results, 60 * 60);
+		Wait(() => match.matchStage == MatchStage.Results, 60);
 		Assert.Equal(MatchStage.Results, match.matchStage);
+		// each player's card shows the player's kills and deaths of the match
+		Assert.All(Object.FindObjectOfType<Results_CanvasController>().playerResultsPanels.Take(2),
+			p => Assert.Matches("^\\d$", p.matchResultsCard.killsTuple.text.text));
 	}
 
-	[Fact(Skip = "the player stays in the Animator's Respawn state (no state graph yet), so it never grabs the head")]
+	// The red player grabs the head where it lies
+	static void Grab(PlayerController player, Head head)
+	{
+		head.HandleTrigger(player.model.GetComponent<Collider>());
+		Assert.True(Host.RunUntil(() => head.GetOwner() == player, 600));
+	}
+
+	[Fact]
 	public void CaptureTheHeadIsWonByTakingTheHeadToTheBase()
 	{
 		MatchController match = Play(s => s.SetMatchSettings_CTH(1, 1, RoundTimeType.Infinite, false));
 		PlayerController red = Player(PlayerNumber.P1);
-		Head head = ((MatchController_CTH)match).head;
-
-		Touch(head, "OnTriggerEnter", red.model);
+		Grab(red, ((MatchController_CTH)match).head);
 		Assert.True(Host.RunUntil(() => red.useHead.CanScore(), 600));
+
 		Base redBase = Object.FindObjectsOfType<Base>().Single(b => b.teamColor == TeamColor.Red);
 		Touch(redBase, "OnTriggerStay", red.model);
-		Assert.True(red.useHead.CanScore());
 		Assert.Equal(MatchStage.EndCountdown, match.matchStage);
 		Assert.Equal(1, match.GetRound(TeamColor.Red));
 
 		RunToResults(match);
-		Assert.Equal(TeamColor.Red, ((MatchController_Points)match).GetRoundLeaders().Single());
+		Assert.Equal(new[] { "Player1" }, Winners());
+	}
+
+	[Fact]
+	public void KingOfTheHillIsWonByHoldingTheHeadLongEnough()
+	{
+		MatchController match = Play(s => s.SetMatchSettings_KOH(1, 1, RoundTimeType.Infinite, false, 2f, KOHTimerType.Individual, KOHDecayTime.Normal));
+		MatchController_KOH koh = (MatchController_KOH)match;
+		PlayerController red = Player(PlayerNumber.P1);
+		Grab(red, koh.head);
+		Host.RunFrames(60);
+		Assert.Equal(MatchStage.Playing, match.matchStage);
+		Assert.InRange(koh.GetPointPercent(TeamColor.Red), 0.4f, 0.6f);
+
+		Assert.True(Host.RunUntil(() => match.matchStage == MatchStage.EndCountdown, 120));
+		Assert.Equal(1, match.GetRound(TeamColor.Red));
+		RunToResults(match);
+		Assert.Equal(new[] { "Player1" }, Winners());
 	}
 
 	[Fact]
@@ -73,12 +121,99 @@ public class MatchTests
 		Touch(lava, "OnTriggerEnter", Player(PlayerNumber.P2).model);
 		Assert.True(Host.RunUntil(() => match.matchStage == MatchStage.AfterPoint, 300));
 		Assert.Equal(1, match.GetRound(TeamColor.Red));
-		Assert.True(Host.RunUntil(() => match.matchStage == MatchStage.Playing, 60 * 20));
+		Assert.True(Wait(() => match.matchStage == MatchStage.Playing, 20));
 		Assert.True(Player(PlayerNumber.P2).characterHealth.IsAlive());
 
 		Touch(lava, "OnTriggerEnter", Player(PlayerNumber.P2).model);
 		RunToResults(match);
 		Assert.Equal(2, match.GetRound(TeamColor.Red));
 		Assert.Equal(0, match.GetRound(TeamColor.Blue));
+		Assert.Equal(new[] { "Player1" }, Winners());
+	}
+
+	[Fact]
+	public void HeadHuntersIsWonByTheKillsOfTheRound()
+	{
+		MatchController match = Play(s => { s.SetMatchType_HHS(); s.SetMatchSettings_HHS(2, RoundTimeType.Infinite, false); });
+		PlayerController red = Player(PlayerNumber.P1), blue = Player(PlayerNumber.P2);
+
+		Slash(red, blue);
+		Assert.Equal(1, match.GetPoints(TeamColor.Red));
+		Assert.Equal(MatchStage.Playing, match.matchStage);
+		Slash(red, blue);
+		Assert.True(Host.RunUntil(() => match.matchStage == MatchStage.EndCountdown, 120));
+		Assert.Equal(1, match.GetRound(TeamColor.Red));
+		RunToResults(match);
+		Assert.Equal(new[] { "Player1" }, Winners());
+	}
+
+	// Pause in the match: restart the point, then leave for the title screen
+	[Fact]
+	public void PauseRestartsThePointAndReturnsToTheTitle()
+	{
+		MatchController match = Play(s => s.SetMatchSettings_CTH(1, 3, RoundTimeType.Infinite, false));
+		Pause_CanvasController pause = Object.FindObjectOfType<Pause_CanvasController>();
+		PlayerController blue = Player(PlayerNumber.P2);
+		Touch(Object.FindObjectOfType<DeathArea>(), "OnTriggerEnter", blue.model);
+
+		Rewired.ReInput.Host.Press(0, ControllerButtons.Start);
+		Host.RunFrame();
+		Assert.True(pause.paused);
+		Assert.True(pause.mainPanel.restartPoint.activeSelf);
+		Click("RestartPoint");
+		Click("Confirm");
+		Assert.False(pause.paused);
+		Assert.True(blue.characterHealth.IsAlive());
+
+		Rewired.ReInput.Host.Press(0, ControllerButtons.Start);
+		Host.RunFrame();
+		Click("TitleScreen");
+		Click("Confirm");
+		Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "Title", 600));
+	}
+
+	// ---- the rules the modes rest on
+
+	// The round time running out with no single leader ends a one-round match in a draw: no winner on the results
+	[Fact]
+	public void RoundTimeWithNoLeaderEndsAOneRoundMatchInADraw()
+	{
+		MatchController match = Play(s => s.SetMatchSettings_CTH(1, 3, RoundTimeType.OneMinute, false));
+		Assert.True(Wait(() => match.matchStage == MatchStage.EndCountdown, 70, 0.5f));
+		RunToResults(match);
+		Assert.Empty(Winners());
+	}
+
+	// Points make rounds and rounds make the match; the score on screen is the points of a one-round match, else the rounds
+	[Fact]
+	public void PointsWinRoundsAndRoundsWinTheMatch()
+	{
+		Game.Reset();
+		Scenes.Services();
+		MatchSettings.instance.SetMatchSettings_CTH(2, 2, RoundTimeType.Infinite, false);
+		PointsMatchState state = new PointsMatchState();
+		state.Initialize();
+
+		state.WinPoint(TeamColor.Blue);
+		Assert.Equal(new[] { TeamColor.Blue }, state.GetTeamsInRoundPoint());
+		Assert.Null(state.GetTeamsInMatchPoint());
+		state.WinPoint(TeamColor.Blue);
+		Assert.True(state.IsCurrentRoundEnd());
+		Assert.False(state.IsMatchEnd());
+		Assert.Equal(1, state.GetDisplayScore(TeamColor.Blue));
+
+		state.StartNewRound();
+		state.WinPoint(TeamColor.Red);
+		state.WinPoint(TeamColor.Blue);
+		Assert.Equal(new[] { TeamColor.Blue }, state.GetTeamsInMatchPoint());
+		state.WinPoint(TeamColor.Red);
+		Assert.False(state.IsMatchEnd());
+		Assert.Equal(new[] { TeamColor.Red, TeamColor.Blue }, state.GetMatchLeaders());
+		Assert.Equal(TeamColor.None, state.GetMatchLeader());
+
+		state.WinCurrentRound(TeamColor.Blue);
+		Assert.True(state.IsMatchEnd());
+		Assert.Equal(TeamColor.Blue, state.GetMatchLeader());
+		Assert.False(state.IsPerfect());
 	}
 }

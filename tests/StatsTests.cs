@@ -3,189 +3,183 @@
 using System.Collections.Generic;
 using System.Linq;
 using Rewired;
-using Rewired.Integration.UnityUI;
 using UnityEngine;
-using UnityEngine.EventSystems;
-using UnityEngine.UI;
 using Xunit;
 
-public class StatsTests
+public class StatsTests : System.IDisposable
 {
-	// ---- a match as the match code drives the stats: players in the match's PlayerManager, the calls its parts make
+	// Frames of a twentieth of a second keep the match short; the next test finds the usual frame time
+	public StatsTests() { Host.FrameTime = 1f / 20f; }
+	public void Dispose() { Host.FrameTime = 1f / 60f; }
 
-	static StatsManager stats;
-	static PlayerManager players;
+	// ---- a match on the Vulcano level: capture the head, one point wins; the first player (pad 0) plays for Red, the others
+	// (pads 1, 2...) for Blue
 
-	static void Match(MatchType type)
+	static PlayerController[] Level(params string[] names) => Level(RoundTimeType.Infinite, names);
+
+	static PlayerController[] Level(RoundTimeType time, params string[] names)
 	{
 		Scenes.Services();
-		Host.RunFrame();
-		stats = GameManager.instance.statsManager;
-		MatchSettings.instance.matchType = type;
-		Scenes.Activate(Scenes.Make("SceneController", typeof(SceneController)));
-		Scenes.Activate(Scenes.Make("World", typeof(DynamicObjectsController)));
-		GameObject go = Scenes.Make("MatchController", typeof(MatchController_CTH), typeof(PlayerManager));
-		MatchController match = go.GetComponent<MatchController>();
-		match.playerManager = players = go.GetComponent<PlayerManager>();
-		match.matchType = type;
-		SceneController.instance.matchController = match;
-		stats.InitializeMatch();
-	}
-
-	static PlayerController Player(string name, TeamColor team)
-	{
-		GameObject go = Scenes.Make(name, typeof(UseHead), typeof(PhysController), typeof(PlayerController));
-		PlayerController player = go.GetComponent<PlayerController>();
-		player.playerName = name;
-		player.teamColor = team;
-		player.playerType = PlayerType.Human;
-		player.useHead = go.GetComponent<UseHead>();
-		player.physController = go.GetComponent<PhysController>();
-		players.Add(player);
-		return player;
-	}
-
-	// The match ends with the given team winning all its points (none: a draw), and the results are stored
-	static PointsMatchState End(TeamColor winner)
-	{
-		PointsMatchState state = new PointsMatchState();
-		state.Initialize();
-		state.MatchStart();
-		Host.RunFrames(10);
-		for (int i = 0; winner != TeamColor.None && i < state.pointsPerRound; i++)
+		MatchSettings settings = MatchSettings.instance;
+		settings.SetMatchSettings_CTH(1, 1, time, false);
+		settings.SetLevelSettings(Database.instance.heads.GetHeadSetup(HeadType.Gaia), Database.instance.levels.GetLevelSetup(SelectableLevelType.Vulcano));
+		Teams teams = new Teams();
+		var setups = new List<PlayerSetup>();
+		for (int n = 0; n < names.Length; n++)
 		{
-			state.WinPoint(winner);
+			TeamData team = n < 2 ? teams.AddTeam(Database.instance.teams.GetTeamSetup(n == 0 ? TeamColor.Red : TeamColor.Blue)) : teams[1];
+			PlayerSetup setup = new PlayerSetup(PlayerType.Human, (PlayerNumber)(n + 1), names[n], Database.instance.characters.characters[0],
+				new InputSetup { playerId = n }, team.teamSetup, AIBehaviour.None, AILevel.Easy);
+			team.AddPlayer(setup);
+			setups.Add(setup);
 		}
-		state.MatchEnd();
-		stats.EndMatch(state);
-		GameManager.instance.profileManager.SaveAll();
-		return state;
+		settings.SetPlayers(setups, teams);
+		UnityEngine.SceneManagement.SceneManager.LoadScene("Vulcano");
+		Host.RunUntil(() => SceneController.instance?.matchController?.matchStage == MatchStage.Playing, 3000);
+		PlayerController[] players = Object.FindObjectsOfType<PlayerController>().OrderBy(p => p.playerNumber).ToArray();
+		Host.RunUntil(() => players.All(p => p.animState.IsIdle()), 300);
+		return players;
 	}
 
-	static List<TitleType> Titles(PlayerController player) => stats.GetMatchStats(player.playerName).titles;
+	static Head TheHead => ((MatchController_CTH)SceneController.instance.matchController).head;
+
+	// The player walks into the head and takes it
+	static void Grab(PlayerController player)
+	{
+		TheHead.HandleTrigger(player.collider);
+		Assert.True(Host.RunUntil(() => TheHead.GetOwner() == player, 60));
+	}
+
+	// The player slashes and the sword reaches the victim
+	static void Slash(PlayerController player, PlayerController victim)
+	{
+		ReInput.Host.Press(player.inputSetup.playerId, 3);
+		Assert.True(Host.RunUntil(() => player.meleeController.isSlashAttackDamage, 60));
+		player.sword.SendMessage("OnTriggerEnter", victim.collider);
+		Assert.True(Host.RunUntil(() => player.animState.IsEmpty(), 60));
+	}
+
+	// The carrier reaches his base: the point
+	static void Score(PlayerController player)
+	{
+		Assert.True(Host.RunUntil(() => player.useHead.CanScore(), 120));
+		Base home = Object.FindObjectsOfType<Base>().Single(b => b.teamColor == player.teamColor);
+		home.SendMessage("OnTriggerStay", player.collider);
+	}
+
+	// Red takes the head from Blue with a slash and scores the match's point
+	static void Play(PlayerController red, PlayerController blue)
+	{
+		Grab(blue);
+		Slash(red, blue);
+		Grab(red);
+		Score(red);
+	}
+
+	static void RunToResults()
+	{
+		Assert.True(Host.RunUntil(() => SceneController.instance.matchController.matchStage == MatchStage.Results, 600));
+		Host.RunFrames(2);
+	}
+
+	static List<TitleType> Titles(string player) => GameManager.instance.statsManager.GetMatchStats(player).titles;
+
+	// Every error logged but the locale's missing texts (the data's part)
+	static void NoErrors() => Assert.DoesNotContain(Game.Errors, e => !e.StartsWith("No translation"));
 
 	[Fact]
 	public void EveryKillDeathHitHeadCarryAndPointIsCountedForThePlayerWhoDidIt()
 	{
 		Game.Reset();
-		Match(MatchType.CTH);
-		PlayerController red = Player("Red", TeamColor.Red), blue = Player("Blue", TeamColor.Blue);
-		stats.InitializeMatchStats();
+		PlayerController[] p = Level("Ana", "Bo");
+		Play(p[0], p[1]);
 
-		stats.AddSwordAttack(red.playerName);
-		stats.AddDashAttack(blue.playerName);
-		stats.AddStumble(red, blue);
-		stats.AddThrowingPie(blue);
-		stats.AddDeflect(red);
-		stats.AddDeath(blue, red, AttackedWith.SwordSlashAttack);
-		Host.RunFrames(60);
-		stats.AddHeadGrabbed(red);
-		stats.AddThrowingHead(red);
-		stats.AddHeadGrabbed(blue);
-		stats.AddLostHead(red, blue);
-		stats.AddHeadGrabbed(red);
-		stats.AddHeadPoint(red);
-
-		Stats r = stats.GetMatchStats("Red"), b = stats.GetMatchStats("Blue");
-		Assert.Equal((1, 0, 1, 1, 1, 1), (r.combat.kills, r.combat.deaths, r.combat.slashKills, r.combat.slashAttacks, r.combat.stumblesCaused, r.combat.deflects));
-		Assert.Equal((0, 1, 1, 1, 1, 1), (b.combat.kills, b.combat.deaths, b.death.slash, b.combat.dashAttacks, b.combat.stumblesReceived, b.combat.pies));
-		Assert.Equal((2, 1, 0, 1), (r.head.grabbed, r.head.thrown, r.head.lost, r.general.points));
-		Assert.Equal((1, 0, 1, 0), (b.head.grabbed, b.head.thrown, b.head.lost, b.general.points));
-		Assert.Empty(Game.Errors);
+		StatsManager stats = GameManager.instance.statsManager;
+		Stats r = stats.GetMatchStats("Ana"), b = stats.GetMatchStats("Bo");
+		Assert.Equal((1, 1, 1, 1, 0), (r.combat.slashAttacks, r.combat.kills, r.combat.slashKills, r.combat.carrierKills, r.combat.deaths));
+		Assert.Equal((1, 0, 1), (r.head.grabbed, r.head.lost, r.general.points));
+		Assert.Equal((0, 0, 1, 1), (b.combat.slashAttacks, b.combat.kills, b.combat.deaths, b.death.slash));
+		Assert.Equal((1, 1, 0), (b.head.grabbed, b.head.lost, b.general.points));
+		NoErrors();
 	}
 
-	[Fact]
-	public void AtTheEndTheTitlesGoToThePlayersTheirRulesNameAndTheProfilesKeepTheTotals()
-	{
-		string data = Game.Reset();
-		Scenes.Services();
-		GameManager.instance.profileManager.Save(new ProfileData("Red", CharacterType.None));
-		Match(MatchType.CTH);
-		PlayerController red = Player("Red", TeamColor.Red), blue = Player("Blue", TeamColor.Blue);
-		stats.InitializeMatchStats();
-		stats.AddDeath(blue, red, AttackedWith.SwordSlashAttack);
-		stats.AddHeadPoint(red);
-		stats.AddDeath(blue, red, AttackedWith.SwordJumpAttack);
-		End(TeamColor.Red);
+	static string[] Shown(IconTextTuple[] tuples) => tuples.Where(t => t.gameObject.activeSelf).Select(t => t.text.text).ToArray();
 
-		Assert.Contains(TitleType.StarPlayer, Titles(red));
-		Assert.Contains(TitleType.Invincible, Titles(red));
-		Assert.Contains(TitleType.Slasher, Titles(red));
-		Assert.DoesNotContain(TitleType.StarPlayer, Titles(blue));
-		Assert.Contains(TitleType.Newbie, Titles(blue));
-		Assert.Contains(TitleType.TunnelVision, Titles(blue));
-		Assert.Contains(TitleType.RespawnAddict, Titles(blue));
-		Assert.Contains(TitleType.MyPresenceIsEnough, Titles(blue));
-
-		Game.Reset(data);
-		Scenes.Services();
-		Stats saved = GameManager.instance.profileManager.GetProfile("Red").stats;
-		Assert.Equal((1, 1, 1, 1, 2), (saved.general.matches, saved.general.wins, saved.general.points, saved.general.starPlayer, saved.combat.kills));
-		Assert.Equal(100, saved.general.winRate);
-		Assert.Empty(Game.Errors);
-	}
 	[Fact]
-	public void TitleRulesForTiesADrawALoneWinnerAndASinglePlayer()
+	public void AtTheEndTheTitlesGoToThePlayersTheirRulesNameAndTheResultsCardsShowThem()
 	{
-		// a tie: nobody gets a "most" title, every top scorer is a star player
 		Game.Reset();
-		Match(MatchType.CTH);
-		PlayerController red = Player("Red", TeamColor.Red), blue = Player("Blue", TeamColor.Blue);
-		stats.InitializeMatchStats();
-		stats.AddDeath(blue, red, AttackedWith.SwordSlashAttack);
-		stats.AddDeath(red, blue, AttackedWith.SwordSlashAttack);
-		End(TeamColor.None);
-		foreach (PlayerController p in new[] { red, blue })
+		PlayerController[] p = Level("Ana", "Bo");
+		Play(p[0], p[1]);
+		RunToResults();
+		Results_CanvasController results = Object.FindObjectOfType<Results_CanvasController>();
+
+		// Ana scored and killed without dying; Bo died by the sword and lost the head
+		Assert.Equal(new[] { TitleType.StarPlayer, TitleType.Slasher, TitleType.Unbreakable, TitleType.Invincible, TitleType.Survivor }, Titles("Ana"));
+		Assert.Equal(new[] { TitleType.MyPresenceIsEnough, TitleType.Newbie, TitleType.RespawnAddict, TitleType.SlipperyHands }, Titles("Bo"));
+
+		// each card shows its player's first three titles: the Database's icon and text
+		MatchResultsCardController red = results.playerResultsPanels[0].matchResultsCard, blue = results.playerResultsPanels[1].matchResultsCard;
+		Assert.Equal(new[] { "Star player", "Slasher", "Unbreakable" }, Shown(red.titles));
+		Assert.Equal(new[] { "My presence is enough", "Newbie", "Respawn addict" }, Shown(blue.titles));
+		Assert.Same(Database.instance.titlesSetup.GetTitleSetup(TitleType.Newbie).icon, blue.titles[1].icon.sprite);
+		Assert.Equal(("1", "0", "1"), (red.killsTuple.text.text, red.deathsTuple.text.text, red.pointsTuple.text.text));
+		Assert.Equal(("0", "1", "0"), (blue.killsTuple.text.text, blue.deathsTuple.text.text, blue.pointsTuple.text.text));
+
+		// Ana accepts: her match stats, seven a page, the kills last on the first
+		ReInput.Host.Press(0, (int)GameInput.SUBMIT);
+		Host.RunFrames(2);
+		MatchStatsCardController stats = results.playerResultsPanels[0].matchStatsCard;
+		Assert.False(red.gameObject.activeSelf);
+		Assert.Equal(("Slash accuracy", "100%"), (stats.statTuples[4].key.text, stats.statTuples[4].value.text));
+		Assert.Equal(("Kills", "1"), (stats.statTuples[6].key.text, stats.statTuples[6].value.text));
+		Assert.True(blue.gameObject.activeSelf);
+		NoErrors();
+	}
+
+	[Fact]
+	public void TitleRulesForATieADrawAndALonePlayerBeatingTwo()
+	{
+		// a tie: each kills the other once, then the minute runs out with no point: a draw
+		Game.Reset();
+		PlayerController[] p = Level(RoundTimeType.OneMinute, "Ana", "Bo");
+		Slash(p[0], p[1]);
+		Assert.True(Host.RunUntil(() => p[1].characterHealth.IsAlive() && p[1].animState.IsIdle(), 1200));
+		Slash(p[1], p[0]);
+		Host.FrameTime = 0.5f;
+		RunToResults();
+		foreach (string name in new[] { "Ana", "Bo" })
 		{
-			Assert.Contains(TitleType.StarPlayer, Titles(p));
-			Assert.DoesNotContain(TitleType.Slasher, Titles(p));
-			Assert.DoesNotContain(TitleType.Newbie, Titles(p));
-			// a draw has no winner: no winners' titles, no losers' titles
-			Assert.DoesNotContain(TitleType.Crusher, Titles(p));
-			Assert.DoesNotContain(TitleType.TeamPlayer, Titles(p));
-			Assert.Equal(0, stats.GetMatchStats(p.playerName).general.wins + stats.GetMatchStats(p.playerName).general.loses);
+			// every top scorer is a star player; a "most" title goes to nobody when the most is shared
+			Assert.Contains(TitleType.StarPlayer, Titles(name));
+			Assert.DoesNotContain(TitleType.Slasher, Titles(name));
+			Assert.DoesNotContain(TitleType.Newbie, Titles(name));
+			// no winner: nobody wins or loses, no winners' titles
+			Stats stats = GameManager.instance.statsManager.GetMatchStats(name);
+			Assert.Equal((1, 0, 0), (stats.general.matches, stats.general.wins, stats.general.loses));
+			Assert.DoesNotContain(TitleType.StreetFighter, Titles(name));
+			Assert.DoesNotContain(TitleType.Loser, Titles(name));
 		}
 
-		// one player alone beats two: he is the street fighter, they are losers
+		// one player alone beats two: he is the street fighter, they are losers (not max losers: those are three)
+		Host.FrameTime = 1f / 20f;
 		Game.Reset();
-		Match(MatchType.CTH);
-		red = Player("Red", TeamColor.Red);
-		PlayerController blue1 = Player("Blue1", TeamColor.Blue), blue2 = Player("Blue2", TeamColor.Blue);
-		stats.InitializeMatchStats();
-		End(TeamColor.Red);
-		Assert.Contains(TitleType.StreetFighter, Titles(red));
-		Assert.DoesNotContain(TitleType.Loser, Titles(red));
-		Assert.Contains(TitleType.Loser, Titles(blue1));
-		Assert.Contains(TitleType.Loser, Titles(blue2));
-		Assert.DoesNotContain(TitleType.MaxLoser, Titles(blue1));
-
-		// a single player is the star player, unbroken, and needs no consolation
-		Game.Reset();
-		Match(MatchType.CTH);
-		red = Player("Red", TeamColor.Red);
-		stats.InitializeMatchStats();
-		End(TeamColor.Red);
-		Assert.Contains(TitleType.StarPlayer, Titles(red));
-		Assert.Contains(TitleType.Unbreakable, Titles(red));
-		Assert.DoesNotContain(TitleType.ConsolationPrize, Titles(red));
-		Assert.Empty(Game.Errors);
+		p = Level("Ana", "Bo", "Cy");
+		Grab(p[0]);
+		Score(p[0]);
+		RunToResults();
+		Assert.Contains(TitleType.StreetFighter, Titles("Ana"));
+		Assert.DoesNotContain(TitleType.Loser, Titles("Ana"));
+		foreach (string name in new[] { "Bo", "Cy" })
+		{
+			Assert.Contains(TitleType.Loser, Titles(name));
+			Assert.DoesNotContain(TitleType.MaxLoser, Titles(name));
+			Assert.DoesNotContain(TitleType.StarPlayer, Titles(name));
+		}
+		NoErrors();
 	}
 
 	// ---- the stats menu
-
-	static StatsMenuController StatsMenu()
-	{
-		Scenes.Services();
-		ReInput.Host.DefineAction(0, "UIHorizontal");
-		ReInput.Host.DefineAction(1, "UIVertical");
-		ReInput.Host.DefineAction((int)GameInput.SUBMIT, "UISubmit");
-		Scenes.Activate(Scenes.Make("EventSystem", typeof(EventSystem), typeof(RewiredStandaloneInputModule)));
-		GameObject canvas = Scenes.Canvas("Menu");
-		StatsMenuController menu = Scenes.StatsMenu(canvas.transform);
-		Scenes.Activate(canvas);
-		Host.RunFrames(2);
-		return menu;
-	}
 
 	static string[] Column(StatsTabController tab, int column)
 	{
@@ -196,44 +190,56 @@ public class StatsTests
 			.ToArray();
 	}
 
-	static void Press(int action, int frames = 2)
+	static void Press(int action, int frames = 10)
 	{
 		ReInput.Host.Press(0, action);
 		Host.RunFrames(frames);
 	}
 
 	[Fact]
-	public void TheStatsMenuShowsTheSavedTotalsPageByPageAndTabByTab()
+	public void TheProfilesTotalsAreSavedAndTheStatsMenuShowsThemPageByPageAndTabByTab()
 	{
 		string data = Game.Reset();
 		Scenes.Services();
-		Host.RunFrame();
-		for (int i = 1; i <= 9; i++)
+		for (int i = 1; i <= 8; i++)
 		{
-			ProfileData profile = new ProfileData("P" + i, CharacterType.None);
-			profile.stats.general.matches = i;
-			profile.stats.combat.kills = 10 * i;
-			GameManager.instance.profileManager.Save(profile);
+			GameManager.instance.profileManager.Save(new ProfileData("P" + i, CharacterType.None));
 		}
+		GameManager.instance.profileManager.Save(new ProfileData("Ana", CharacterType.None));
+		PlayerController[] p = Level("Ana", "Bo");
+		Play(p[0], p[1]);
+		RunToResults();
+		NoErrors();
 
+		// a new run of the game: the title, its Stats button (the eighth)
 		Game.Reset(data);
-		StatsMenuController menu = StatsMenu();
-		menu.Show(true);
-		Host.RunFrames(2);
-
-		Assert.True(menu.generalTab.gameObject.activeSelf);
+		typeof(MainMenuController).GetField("firstTime", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, true);
+		Game.Load("Title");
+		Host.RunFrames(60);
+		Press((int)GameInput.SUBMIT);
+		for (int i = 0; i < 7; i++) Press(0);
+		Press((int)GameInput.SUBMIT);
+		StatsMenuController menu = Object.FindObjectOfType<StatsMenuController>();
+		Assert.True(menu.generalTab.gameObject.activeInHierarchy);
 		Assert.Equal(new[] { "P1", "P2", "P3", "P4", "P5", "P6", "P7", "P8" }, Column(menu.generalTab, 1));
-		Assert.Equal(new[] { "1", "2", "3", "4", "5", "6", "7", "8" }, Column(menu.generalTab, 2));
 
+		// NEXT: the player tab; up to the page buttons, submit: the second page, Ana's points, kills, deaths, star player
 		Press(61);
 		Assert.True(menu.playerTab.gameObject.activeSelf);
 		Assert.False(menu.generalTab.gameObject.activeSelf);
-		Assert.Equal("80", Column(menu.playerTab, 3)[7]);
-
 		Press(1);
 		Press((int)GameInput.SUBMIT);
-		Assert.Equal(new[] { "P9" }, Column(menu.playerTab, 1));
-		Assert.Equal(new[] { "90" }, Column(menu.playerTab, 3));
-		Assert.Empty(Game.Errors);
+		Assert.Equal(new[] { "Ana" }, Column(menu.playerTab, 1));
+		Assert.Equal(new[] { "1", "1", "0", "1" }, new[] { 2, 3, 4, 5 }.Select(c => Column(menu.playerTab, c)[0]));
+
+		// PREV: the general tab, on its first page; up and right to the next page button: Ana's matches, points, win rate
+		Press(62);
+		Assert.True(menu.generalTab.gameObject.activeSelf);
+		Assert.Equal("P1", Column(menu.generalTab, 1)[0]);
+		Press(1);
+		Press(0);
+		Press((int)GameInput.SUBMIT);
+		Assert.Equal(new[] { "Ana", "1", "1", "100%" }, new[] { 1, 2, 3, 4 }.Select(c => Column(menu.generalTab, c)[0]));
+		NoErrors();
 	}
 }

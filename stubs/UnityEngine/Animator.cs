@@ -1,6 +1,7 @@
 // Stand-in for Unity's Animator, AnimatorStateInfo, AnimatorTransitionInfo and StateMachineBehaviour:
 // parameters are kept and read back, Play records the current state per layer, each frame advances its normalized time
-// and calls the registered StateMachineBehaviours. There is no state graph: transitions never happen by themselves.
+// and calls the registered StateMachineBehaviours. The controller's transitions are data (transitions): a state goes on
+// to the next at its exit time, or when a trigger (used up) or bool is on.
 using System.Collections.Generic;
 using System.Text;
 
@@ -51,6 +52,10 @@ namespace UnityEngine
 		public Dictionary<string, StateMachineBehaviour[]> stateBehaviours = new Dictionary<string, StateMachineBehaviour[]>();
 		readonly Dictionary<StateMachineBehaviour, StateMachineBehaviour> copies = new Dictionary<StateMachineBehaviour, StateMachineBehaviour>();
 		readonly Dictionary<int, string> stateNames = new Dictionary<int, string>();
+		readonly HashSet<int> triggers = new HashSet<int>();
+		// The controller's transitions, checked in order each frame: on a layer, from a state (null: any state) to another,
+		// when the parameter is on ("!Name": the bool is off) or, with no parameter, when the state reaches its exit time.
+		public List<(int layer, string from, string when, string to)> transitions = new List<(int, string, string, string)>();
 
 		public static int StringToHash(string name)
 		{
@@ -92,8 +97,8 @@ namespace UnityEngine
 		public bool GetBool(string name) { return GetBool(StringToHash(name)); }
 		public bool GetBool(int id) { bool v; return bools.TryGetValue(id, out v) && v; }
 
-		public void SetTrigger(string name) { bools[StringToHash(name)] = true; }
-		public void SetTrigger(int id) { bools[id] = true; }
+		public void SetTrigger(string name) { SetTrigger(StringToHash(name)); }
+		public void SetTrigger(int id) { bools[id] = true; triggers.Add(id); }
 		public void ResetTrigger(string name) { bools[StringToHash(name)] = false; }
 		public void ResetTrigger(int id) { bools[id] = false; }
 
@@ -151,6 +156,24 @@ namespace UnityEngine
 				string name;
 				stateNames.TryGetValue(layer, out name);
 				foreach (var b in Behaviours(name)) b.OnStateUpdate(this, info, layer);
+				if (current.ContainsKey(layer) && stateNames.TryGetValue(layer, out name)) Transit(layer, name);
+			}
+			foreach (var t in transitions) if (t.from == null && !current.ContainsKey(t.layer)) Transit(t.layer, null);
+		}
+
+		void Transit(int layer, string state)
+		{
+			foreach (var t in transitions)
+			{
+				if (t.layer != layer || (t.from != null && t.from != state) || t.to == state) continue;
+				bool on;
+				if (t.when == null) on = state != null && current[layer].normTime >= 1f;
+				else if (t.when.StartsWith("!")) on = !GetBool(t.when.Substring(1));
+				else on = GetBool(t.when);
+				if (!on) continue;
+				if (t.when != null && triggers.Contains(StringToHash(t.when))) bools[StringToHash(t.when)] = false;
+				Play(t.to, layer, 0f);
+				return;
 			}
 		}
 

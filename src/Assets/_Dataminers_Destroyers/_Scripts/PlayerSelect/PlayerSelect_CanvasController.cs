@@ -186,6 +186,7 @@ public class PlayerSelect_CanvasController : MonoBehaviour {
 
     private void Update() {
         allReadyPanel.SetActive(CheckIfEverybodyIsReady());
+        CheckSceneTransitionRequest();
 
         bool hasEnoughSlots = HasAvailableSlots();
         // IMPORTANT: Only able to request for new players while there is still room

@@ -1,0 +1,248 @@
+// Items in a match on the Vulcano level: a player picks the item up at a spawner, throws it, and it does its job;
+// what a collision would start is started by sending the message the collider reaches
+using System.Collections.Generic;
+using System.Linq;
+using Rewired;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class ItemTests
+{
+	PlayerController red, blue;
+	int errors;
+
+	static Animator Anim(PlayerController player) => player.model.GetComponent<Animator>();
+
+	// Two human players, Red (x -6) and Blue (x 6), on Vulcano with spawners of this one item; the players out of Respawn
+	void Play(ItemType item, System.Action<ItemSetup> setup = null)
+	{
+		Game.Reset();
+		Scenes.Services();
+		ItemSpawnerConfig config = new ItemSpawnerConfig();
+		config.SetItem(item, true);
+		MatchSettings.instance.SetItemSettings(ItemType.None, ItemAmount.Zero, config);
+		Teams teams = new Teams();
+		var players = new List<PlayerSetup>();
+		foreach (TeamColor color in new[] { TeamColor.Red, TeamColor.Blue })
+		{
+			TeamData team = teams.AddTeam(Database.instance.teams.GetTeamSetup(color));
+			PlayerSetup player = new PlayerSetup(PlayerType.Human, (PlayerNumber)(players.Count + 1), color.ToString(), Database.instance.characters.characters[0],
+				new InputSetup { playerId = players.Count }, team.teamSetup, AIBehaviour.None, AILevel.Easy);
+			team.AddPlayer(player);
+			players.Add(player);
+		}
+		MatchSettings.instance.SetPlayers(players, teams);
+		SceneManager.LoadScene("Vulcano");
+		Host.RunUntil(() => SceneController.instance?.matchController?.matchStage == MatchStage.Playing, 3000);
+		setup?.Invoke(Database.instance.GetItemSetup(item));
+		red = Object.FindObjectsOfType<PlayerController>().Single(p => p.teamColor == TeamColor.Red);
+		blue = Object.FindObjectsOfType<PlayerController>().Single(p => p.teamColor == TeamColor.Blue);
+		foreach (PlayerController p in new[] { red, blue })
+		{
+			Anim(p).Play("Idle", 0);
+			Anim(p).Play("Empty", 1);
+		}
+		errors = Game.Errors.Count;
+	}
+
+	// Red walks into a spawner (its trigger) and takes the item
+	void PickUp(ItemType item)
+	{
+		ItemSpawner spawner = Object.FindObjectsOfType<ItemSpawner>().First(s => s.HasItem());
+		spawner.SendMessage("OnTriggerEnter", red.collider);
+		Assert.False(spawner.HasItem());
+		Assert.Equal(item, red.useItem.GetItemType());
+		Assert.Equal(1, red.useItem.numHeld);
+	}
+
+	// Red takes the item, presses and releases Use; the throw animation lets it go
+	ThrowableItem PickUpAndThrow(ItemType item)
+	{
+		Play(item);
+		PickUp(item);
+		ReInput.Host.Hold(0, 5);
+		Host.RunFrames(1);
+		ReInput.Host.Release(0, 5);
+		Host.RunFrames(1);
+		Anim(red).Play("ThrowItem", 1);
+		Host.RunFrames(3);
+		ThrowableItem thrown = Object.FindObjectOfType<ThrowableItem>();
+		Assert.Equal(item, thrown.itemType);
+		Assert.Equal(0, red.useItem.numHeld);
+		Assert.True(thrown.GetComponent<Rigidbody>().velocity.magnitude > 0f);
+		return thrown;
+	}
+
+	// It lands on what it hits, there
+	static void Land(Component item, Collider on)
+	{
+		item.transform.position = on.transform.position;
+		item.SendMessage("OnCollisionEnter", new Collision { collider = on });
+		Host.RunFrames(1);
+	}
+
+	void NoNewErrors() => Assert.Equal(errors, Game.Errors.Count);
+
+	[Fact]
+	public void APieFromASpawnerKillsTheEnemyItHits()
+	{
+		ThrowableItem pie = PickUpAndThrow(ItemType.Pie);
+		Land(pie, blue.collider);
+		Host.RunFrames(1);
+
+		Assert.True(pie == null);
+		Assert.True(blue.characterHealth.IsDead());
+		Assert.Equal(AttackedWith.Explosion, blue.characterHealth.attackedWith);
+		Assert.True(red.characterHealth.IsAlive());
+		NoNewErrors();
+	}
+
+	[Fact]
+	public void AnAgyoArtifactChargesFromTheHandAndBlowsUpWhereItLies()
+	{
+		ThrowableItem agyo = PickUpAndThrow(ItemType.AgyoArtifact);
+		Land(agyo, blue.collider);
+		Assert.True(agyo != null);
+
+		Host.RunUntil(() => agyo == null, 120);
+		Assert.True(blue.characterHealth.IsDead());
+		Assert.True(red.characterHealth.IsAlive());
+		NoNewErrors();
+	}
+
+	[Fact]
+	public void ABastetArtifactReversesTheEnemiesControlsAndFrostsTheView()
+	{
+		ThrowableItem bastet = PickUpAndThrow(ItemType.BastetArtifact);
+		Land(bastet, blue.collider);
+		Host.RunUntil(() => bastet == null, 120);
+
+		Assert.True(blue.locomotionController.reverseControls);
+		Assert.False(red.locomotionController.reverseControls);
+		Assert.NotNull(Camera.main.GetComponent<FrostEffect>());
+		Host.RunFrames(60 * 6);
+		Assert.False(blue.locomotionController.reverseControls);
+		Assert.Null(Camera.main.GetComponent<FrostEffect>());
+		NoNewErrors();
+	}
+
+	[Fact]
+	public void ANamazuArtifactRainsFishThatBlowUpWhereTheyFall()
+	{
+		ThrowableItem namazu = PickUpAndThrow(ItemType.NamazuArtifact);
+		Land(namazu, blue.collider);
+		Host.RunUntil(() => namazu == null, 120);
+		Assert.NotNull(Object.FindObjectOfType<Watermageddon>());
+
+		Assert.True(Host.RunUntil(() => Object.FindObjectOfType<FishDrop>() != null, 120));
+		FishDropCollisionController fish = Object.FindObjectOfType<FishDropCollisionController>();
+		fish.SendMessage("OnCollisionEnter", new Collision { collider = blue.collider, contacts = new[] { new ContactPoint { point = blue.model.position } } });
+		Host.RunFrames(1);
+		Assert.True(blue.characterHealth.IsDead());
+		NoNewErrors();
+	}
+
+	[Fact]
+	public void ASkadiArtifactFreezesTheEnemyItsWaveReaches()
+	{
+		ThrowableItem skadi = PickUpAndThrow(ItemType.SkadiArtifact);
+		Land(skadi, blue.collider);
+		Assert.True(skadi == null);
+		SphereWave wave = Object.FindObjectOfType<SphereWave>();
+		Host.RunFrames(5);
+
+		wave.SendMessage("OnTriggerEnter", blue.collider);
+		IceCubeController ice = Object.FindObjectOfType<IceCubeController>();
+		Assert.NotNull(ice);
+		Assert.False(blue.model.gameObject.activeSelf);
+		Assert.True(blue.characterHealth.IsAlive());
+		NoNewErrors();
+	}
+
+	[Fact]
+	public void ATezcaArtifactRaisesASmokeWallWhereItLands()
+	{
+		ThrowableItem tezca = PickUpAndThrow(ItemType.TezcaArtifact);
+		Land(tezca, blue.collider);
+
+		Assert.True(tezca == null);
+		ParticleLoopController smoke = Object.FindObjectOfType<ParticleLoopController>();
+		Assert.Equal(blue.model.position, smoke.transform.position);
+		NoNewErrors();
+	}
+
+	[Fact]
+	public void AZeusArtifactSendsALegThatSquashesAnEnemy()
+	{
+		ThrowableItem zeus = PickUpAndThrow(ItemType.ZeusArtifact);
+		Land(zeus, blue.collider);
+		Host.RunUntil(() => zeus == null, 120);
+		Leg leg = Object.FindObjectOfType<Leg>();
+		Assert.Equal(blue.model.position, leg.transform.position);
+
+		leg.GetComponentInChildren<Foot>().SendMessage("OnTriggerEnter", blue.collider);
+		Assert.True(blue.characterHealth.IsDead());
+		Assert.Equal(AttackedWith.Leg, blue.characterHealth.attackedWith);
+		NoNewErrors();
+	}
+
+	[Fact]
+	public void ARaisedZeusArtifactGoesOffWhereThePlayerStands()
+	{
+		Play(ItemType.ZeusArtifact, zeus =>
+		{
+			zeus.familyType = ItemFamilyType.Executable;
+			zeus.projectileModel = Scenes.ExecutableZeusArtifactPrefab();
+		});
+		PickUp(ItemType.ZeusArtifact);
+		ReInput.Host.Press(0, 5);
+		Host.RunFrames(1);
+		ExecutableZeusArtifact zeus = Object.FindObjectOfType<ExecutableZeusArtifact>();
+		Assert.True(red.animParams.raisingItem);
+		Assert.Equal(red.headCarryPivot, zeus.transform.parent);
+
+		red.useItem.Use();
+		Assert.Null(zeus.transform.parent);
+		Host.RunUntil(() => zeus == null, 120);
+		Leg leg = Object.FindObjectOfType<Leg>();
+		leg.GetComponentInChildren<Foot>().SendMessage("OnTriggerEnter", blue.collider);
+		Assert.Equal(AttackedWith.Leg, blue.characterHealth.attackedWith);
+		NoNewErrors();
+	}
+
+	// ---- the rules the items rest on
+
+	[Fact]
+	public void ASpawnerKeepsItsItemFromAFullHandAndSpawnsAnotherAfterItsTime()
+	{
+		Play(ItemType.Pie);
+		PickUp(ItemType.Pie);
+		ItemSpawner other = Object.FindObjectsOfType<ItemSpawner>().Single(s => s.HasItem());
+		other.SendMessage("OnTriggerEnter", red.collider);
+		Assert.True(other.HasItem());
+		Assert.True(other.isShaking);
+		Assert.Equal(1, red.useItem.numHeld);
+
+		ItemSpawner taken = Object.FindObjectsOfType<ItemSpawner>().Single(s => !s.HasItem());
+		Assert.False(Host.RunUntil(() => taken.HasItem(), 60 * 9));
+		Assert.True(Host.RunUntil(() => taken.HasItem(), 60 * 2));
+		NoNewErrors();
+	}
+
+	[Fact]
+	public void AFrozenPlayerThawsWhenTheIceHasBrokenInThree()
+	{
+		ThrowableItem skadi = PickUpAndThrow(ItemType.SkadiArtifact);
+		Land(skadi, blue.collider);
+		Host.RunFrames(5);
+		Object.FindObjectOfType<SphereWave>().SendMessage("OnTriggerEnter", blue.collider);
+		IceCubeController ice = Object.FindObjectOfType<IceCubeController>();
+
+		Assert.False(Host.RunUntil(() => ice == null, 60 * 7));
+		Assert.True(Host.RunUntil(() => ice == null, 60));
+		Assert.True(blue.model.gameObject.activeSelf);
+		Assert.True(blue.locomotionController.enabled);
+		NoNewErrors();
+	}
+}

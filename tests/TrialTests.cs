@@ -1,0 +1,309 @@
+// The Tower of Trials from the trials menu: choosing a trial, playing it to its goal or its failure, the result and
+// the next trial, the medal's unlocks, the leaderboard; then the medal and unlock rules
+using System.Linq;
+using Rewired;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+using Object = UnityEngine.Object;
+
+public class TrialTests
+{
+	static TrialManager Menu()
+	{
+		Game.Reset();
+		Game.Load("Trials");
+		return GameManager.instance.trialManager;
+	}
+
+	// From the menu: the selected trial is played; its description shows in the tower, "submit" starts the countdown
+	static MatchController_Trials Play()
+	{
+		ReInput.Host.Press(0, (int)GameInput.SUBMIT);
+		return Played();
+	}
+
+	static MatchController_Trials Played()
+	{
+		Assert.True(Host.RunUntil(() => Object.FindObjectOfType<MatchController_Trials>() != null, 600));
+		TrialsMain_PanelController info = Object.FindObjectOfType<TrialsMain_PanelController>();
+		Assert.True(Host.RunUntil(() => info.mainPanel.activeSelf, 600));
+		Host.RunFrames(5);
+		ReInput.Host.Press(0, (int)GameInput.SUBMIT);
+		MatchController_Trials match = Object.FindObjectOfType<MatchController_Trials>();
+		Assert.True(Host.RunUntil(() => match.matchStage == MatchStage.Playing, 600));
+		return match;
+	}
+
+	static PlayerController Human() => Object.FindObjectsOfType<PlayerController>().Single(p => p.playerType == PlayerType.Human);
+	static PlayerController[] Cpus() => Object.FindObjectsOfType<PlayerController>().Where(p => p.playerType == PlayerType.CPU).ToArray();
+
+	// The player's slash reaching an enemy: the sword's trigger gets the enemy's body
+	static void Slash(PlayerController player, PlayerController enemy)
+	{
+		Assert.True(Host.RunUntil(() => player.animState.IsEmpty(), 300));
+		ReInput.Host.Press(0, 3);
+		Assert.True(Host.RunUntil(() => player.meleeController.isSlashAttackDamage, 120));
+		player.sword.SendMessage("OnTriggerEnter", enemy.collider);
+		Assert.True(enemy.characterHealth.IsDead());
+		Host.RunUntil(() => !player.meleeController.IsAnyDamage(), 120);
+	}
+
+	static TrialResultPanel_Controller Result()
+	{
+		TrialResultPanel_Controller result = Object.FindObjectOfType<TrialResultPanel_Controller>();
+		Assert.True(Host.RunUntil(() => result.trialButtons.activeSelf, 300));
+		return result;
+	}
+
+	static void Step(float direction)
+	{
+		ReInput.Host.SetAxis(0, "UIHorizontal", direction);
+		Host.RunFrame();
+		ReInput.Host.SetAxis(0, "UIHorizontal", 0f);
+		Host.RunFrames(10);
+	}
+
+	[Fact]
+	public void ATrialIsChosenWithItsDifficultyAndGoalsAndPlayedOnItsTower()
+	{
+		Menu();
+		TrialsMain_PanelController info = Object.FindObjectOfType<TrialsMain_PanelController>();
+		for (int i = 0; i < 3; i++) Step(1f);
+		Assert.Equal("PieKillingMachine", UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject.name);
+		Assert.True(info.trialDifficulty.difficulty2.gameObject.activeSelf); // two stars
+		Assert.False(info.trialDifficulty.difficulty3.gameObject.activeSelf);
+		Assert.Equal("10", info.goldObjectiveText.text);
+		ReInput.Host.Press(0, (int)GameInput.SUBMIT); // locked: no medal in the trial before it
+		Host.RunFrames(30);
+		Assert.Equal("Trials", SceneManager.GetActiveScene().name);
+
+		for (int i = 0; i < 3; i++) Step(-1f);
+		Assert.False(info.trialDifficulty.difficulty2.gameObject.activeSelf); // one star
+		MatchController_Trials match = Play();
+		Assert.Equal("TowerOfTrials", SceneManager.GetActiveScene().name);
+		Assert.Equal(TrialType.KillEmAll, match.trialType);
+		Assert.Equal(3, Cpus().Length);
+		Assert.Empty(Game.Errors);
+	}
+
+	[Fact]
+	public void KillEmAllIsWonByKillingTheEnemiesAndItsTimeEarnsTheMedal()
+	{
+		TrialManager trials = Menu();
+		Play();
+		PlayerController player = Human();
+		Host.RunFrames(60); // one second into the trial
+		foreach (PlayerController cpu in Cpus())
+		{
+			Slash(player, cpu);
+		}
+
+		TrialResultPanel_Controller result = Result();
+		Assert.Equal("goldMedal", result.medalPlaceholder.sprite.name);
+		Assert.True(result.medalPlaceholder.gameObject.activeSelf);
+		Assert.Equal(MedalType.Gold, trials.GetMedal(TrialType.KillEmAll));
+		Assert.Empty(Game.Errors);
+	}
+
+	[Fact]
+	public void KillEmAllIsLostWhenItsTimeRunsOut()
+	{
+		TrialManager trials = Menu();
+		Play();
+		TrialResultPanel_Controller result = Object.FindObjectOfType<TrialResultPanel_Controller>();
+		Host.FrameTime = 0.25f;
+		try
+		{
+			Assert.False(Host.RunUntil(() => result.trialResultsPanel.activeSelf, 4 * 59)); // a minute to kill three
+			Assert.True(Host.RunUntil(() => result.trialResultsPanel.activeSelf, 4 * 2));
+		}
+		finally
+		{
+			Host.FrameTime = 1f / 60f;
+		}
+		Result();
+		Assert.False(result.medalPlaceholder.gameObject.activeSelf);
+		Assert.False(result.nextTrialButton.activeSelf);
+		Assert.Equal(MedalType.None, trials.GetMedal(TrialType.KillEmAll));
+		Assert.False(trials.IsUnlocked(TrialType.KillEmAllWithPies));
+		Assert.Empty(Game.Errors);
+	}
+
+	[Fact]
+	public void PieKillingMachineCountsTheEnemiesKilledWithPiesInItsTime()
+	{
+		TrialManager trials = Menu();
+		trials.LoadTrial(TrialType.PieKillingMachine); // as its button does once the trial before has a medal
+		Played();
+		PlayerController player = Human();
+		Stats stats = GameManager.instance.statsManager.GetMatchStats(player.playerName);
+		while (stats.combat.pieKills < 3) // a pie's blast may take the enemies next to the one hit
+		{
+			PlayerController cpu = null;
+			Assert.True(Host.RunUntil(() => (cpu = Cpus().FirstOrDefault(c => c.characterHealth.IsAlive())) != null, 600));
+			ReInput.Host.Hold(0, 5);
+			Host.RunFrames(1);
+			ReInput.Host.Release(0, 5);
+			ThrowingPie pie = null;
+			Assert.True(Host.RunUntil(() => (pie = Object.FindObjectOfType<ThrowingPie>()) != null, 60));
+			pie.transform.position = cpu.model.position;
+			pie.SendMessage("OnCollisionEnter", new Collision { collider = cpu.collider });
+			Assert.True(Host.RunUntil(() => cpu.characterHealth.IsDead(), 2));
+			Host.RunFrames(30);
+		}
+		TrialResultPanel_Controller result = Object.FindObjectOfType<TrialResultPanel_Controller>();
+		Host.FrameTime = 0.25f;
+		try
+		{
+			Assert.True(Host.RunUntil(() => result.trialResultsPanel.activeSelf, 4 * 61));
+		}
+		finally
+		{
+			Host.FrameTime = 1f / 60f;
+		}
+		Result();
+		Assert.Equal("bronzeMedal", result.medalPlaceholder.sprite.name); // three of the ten for gold
+		Assert.Equal(MedalType.Bronze, trials.GetMedal(TrialType.PieKillingMachine));
+		Assert.Empty(Game.Errors);
+	}
+
+	[Fact]
+	public void BastetsTrialCountsTheLapsTheHeadIsCarriedOverTheLineBeforeTheCurseRunsOut()
+	{
+		TrialManager trials = Menu();
+		trials.LoadTrial(TrialType.BastetTrial);
+		MatchController_Trials match = Played();
+		PlayerController player = Human();
+		match.head.SendMessage("OnTriggerEnter", player.collider); // the player reaches Bastet's head
+		Assert.True(Host.RunUntil(() => ((Bastet)match.head).GetOwner() == player, 60));
+		CursBastette_LineArea line = Object.FindObjectOfType<CursBastette_LineArea>();
+		for (int lap = 0; lap < 3; lap++)
+		{
+			line.SendMessage("OnTriggerEnter", player.collider); // and carries it over the line
+			Host.RunFrames(10);
+		}
+		TrialResultPanel_Controller result = Object.FindObjectOfType<TrialResultPanel_Controller>();
+		Host.FrameTime = 0.25f;
+		try
+		{
+			Assert.True(Host.RunUntil(() => result.trialResultsPanel.activeSelf, 4 * 300)); // the line moves on when a lap's time is up
+		}
+		finally
+		{
+			Host.FrameTime = 1f / 60f;
+		}
+		Result();
+		Assert.Equal(MedalType.Bronze, trials.GetMedal(TrialType.BastetTrial)); // three laps of the ten for gold
+		Assert.Empty(Game.Errors);
+	}
+
+	[Fact]
+	public void TheResultShowsTheLeaderboardAndGoesOnToTheNextTrial()
+	{
+		TrialManager trials = Menu();
+		Play();
+		PlayerController player = Human();
+		foreach (PlayerController cpu in Cpus())
+		{
+			Slash(player, cpu);
+		}
+		TrialResultPanel_Controller result = Result();
+		int score = GameManager.instance.socialClient.socialBridge.GetBestScore("KillEmAll");
+		Assert.True(score > 0);
+		Assert.Equal("1. " + trials.GetPersonaName(), result.friendScoresPanel.row1.txtName.text);
+		Assert.True(result.nextTrialButton.activeSelf);
+
+		ReInput.Host.Press(0, (int)GameInput.SUBMIT);
+		Assert.True(Host.RunUntil(() => Object.FindObjectOfType<MatchController_Trials>()?.trialType == TrialType.KillEmAllWithPies, 600));
+		Assert.True(trials.IsUnlocked(TrialType.KillEmAllWithPies));
+		Assert.Empty(Game.Errors);
+	}
+
+	[Fact]
+	public void GoldMedalsUnlockWhatTheUnlockablesSayAndTheMenuKeepsTheMedals()
+	{
+		TrialManager trials = Menu();
+		trials.SetScore(TrialType.KillEmAll, 1500); // 15 s: gold
+		trials.SetScore(TrialType.KillEmAllWithPies, 1500);
+		Assert.False(Database.instance.heads.IsUnlocked(HeadType.Badb));
+
+		trials.SetScore(TrialType.KillingMachine, 12); // 12 kills: the third gold
+		Assert.True(Database.instance.heads.IsUnlocked(HeadType.Badb));
+		UnlockPanelController panel = Object.FindObjectOfType<UnlockPanelController>();
+		Assert.Equal(GameManager.instance.textManager.GetText("UNL_TIT_BDB"), panel.txtTitle.text);
+
+		Host.RunFrames(60);
+		SceneManager.LoadScene("Trials");
+		Host.RunFrames(2);
+		Trials_PanelController tower = Object.FindObjectsOfType<Trials_PanelController>().Single(t => t.totLevel == TowerOfTrialsLevel.Level1);
+		Assert.Equal(new[] { "goldMedal", "goldMedal", "goldMedal" }, tower.medalImages.Take(3).Select(m => m.gameObject.activeSelf ? m.sprite.name : "-"));
+		Assert.False(tower.medalImages[3].gameObject.activeSelf);
+		Assert.Equal(new[] { false, false, false, false, true }, tower.trialLocks.Take(5).Select(l => l.activeSelf));
+		Assert.Empty(Game.Errors);
+	}
+
+	[Fact]
+	public void TheTreasureRoomRollsItsEyesAndAnEyeKillsThePlayerItReaches()
+	{
+		Game.Reset();
+		Game.Load("TreasureRoom");
+		MatchController match = SceneController.instance.matchController;
+		Assert.True(Host.RunUntil(() => match.matchStage == MatchStage.Playing, 3000));
+		GameObject stalagmites = Object.FindObjectOfType<TreasureRoomController>().stalagmitesRdr.gameObject;
+		Assert.True(Host.RunUntil(() => !stalagmites.activeSelf, 120)); // faded after the intro
+
+		Assert.True(Host.RunUntil(() => Object.FindObjectOfType<EyeBall_HitBoxController>() != null, 60 * 12));
+		EyeBall_HitBoxController eye = Object.FindObjectOfType<EyeBall_HitBoxController>();
+		PlayerController player = Human();
+		eye.SendMessage("OnCollisionEnter", new Collision { collider = player.collider });
+		Assert.True(player.characterHealth.IsDead());
+		Assert.Equal(AttackedWith.EyeBall, player.characterHealth.attackedWith);
+		Assert.Empty(Game.Errors);
+	}
+
+	// ---- the rules
+
+	[Fact]
+	public void AMedalIsEarnedByTimeUnderTheGoalOrByTimeOrPointsOverIt()
+	{
+		TrialManager trials = Menu();
+		// Kill 'em all: 20 / 40 / 60 s, lower is better (the score is in hundredths of a second)
+		Assert.Equal(new[] { MedalType.Gold, MedalType.Silver, MedalType.Bronze, MedalType.None, MedalType.None },
+			new[] { 2000, 2001, 6000, 6001, 0 }.Select(s => trials.GetMedal(TrialType.KillEmAll, s)));
+		// Escape: survive 60 / 40 / 20 s, higher is better
+		Assert.Equal(new[] { MedalType.Gold, MedalType.Silver, MedalType.Bronze, MedalType.None },
+			new[] { 6000, 5999, 2000, 1999 }.Select(s => trials.GetMedal(TrialType.Escape, s)));
+		// Killing machine: 10 / 6 / 3 kills
+		Assert.Equal(new[] { MedalType.Gold, MedalType.Silver, MedalType.Bronze, MedalType.None },
+			new[] { 10, 9, 3, 2 }.Select(s => trials.GetMedal(TrialType.KillingMachine, s)));
+		Assert.Equal(MedalType.None, trials.GetMedal(TrialType.KillingMachine, -1)); // never played
+
+		// a worse score keeps the medal won
+		trials.SetScore(TrialType.KillEmAll, 1500);
+		trials.SetScore(TrialType.KillEmAll, 5000);
+		Assert.Equal(MedalType.Gold, trials.GetMedal(TrialType.KillEmAll));
+	}
+
+	[Fact]
+	public void ATrialOpensWithAMedalInTheOneBeforeAndTheSecondTowerWithFiveGolds()
+	{
+		TrialManager trials = Menu();
+		Assert.True(trials.IsUnlocked(TrialType.KillEmAll));
+		Assert.False(trials.IsUnlocked(TrialType.KillEmAllWithPies));
+
+		trials.SetScore(TrialType.KillEmAll, 5000); // bronze
+		Assert.True(trials.IsUnlocked(TrialType.KillEmAllWithPies));
+		Assert.True(trials.IsNextUnlocked(TrialType.KillEmAll));
+		Assert.False(trials.IsUnlocked(TrialType.KillingMachine));
+
+		foreach (TrialType trial in new[] { TrialType.KillEmAllWithPies, TrialType.DeflectPies, TrialType.CaptureTheHead })
+			trials.SetScore(trial, 1000);
+		trials.SetScore(TrialType.KillEmAll, 1000);
+		Assert.False(trials.IsUnlocked(TrialType.SkadiTrial)); // four golds, a medal in the trial before
+		trials.SetScore(TrialType.KillingMachine, 10);
+		Assert.True(trials.IsUnlocked(TrialType.SkadiTrial)); // five golds
+		Assert.False(trials.IsUnlocked(TrialType.GrabTheHead));
+		Assert.Empty(Game.Errors);
+	}
+}
