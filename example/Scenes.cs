@@ -59,7 +59,7 @@ public static partial class Scenes
 		}
 		TrialsData(db);
 		Transitions(gm);
-		Activate(gm, go => { go.transform.Find("FPSCounter").gameObject.SetActive(false); MatchProfile(go.GetComponent<MatchDefaultSettings>().settingsProfile); });
+		Activate(gm, go => { go.transform.Find("FPSCounter").gameObject.SetActive(false); go.GetComponent<ServerDataManager>().debugMode = true; MatchProfile(go.GetComponent<MatchDefaultSettings>().settingsProfile); });
 		Activate(Make("LoadingSceneManager", typeof(LoadingSceneManager)));
 	}
 

@@ -10,12 +10,13 @@ using Xunit;
 
 public class MenuTests
 {
-	// A new run of the game sees the title's press start again (the game keeps that in statics)
-	static void Start(string scene, string dataDir = null)
+	// A new run of the game sees the title's press start again (the game keeps that in statics); the campaign
+	// message the server data brings is shown once a run: the tests of other menus take it as seen
+	static void Start(string scene, string dataDir = null, bool campaignSeen = true)
 	{
 		Game.Reset(dataDir);
 		typeof(MainMenuController).GetField("firstTime", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
-		typeof(MainMenu_CanvasController).GetField("messageOverlayShown", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+		typeof(MainMenu_CanvasController).GetField("messageOverlayShown", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, campaignSeen);
 		Game.Load(scene);
 	}
 
@@ -118,10 +119,8 @@ public class MenuTests
 	[Fact]
 	public void ServerDataShowsTheCampaignWhoseLinksAreOpened()
 	{
-		Start("Title");
+		Start("Title", null, false);
 		Press("SUBMIT");
-		GameManager.instance.serverDataManager.TestLoadLocal();
-		Host.RunFrames(40);
 		GenericMessage_OverlayController campaign = Object.FindObjectOfType<MainMenu_CanvasController>().campaignOverlay;
 		Assert.True(campaign.gameObject.activeSelf);
 		var opened = new System.Collections.Generic.List<string>();

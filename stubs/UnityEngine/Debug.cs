@@ -8,7 +8,7 @@ namespace UnityEngine
 
 	public static class Debug
 	{
-		public static bool isDebugBuild => false;
+		public static bool isDebugBuild => true; // the start runs as a development build
 
 		static void Write(LogType type, object message, string stack = "", string console = null)
 		{

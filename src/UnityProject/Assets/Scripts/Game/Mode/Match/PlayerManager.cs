@@ -166,26 +166,7 @@ public class PlayerManager : MonoBehaviour
 
 	internal bool AreOnlyPlayersFromOneTeamAlive()
 	{
-		TeamColor standing = TeamColor.None;
-
-		for (int i = 0; i < players.Count; i++)
-		{
-			if (!IsAlive(players[i]))
-			{
-				continue;
-			}
-
-			if (standing == TeamColor.None)
-			{
-				standing = players[i].teamColor;
-			}
-			else if (standing != players[i].teamColor)
-			{
-				return false;
-			}
-		}
-
-		return true;
+		return GetLastManStanding() != TeamColor.None || GetNumberOfAlivePlayers() == 0;
 	}
 
 
