@@ -214,6 +214,7 @@ public class StatsTests : System.IDisposable
 		// a new run of the game: the title, its Stats button (the eighth)
 		Game.Reset(data);
 		typeof(MainMenuController).GetField("firstTime", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, true);
+		typeof(MainMenu_CanvasController).GetField("messageOverlayShown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, true);
 		Game.Load("Title");
 		Host.RunFrames(60);
 		Press((int)GameInput.SUBMIT);
