@@ -18,6 +18,7 @@ public static class Game
 		dataDir = dataDir ?? Path.Combine(Path.GetTempPath(), "omg-tests", Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(dataDir);
 		Host.Reset();
+		Host.LogToConsole = false;
 		Environment.SetEnvironmentVariable("OMG_DATA_DIR", dataDir);
 		Scenes.Register();
 		Errors.Clear();
