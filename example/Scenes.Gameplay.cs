@@ -129,7 +129,9 @@ public static partial class Scenes
 			(1, "Empty", "RaisingItem", "RaisingItem"), (1, "Empty", "Celebrating", "Celebrate"), (1, "SlashAttack", null, "Empty"),
 			(1, "ThrowItemCharge", "ThrowItemRelease", "ThrowItem"), (1, "ThrowItem", null, "Empty"), (1, "HoldingHead", "!HoldingHead", "Empty"),
 			(1, "RaisingItem", "!RaisingItem", "Empty"), (1, "Celebrate", "!Celebrating", "Empty"),
+			(0, "Idle", "Speed>0.1", "Locomotion"), (0, "Locomotion", "Speed<0.1", "Idle"),
 		});
+		animator.rootMotion["Locomotion"] = ("Speed", 6f); // the run clip's pace, at full speed
 		animator.Play("Idle", 0);
 		animator.Play("Empty", 1);
 
@@ -178,7 +180,7 @@ public static partial class Scenes
 		{
 			case Agyo agyo: agyo.model = model.transform; agyo.fragmentedHeadPrefab = Asset("AgyoFragments", typeof(AgyoWave)); break;
 			case Badb badb: badb.crowPrefab = Asset("Crow", typeof(Crow)); badb.eyesRdr = badb.eggsRdr = renderer; break;
-			case Flag flag: flag.flagColors = flag.flagEmissions = Enumerable.Repeat(Color.white, 4).ToList(); flag.flagRenderer = flag.handleRenderer = renderer; break;
+			case Flag flag: flag.flagColors = flag.flagEmissions = new System.Collections.Generic.List<Color> { Color.red, Color.blue, Color.green, Color.yellow }; flag.flagRenderer = flag.handleRenderer = renderer; break;
 			case Namazu _: root.AddComponent<NamazuWaveAttack>(); break;
 			case Skadi skadi:
 				// the face's controller: attached, the head charges (its state's behaviour starts the charge)

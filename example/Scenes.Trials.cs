@@ -40,8 +40,11 @@ public static partial class Scenes
 	// A tower: its ten trials' buttons in a row, each with its medal (hidden until won) and its lock
 	static Trials_PanelController Tower(Trials_CanvasController trials, TowerOfTrialsLevel level)
 	{
-		GameObject panel = Ui("Tower" + ((int)level + 1), trials.transform, 0, 0, typeof(Trials_PanelController));
+		GameObject panel = Ui("Tower" + ((int)level + 1), trials.transform, 0, 0, typeof(Trials_PanelController), typeof(Animator));
 		Trials_PanelController tower = panel.GetComponent<Trials_PanelController>();
+		Animator show = panel.GetComponent<Animator>(); // the tower's show animation, played each time it shows
+		show.defaultState = "Show";
+		show.events.Add(("Show", 1f, "OnShowAnimationComplete"));
 		tower.totLevel = level;
 		tower.canvasController = trials;
 		tower.medalImages = new Image[10];

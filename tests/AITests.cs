@@ -78,7 +78,10 @@ public class AITests
 			cpu.playerController.animator.Play("Idle", 0);
 			Host.RunFrames(2);
 			Assert.Equal(goal, cpu.GetComponentInChildren<UnityEngine.AI.NavMeshAgent>().destination);
-			Assert.True(Vector3.Dot(cpu.locomotion.moveDirection, goal - cpu.playerController.model.position) > 0.9f * (goal - cpu.playerController.model.position).magnitude);
+			float away = (goal - cpu.playerController.model.position).magnitude;
+			Assert.True(Vector3.Dot(cpu.locomotion.moveDirection, goal - cpu.playerController.model.position) > 0.9f * away);
+			Host.RunFrames(20);
+			Assert.True((goal - cpu.playerController.model.position).magnitude < away - 1f);
 
 			if (mode == MatchType.CTH)
 			{

@@ -59,12 +59,14 @@ public class GameplayTests : System.IDisposable
 	public void APlayerMovesWhereTheStickPoints()
 	{
 		PlayerController[] players = Match();
+		float x = players[0].model.position.x;
 		ReInput.Host.SetAxis(0, 7, 1f);
 		Host.RunFrames(10);
 
 		Assert.Equal(1f, players[0].locomotionController.speed);
 		Assert.True(Anim(players[0]).GetFloat("Speed") > 0.5f);
 		Assert.True(players[0].model.forward.x > 0.5f);
+		Assert.True(players[0].model.position.x > x + 0.3f);
 		Assert.Equal(0f, players[1].locomotionController.speed);
 		NoErrors();
 	}
@@ -262,6 +264,20 @@ public class GameplayTests : System.IDisposable
 	}
 
 	// The head's rules: a carrier killed drops it; after a throw the thrower can't take it back before the cooldown
+	[Fact]
+	public void TheFlagTakesItsCarriersTeamColourAndLosesItWhenDropped()
+	{
+		PlayerController[] players = Match(HeadType.Flag);
+		Head head = Carry(players[1]);
+		Material flag = ((Flag)head).flagRenderer.materials[0];
+		Assert.Equal(Color.blue, flag.GetColor("_Color"));
+
+		players[1].characterHealth.Die(AttackedWith.SwordSlashAttack);
+		Assert.True(Host.RunUntil(() => head.HasNoOwner(), 60));
+		Assert.Equal(Color.white, flag.GetColor("_Color"));
+		NoErrors();
+	}
+
 	[Fact]
 	public void AKilledCarrierDropsTheHeadAndAThrowerWaitsToRegrabIt()
 	{

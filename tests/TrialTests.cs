@@ -304,6 +304,17 @@ public class TrialTests
 		trials.SetScore(TrialType.KillingMachine, 10);
 		Assert.True(trials.IsUnlocked(TrialType.SkadiTrial)); // five golds
 		Assert.False(trials.IsUnlocked(TrialType.GrabTheHead));
+
+		// back on the menu, the tower shown, the way to the second tower opens
+		SceneManager.LoadScene("Trials");
+		Host.RunFrames(2);
+		Trials_CanvasController menu = Object.FindObjectOfType<Trials_CanvasController>();
+		Assert.False(menu.nextTowerButton.activeSelf);
+		Assert.True(Host.RunUntil(() => menu.nextTowerButton.activeSelf, 90));
+		menu.OnClickNextTower();
+		Assert.True(Host.RunUntil(() => menu.previousTowerButton.activeSelf, 90));
+		Assert.True(menu.trialControllers[1].gameObject.activeSelf);
+		Assert.False(menu.nextTowerButton.activeSelf);
 		Assert.Empty(Game.Errors);
 	}
 }

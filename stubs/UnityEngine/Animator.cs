@@ -1,7 +1,9 @@
 // Stand-in for Unity's Animator, AnimatorStateInfo, AnimatorTransitionInfo and StateMachineBehaviour:
 // parameters are kept and read back, Play records the current state per layer, each frame advances its normalized time
 // and calls the registered StateMachineBehaviours. The controller's transitions are data (transitions): a state goes on
-// to the next at its exit time, or when a trigger (used up) or bool is on.
+// to the next at its exit time, when a trigger (used up) or bool is on, or a float passes a value. The clips' root
+// motion is data too (rootMotion): with applyRootMotion on, it moves the object along its forward. So are the clips'
+// animation events (events), sent to the object when the state passes their time, and the default state.
 using System.Collections.Generic;
 using System.Text;
 
@@ -56,6 +58,13 @@ namespace UnityEngine
 		// The controller's transitions, checked in order each frame: on a layer, from a state (null: any state) to another,
 		// when the parameter is on ("!Name": the bool is off) or, with no parameter, when the state reaches its exit time.
 		public List<(int layer, string from, string when, string to)> transitions = new List<(int, string, string, string)>();
+		// The base layer's root motion per state: units a second along the object's forward, times a float parameter
+		// (a blend tree's, null: none).
+		public Dictionary<string, (string param, float speed)> rootMotion = new Dictionary<string, (string, float)>();
+		// The clips' animation events: the function sent when the state's normalized time passes the event's.
+		public List<(string state, float time, string function)> events = new List<(string, float, string)>();
+		// The state played on the base layer each time the Animator is enabled (null: none).
+		public string defaultState;
 
 		public static int StringToHash(string name)
 		{
@@ -144,6 +153,11 @@ namespace UnityEngine
 			floats.Clear(); ints.Clear(); bools.Clear(); current.Clear(); stateNames.Clear();
 		}
 
+		void OnEnable()
+		{
+			if (defaultState != null) Play(defaultState, 0);
+		}
+
 		// Sent each frame by Host while enabled: advances the recorded states' normalized time.
 		void Update()
 		{
@@ -151,14 +165,24 @@ namespace UnityEngine
 			foreach (var layer in new List<int>(current.Keys))
 			{
 				var info = current[layer];
+				float was = info.normTime;
 				info.normTime += deltaTime * speed / (info.len > 0f ? info.len : 1f);
 				current[layer] = info;
 				string name;
 				stateNames.TryGetValue(layer, out name);
+				foreach (var e in events)
+					if (e.state == name && was < e.time && info.normTime >= e.time) gameObject.SendMessage(e.function, SendMessageOptions.DontRequireReceiver);
 				foreach (var b in Behaviours(name)) b.OnStateUpdate(this, info, layer);
 				if (current.ContainsKey(layer) && stateNames.TryGetValue(layer, out name)) Transit(layer, name);
 			}
 			foreach (var t in transitions) if (t.from == null && !current.ContainsKey(t.layer)) Transit(t.layer, null);
+			string state;
+			(string param, float speed) motion;
+			if (applyRootMotion && stateNames.TryGetValue(0, out state) && state != null && rootMotion.TryGetValue(state, out motion))
+			{
+				float factor = motion.param == null ? 1f : GetFloat(motion.param);
+				transform.position += transform.forward * (motion.speed * factor * speed * deltaTime);
+			}
 		}
 
 		void Transit(int layer, string state)
@@ -169,6 +193,12 @@ namespace UnityEngine
 				bool on;
 				if (t.when == null) on = state != null && current[layer].normTime >= 1f;
 				else if (t.when.StartsWith("!")) on = !GetBool(t.when.Substring(1));
+				else if (t.when.Contains(">") || t.when.Contains("<"))
+				{
+					string[] f = t.when.Split('>', '<');
+					float limit = float.Parse(f[1], System.Globalization.CultureInfo.InvariantCulture);
+					on = t.when.Contains(">") ? GetFloat(f[0]) > limit : GetFloat(f[0]) < limit;
+				}
 				else on = GetBool(t.when);
 				if (!on) continue;
 				if (t.when != null && triggers.Contains(StringToHash(t.when))) bools[StringToHash(t.when)] = false;
