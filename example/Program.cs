@@ -94,6 +94,12 @@ public static class Program
 			pushed.Add((axisPlayer, parts[1]));
 			return 1;
 		}
+		if (parts.Length == 3 && (parts[0] == "hold" || parts[0] == "release") && int.TryParse(parts[1], out int holder))
+		{
+			int id = Scenes.ActionId(parts[2]);
+			if (parts[0] == "hold") ReInput.Host.Hold(holder, id); else ReInput.Host.Release(holder, id);
+			return 1;
+		}
 		if (parts.Length == 2 && int.TryParse(parts[0], out int player))
 		{
 			int id = Scenes.ActionId(parts[1]);

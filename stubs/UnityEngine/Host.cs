@@ -91,6 +91,8 @@ namespace UnityEngine
 				foreach (GameObject g in roots) DestroyNow(g);
 			}
 			foreach (ScriptableObject s in scriptables) s.m_Destroyed = true;
+			// the assets (prefabs) of the run end with it too
+			foreach (GameObject g in gameObjects) { g.m_Destroyed = true; foreach (Component c in g.components) c.m_Destroyed = true; }
 			coroutines.Clear();
 			invokes.Clear();
 			destroyQueue.Clear();
