@@ -176,6 +176,10 @@ public static partial class Scenes
 		head.renderer = renderer;
 		head.basePoint = Part("BasePoint", root.transform).transform;
 		head.carryPoint = Part("CarryPoint", root.transform).transform;
+		GameObject collision = Part("Collision", root.transform, typeof(BoxCollider), typeof(HeadColliderController)); // what areas find the head by
+		collision.tag = Tags.HEAD_COLLIDER;
+		collision.GetComponent<Collider>().isTrigger = true;
+		collision.GetComponent<HeadColliderController>().headController = head;
 		switch (head.head)
 		{
 			case Agyo agyo: agyo.model = model.transform; agyo.fragmentedHeadPrefab = Asset("AgyoFragments", typeof(AgyoWave)); break;

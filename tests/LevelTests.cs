@@ -102,6 +102,26 @@ public class LevelTests
 	}
 
 	[Fact]
+	public void ALavaAreaBurnsThePlayerAndSendsTheHeadBackToItsSpawn()
+	{
+		Play("Vulcano");
+		AdvancedDeathArea lava = Put<AdvancedDeathArea>("Lava", typeof(BoxCollider));
+		lava.attackedWith = AttackedWith.Lava;
+		Host.RunFrames(1);
+		Head head = Object.FindObjectOfType<Head>();
+		Vector3 spawn = head.transform.position;
+		head.transform.position = new Vector3(4f, -3f, 0f);
+		lava.SendMessage("OnTriggerEnter", head.GetComponentsInChildren<Collider>().Single(c => c.CompareTag(Tags.HEAD_COLLIDER)));
+		Assert.True((spawn - head.transform.position).magnitude < 0.01f);
+
+		PlayerController p1 = Player(PlayerNumber.P1);
+		lava.SendMessage("OnTriggerEnter", p1.collider);
+		Assert.True(p1.characterHealth.IsDead());
+		Assert.Equal(AttackedWith.Lava, p1.characterHealth.attackedWith);
+		NoNewErrors();
+	}
+
+	[Fact]
 	public void TheStageLimitsKillWhoeverLeavesAndDropThePiesThatLeave()
 	{
 		Play("Vulcano", MatchType.HHS);
