@@ -169,6 +169,23 @@ public class TrialTests
 	}
 
 	[Fact]
+	public void EscapeEndsAtTheFirstKillWithNoMedal()
+	{
+		TrialManager trials = Menu();
+		trials.LoadTrial(TrialType.Escape);
+		Played();
+		PlayerController cpu = null;
+		Assert.True(Host.RunUntil(() => (cpu = Cpus().FirstOrDefault()) != null, 300));
+		Host.RunFrames(60);
+		Slash(Human(), cpu);
+
+		TrialResultPanel_Controller result = Result();
+		Assert.False(result.medalPlaceholder.gameObject.activeSelf);
+		Assert.Equal(MedalType.None, trials.GetMedal(TrialType.Escape));
+		Assert.Empty(Game.Errors);
+	}
+
+	[Fact]
 	public void BastetsTrialCountsTheLapsTheHeadIsCarriedOverTheLineBeforeTheCurseRunsOut()
 	{
 		TrialManager trials = Menu();
