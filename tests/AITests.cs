@@ -13,7 +13,7 @@ public class AITests
 	// A match of the mode on the Vulcano level, a human (Red) against a CPU player (Blue): with no behaviour named the
 	// CPU gets the mode's own, as player select gives it; else the one a trial or the settings name. Runs until the
 	// CPU's tree has chosen `task` (or 17 s) and returns the CPU's behaviour and the choices it logged.
-	static PlayerBaseBehaviour Cpu(MatchType mode, string task, out List<string> choices, AIBehaviour behaviour = AIBehaviour.None, AILevel cpuLevel = AILevel.Normal)
+	static PlayerBaseBehaviour Cpu(MatchType mode, string task, out List<string> choices, AIBehaviour behaviour = AIBehaviour.None, AILevel cpuLevel = AILevel.Normal, int cpus = 1)
 	{
 		Game.Reset();
 		UnityEngine.Random.InitState(1);
@@ -28,11 +28,14 @@ public class AITests
 			{
 				TeamData team = teams.AddTeam(Database.instance.teams.GetTeamSetup(color));
 				bool human = color == TeamColor.Red;
-				PlayerNumber number = (PlayerNumber)(players.Count + 1);
-				PlayerSetup player = new PlayerSetup(human ? PlayerType.Human : PlayerType.CPU, number, number.ToString(), Database.instance.characters.characters[0],
-					new InputSetup { playerId = human ? 0 : -1 }, team.teamSetup, human ? AIBehaviour.None : behaviour, AILevel.Hard);
-				team.AddPlayer(player);
-				players.Add(player);
+				for (int i = 0; i < (human ? 1 : cpus); i++)
+				{
+					PlayerNumber number = (PlayerNumber)(players.Count + 1);
+					PlayerSetup player = new PlayerSetup(human ? PlayerType.Human : PlayerType.CPU, number, number.ToString(), Database.instance.characters.characters[0],
+						new InputSetup { playerId = human ? 0 : -1 }, team.teamSetup, human ? AIBehaviour.None : behaviour, AILevel.Hard);
+					team.AddPlayer(player);
+					players.Add(player);
+				}
 			}
 			MatchSettings.instance.SetPlayers(players, teams);
 		}
@@ -154,6 +157,22 @@ public class AITests
 			Host.RunFrames(30);
 			Assert.DoesNotContain("target_died", choices);
 		}
+	}
+
+	[Fact]
+	public void AHeadThrowerWaitsWithTheHeadThenThrowsItToItsTeammate()
+	{
+		PlayerBaseBehaviour cpu = Cpu(MatchType.CTH, "idle", out List<string> choices, AIBehaviour.HeadThrower, cpus: 2);
+		foreach (PlayerController player in UnityEngine.Object.FindObjectsOfType<PlayerController>()) player.animator.Play("Idle", 0);
+		Host.RunFrames(2);
+		cpu.playerController.useHead.Grab();
+		Head head = UnityEngine.Object.FindObjectOfType<Head>();
+		Assert.True(Host.RunUntil(() => head.GetOwner() == cpu.playerController, 30));
+		choices.Clear();
+
+		Assert.True(Host.RunUntil(() => head.HasNoOwner(), 60 * 10));
+		Assert.Equal(new[] { "look_teammate", "wait_for_teammate", "throw_to_teammate" }, choices.Distinct().Take(3));
+		Assert.True(head.wasThrown);
 	}
 
 	[Fact]
