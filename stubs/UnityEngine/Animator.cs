@@ -56,7 +56,8 @@ namespace UnityEngine
 		readonly Dictionary<int, string> stateNames = new Dictionary<int, string>();
 		readonly HashSet<int> triggers = new HashSet<int>();
 		// The controller's transitions, checked in order each frame: on a layer, from a state (null: any state) to another,
-		// when the parameter is on ("!Name": the bool is off) or, with no parameter, when the state reaches its exit time.
+		// when the parameter is on ("!Name": the bool is off, "Name>0.1" / "Name<0.1": the float is past the value) or, with
+		// no parameter, when the state reaches its exit time.
 		public List<(int layer, string from, string when, string to)> transitions = new List<(int, string, string, string)>();
 		// The base layer's root motion per state: units a second along the object's forward, times a float parameter
 		// (a blend tree's, null: none).
