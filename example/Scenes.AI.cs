@@ -1,5 +1,5 @@
 // What a level holds for its CPU players: the board the AIDirector instantiates for each team, each team's waypoints
-// (to get away with the head and to protect its base), a patrol route and the ground the head's point is found on;
+// (to get away with the head and to protect its base) and a patrol route;
 // the CPU levels' profiles. AIChoices logs what each CPU player's behaviour tree chose, so a try shows the decisions.
 using System.Collections.Generic;
 using System.Reflection;
@@ -56,11 +56,6 @@ public static partial class Scenes
 		}
 		route.GetComponent<WaypointRoute>().waypointList.items = corners.ToArray();
 
-		// the ground the AIDirector finds the head's point on
-		GameObject floor = Make("Floor", points.transform, typeof(BoxCollider));
-		floor.layer = LayerMask.NameToLayer("GroundCollision");
-		floor.GetComponent<BoxCollider>().center = new Vector3(0f, -0.5f, 0f);
-		floor.GetComponent<BoxCollider>().size = new Vector3(60f, 1f, 60f);
 	}
 
 	static void Waypoint(Transform parent, TeamColor color, WaypointType type, Vector3 position)

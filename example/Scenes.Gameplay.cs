@@ -52,6 +52,8 @@ public static partial class Scenes
 		foreach (ItemSetup item in db.items.items)
 		{
 			item.projectileModel.tag = "Projectile";
+			item.projectileModel.GetComponent<BoxCollider>().size = Vector3.one * 0.5f;
+			item.projectileModel.GetComponent<Rigidbody>().mass = 0.35f; // a throw flies at the speeds its spin is made for (11-17 units/s)
 		}
 		// the effects the gameplay reads a component of
 		VfxList vfx = Assets.vfx;
@@ -92,6 +94,7 @@ public static partial class Scenes
 		model.tag = "PlayerModel";
 		model.layer = LayerMask.NameToLayer("Player");
 		model.GetComponent<Rigidbody>().mass = 100f;
+		model.GetComponent<CapsuleCollider>().center = new Vector3(0f, 1f, 0f); // the feet at the model's origin
 		GameObject body = Part("Body", model.transform, typeof(SkinnedMeshRenderer));
 		body.GetComponent<Renderer>().materials = new[] { new Material((Shader)null) };
 		Transform hips = Part("Hips", model.transform).transform;
@@ -99,6 +102,12 @@ public static partial class Scenes
 		Transform hand = Part("Hand", hips).transform;
 		GameObject sword = Part("Sword", hand, typeof(BoxCollider), typeof(HitboxController));
 		sword.GetComponent<Collider>().isTrigger = true;
+		// the model's proportions: hips at 1, the head above, the hand and the sword's blade (its hitbox) in front
+		hips.localPosition = new Vector3(0f, 1f, 0f);
+		head.localPosition = new Vector3(0f, 0.7f, 0f);
+		hand.localPosition = new Vector3(0.3f, 0f, 0.3f);
+		sword.transform.localPosition = new Vector3(0f, 0f, 0.6f);
+		sword.GetComponent<BoxCollider>().size = new Vector3(0.3f, 0.3f, 1.2f);
 		sword.GetComponent<HitboxController>().attackType = MeleeAttackType.SlashAttack;
 		Animator animator = model.GetComponent<Animator>();
 		animator.layerNames = new[] { "Base Layer", "Upper Body Layer" };
@@ -148,8 +157,10 @@ public static partial class Scenes
 		pc.groundCheck2.localPosition = new Vector3(0f, 0.3f, -0.1f);
 		pc.itemCarryPivot = Part("ItemCarryPivot", hand).transform;
 		pc.itemReleaseSpot = Part("ItemReleaseSpot", model.transform).transform;
+		pc.itemReleaseSpot.localPosition = new Vector3(0f, 1.5f, 0.8f);
 		pc.headCarryPivot = Part("HeadCarryPivot", head).transform;
 		pc.headReleaseSpot = Part("HeadReleaseSpot", model.transform).transform;
+		pc.headReleaseSpot.localPosition = new Vector3(0f, 1.9f, 0.8f);
 		pc.ragdollPrefab = RagdollPrefab();
 		pc.weaponTrailPrefab = Asset("WeaponTrail", typeof(XftWeapon.XWeaponTrail));
 		return Filled(root);
@@ -171,6 +182,8 @@ public static partial class Scenes
 		HeadController head = root.GetComponent<HeadController>();
 		head.head = root.GetComponent<Head>();
 		head.rigidbody = root.GetComponent<Rigidbody>();
+		head.rigidbody.mass = head.head.mass; // the weight its throws are made for
+		head.head.speedCap = 0.75f; // its carrier runs at three quarters of his pace
 		head.collider = root.GetComponent<Collider>();
 		head.bobUpDown = root.GetComponent<BobUpDown>();
 		head.renderer = renderer;

@@ -35,7 +35,15 @@ public static partial class Scenes
 		{
 			Make(part, world.transform);
 		}
-		Make("DeathArea", world.transform, typeof(BoxCollider), typeof(DeathArea)).GetComponent<Collider>().isTrigger = true;
+		// the ground the players stand on, and below it the area a fall out of the level ends in
+		BoxCollider ground = Make("Ground", world.transform, typeof(BoxCollider)).GetComponent<BoxCollider>();
+		ground.gameObject.layer = LayerMask.NameToLayer("GroundCollision");
+		ground.center = new Vector3(0f, -0.5f, 0f);
+		ground.size = new Vector3(40f, 1f, 40f);
+		BoxCollider fall = Make("DeathArea", world.transform, typeof(BoxCollider), typeof(DeathArea)).GetComponent<BoxCollider>();
+		fall.isTrigger = true;
+		fall.center = new Vector3(0f, -10f, 0f);
+		fall.size = new Vector3(200f, 2f, 200f);
 		AIPoints(world.transform);
 		LevelParts(name, world.transform);
 
@@ -106,7 +114,8 @@ public static partial class Scenes
 			scene.GetComponent<SceneController>().sceneType = SceneType.Playable;
 			scene.GetComponent<SceneController>().spawner = scene.GetComponent<Spawner>();
 			scene.GetComponent<Spawner>().headOutOfCameraPrefab = MatchPrefab("HeadOutOfCamera");
-			scene.GetComponent<Spawner>().itemSpawnerPrefab = MatchPrefab("ItemSpawner", typeof(ItemSpawner));
+			scene.GetComponent<Spawner>().itemSpawnerPrefab = MatchPrefab("ItemSpawner", typeof(BoxCollider), typeof(ItemSpawner));
+			scene.GetComponent<Spawner>().itemSpawnerPrefab.GetComponent<BoxCollider>().isTrigger = true; // a player walks in to take the item
 			DynamicObjectsController d = world.GetComponent<DynamicObjectsController>();
 			d.audioClips = world.transform.Find("audioClips"); d.effects = world.transform.Find("effects"); d.players = world.transform.Find("players");
 			d.projectors = world.transform.Find("projectors"); d.props = world.transform.Find("props");
@@ -237,7 +246,10 @@ public static partial class Scenes
 		{
 			GameObject plinth = MatchPrefab("Base_" + color, bases.transform);
 			plinth.transform.position = new Vector3((int)color % 2 == 0 ? -10f : 10f, 0f, (int)color / 2 * 6f); // each team's side, as its spawns
-			MatchPrefab("Base", plinth.transform, typeof(BoxCollider), typeof(Base), typeof(BaseBehaviour)).GetComponent<Base>().teamColor = color;
+			GameObject score = MatchPrefab("Base", plinth.transform, typeof(BoxCollider), typeof(Base), typeof(BaseBehaviour));
+			score.GetComponent<Base>().teamColor = color;
+			score.GetComponent<BoxCollider>().isTrigger = true; // the area a carrier scores in
+			score.GetComponent<BoxCollider>().size = new Vector3(2f, 2f, 2f);
 			MatchPrefab("MountedHead", plinth.transform, typeof(BobUpDown), typeof(MountedHead));
 		}
 
@@ -320,6 +332,8 @@ public static partial class Scenes
 		head.GetComponent<SpawnPointHead>().headSpotPivot = MatchPrefab("HeadSpot", head.transform).transform;
 		data.headSpawnPointPrefab = head;
 		data.itemSpawnpoints = new[] { MatchPrefab("ItemSpot1"), MatchPrefab("ItemSpot2") };
+		data.itemSpawnpoints[0].transform.position = new Vector3(-4f, 0f, -5f);
+		data.itemSpawnpoints[1].transform.position = new Vector3(4f, 0f, 9f);
 		return data;
 	}
 

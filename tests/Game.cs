@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -28,6 +29,23 @@ public static class Game
 			Application.logMessageReceived += (text, stack, type) => { if (type == LogType.Error || type == LogType.Exception) Errors.Add(text); };
 		}
 		return dataDir;
+	}
+
+	// Human players for the match, one in each team given, on pads 0, 1... (the standalone level adds a CPU otherwise)
+	public static void Humans(params TeamColor[] colors)
+	{
+		Teams teams = new Teams();
+		var players = new List<PlayerSetup>();
+		foreach (TeamColor color in colors)
+		{
+			TeamData team = teams.teams.FirstOrDefault(t => t.teamSetup.teamColor == color) ?? teams.AddTeam(Database.instance.teams.GetTeamSetup(color));
+			int n = players.Count;
+			PlayerSetup player = new PlayerSetup(PlayerType.Human, (PlayerNumber)(n + 1), "P" + (n + 1), Database.instance.characters.characters[0],
+				new InputSetup { playerId = n }, team.teamSetup, AIBehaviour.None, AILevel.Easy);
+			team.AddPlayer(player);
+			players.Add(player);
+		}
+		MatchSettings.instance.SetPlayers(players, teams);
 	}
 
 	// Begins behind the licence guards: the services, then the scene

@@ -21,18 +21,7 @@ public class GameplayTests : System.IDisposable
 		if (type == MatchType.KOH) settings.SetMatchType_KOH();
 		settings.SetMatchSettings_CTH(1, 1, RoundTimeType.Infinite, false);
 		settings.SetLevelSettings(Database.instance.heads.GetHeadSetup(head), Database.instance.levels.GetLevelSetup(SelectableLevelType.Vulcano));
-		Teams teams = new Teams();
-		var setups = new System.Collections.Generic.List<PlayerSetup>();
-		foreach (TeamColor color in new[] { TeamColor.Red, TeamColor.Blue })
-		{
-			TeamData team = teams.AddTeam(Database.instance.teams.GetTeamSetup(color));
-			int n = setups.Count;
-			PlayerSetup setup = new PlayerSetup(PlayerType.Human, (PlayerNumber)(n + 1), "P" + (n + 1), Database.instance.characters.characters[0],
-				new InputSetup { playerId = n }, team.teamSetup, AIBehaviour.None, AILevel.Easy);
-			team.AddPlayer(setup);
-			setups.Add(setup);
-		}
-		settings.SetPlayers(setups, teams);
+		Game.Humans(TeamColor.Red, TeamColor.Blue);
 		SceneManager.LoadScene("Vulcano");
 		Host.RunUntil(() => SceneController.instance?.matchController?.matchStage == MatchStage.Playing, 3000);
 		PlayerController[] players = Object.FindObjectsOfType<PlayerController>().OrderBy(p => p.playerNumber).ToArray();

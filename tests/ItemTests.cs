@@ -1,5 +1,5 @@
 // Items in a match on the Vulcano level: a player picks the item up at a spawner, throws it, and it does its job;
-// what a collision would start is started by sending the message the collider reaches
+// the players are placed where they touch what they reach, and the physics step sends the messages
 using System.Collections.Generic;
 using System.Linq;
 using Rewired;
@@ -22,17 +22,7 @@ public class ItemTests
 		ItemSpawnerConfig config = new ItemSpawnerConfig();
 		config.SetItem(item, true);
 		MatchSettings.instance.SetItemSettings(ItemType.None, ItemAmount.Zero, config);
-		Teams teams = new Teams();
-		var players = new List<PlayerSetup>();
-		foreach (TeamColor color in new[] { TeamColor.Red, TeamColor.Blue })
-		{
-			TeamData team = teams.AddTeam(Database.instance.teams.GetTeamSetup(color));
-			PlayerSetup player = new PlayerSetup(PlayerType.Human, (PlayerNumber)(players.Count + 1), color.ToString(), Database.instance.characters.characters[0],
-				new InputSetup { playerId = players.Count }, team.teamSetup, AIBehaviour.None, AILevel.Easy);
-			team.AddPlayer(player);
-			players.Add(player);
-		}
-		MatchSettings.instance.SetPlayers(players, teams);
+		Game.Humans(TeamColor.Red, TeamColor.Blue);
 		SceneManager.LoadScene("Vulcano");
 		Host.RunUntil(() => SceneController.instance?.matchController?.matchStage == MatchStage.Playing, 3000);
 		setup?.Invoke(Database.instance.GetItemSetup(item));
@@ -50,23 +40,22 @@ public class ItemTests
 	void PickUp(ItemType item)
 	{
 		ItemSpawner spawner = Object.FindObjectsOfType<ItemSpawner>().First(s => s.HasItem());
-		spawner.SendMessage("OnTriggerEnter", red.collider);
-		Assert.False(spawner.HasItem());
+		red.model.position = spawner.transform.position;
+		Assert.True(Host.RunUntil(() => !spawner.HasItem(), 5));
 		Assert.Equal(item, red.useItem.GetItemType());
 		Assert.Equal(1, red.useItem.numHeld);
 	}
 
-	// Red takes the item, presses and releases Use; the throw animation lets it go
-	ThrowableItem PickUpAndThrow(ItemType item)
+	// Red takes the item, presses and releases Use: it flies at Blue, eight units ahead (beyond a pie's blast)
+	ThrowableItem PickUpAndThrow(ItemType item, float ahead = 8f)
 	{
 		Play(item);
 		PickUp(item);
+		blue.model.position = red.model.position + red.model.forward * ahead;
 		ReInput.Host.Hold(0, 5);
 		Host.RunFrames(1);
 		ReInput.Host.Release(0, 5);
-		Host.RunFrames(1);
-		Anim(red).Play("ThrowItem", 1);
-		Host.RunFrames(3);
+		Assert.True(Host.RunUntil(() => red.useItem.numHeld == 0, 30));
 		ThrowableItem thrown = Object.FindObjectOfType<ThrowableItem>();
 		Assert.Equal(item, thrown.itemType);
 		Assert.Equal(0, red.useItem.numHeld);
@@ -74,13 +63,8 @@ public class ItemTests
 		return thrown;
 	}
 
-	// It lands on what it hits, there
-	static void Land(Component item, Collider on)
-	{
-		item.transform.position = on.transform.position;
-		item.SendMessage("OnCollisionEnter", new Collision { collider = on });
-		Host.RunFrames(1);
-	}
+	// It flies until it hits Blue, and goes off
+	static void Land(ThrowableItem item) => Assert.True(Host.RunUntil(() => item == null, 120));
 
 	void NoNewErrors() => Assert.Equal(errors, Game.Errors.Count);
 
@@ -88,7 +72,7 @@ public class ItemTests
 	public void APieFromASpawnerKillsTheEnemyItHits()
 	{
 		ThrowableItem pie = PickUpAndThrow(ItemType.Pie);
-		Land(pie, blue.collider);
+		Land(pie);
 		Host.RunFrames(1);
 
 		Assert.True(pie == null);
@@ -101,11 +85,8 @@ public class ItemTests
 	[Fact]
 	public void AnAgyoArtifactChargesFromTheHandAndBlowsUpWhereItLies()
 	{
-		ThrowableItem agyo = PickUpAndThrow(ItemType.AgyoArtifact);
-		Land(agyo, blue.collider);
-		Assert.True(agyo != null);
-
-		Host.RunUntil(() => agyo == null, 120);
+		ThrowableItem agyo = PickUpAndThrow(ItemType.AgyoArtifact, 11f); // it falls short of Blue, out of its thrower's reach
+		Land(agyo);
 		Assert.True(blue.characterHealth.IsDead());
 		Assert.True(red.characterHealth.IsAlive());
 		NoNewErrors();
@@ -115,7 +96,7 @@ public class ItemTests
 	public void ABastetArtifactReversesTheEnemiesControlsAndFrostsTheView()
 	{
 		ThrowableItem bastet = PickUpAndThrow(ItemType.BastetArtifact);
-		Land(bastet, blue.collider);
+		Land(bastet);
 		Host.RunUntil(() => bastet == null, 120);
 
 		Assert.True(blue.locomotionController.reverseControls);
@@ -131,7 +112,7 @@ public class ItemTests
 	public void ANamazuArtifactRainsFishThatBlowUpWhereTheyFall()
 	{
 		ThrowableItem namazu = PickUpAndThrow(ItemType.NamazuArtifact);
-		Land(namazu, blue.collider);
+		Land(namazu);
 		Host.RunUntil(() => namazu == null, 120);
 		Assert.NotNull(Object.FindObjectOfType<Watermageddon>());
 
@@ -147,7 +128,7 @@ public class ItemTests
 	public void ASkadiArtifactFreezesTheEnemyItsWaveReaches()
 	{
 		ThrowableItem skadi = PickUpAndThrow(ItemType.SkadiArtifact);
-		Land(skadi, blue.collider);
+		Land(skadi);
 		Assert.True(skadi == null);
 		SphereWave wave = Object.FindObjectOfType<SphereWave>();
 		Host.RunFrames(5);
@@ -164,11 +145,10 @@ public class ItemTests
 	public void ATezcaArtifactRaisesASmokeWallWhereItLands()
 	{
 		ThrowableItem tezca = PickUpAndThrow(ItemType.TezcaArtifact);
-		Land(tezca, blue.collider);
+		Land(tezca);
 
-		Assert.True(tezca == null);
-		ParticleLoopController smoke = Object.FindObjectOfType<ParticleLoopController>();
-		Assert.Equal(blue.model.position, smoke.transform.position);
+		Vector3 smoke = Object.FindObjectOfType<ParticleLoopController>().transform.position - blue.model.position;
+		Assert.True(new Vector3(smoke.x, 0f, smoke.z).magnitude < 1f);
 		NoNewErrors();
 	}
 
@@ -176,7 +156,7 @@ public class ItemTests
 	public void AZeusArtifactSendsALegThatSquashesAnEnemy()
 	{
 		ThrowableItem zeus = PickUpAndThrow(ItemType.ZeusArtifact);
-		Land(zeus, blue.collider);
+		Land(zeus);
 		Host.RunUntil(() => zeus == null, 120);
 		Leg leg = Object.FindObjectOfType<Leg>();
 		Assert.Equal(blue.model.position, leg.transform.position);
@@ -234,7 +214,7 @@ public class ItemTests
 	public void AFrozenPlayerThawsWhenTheIceHasBrokenInThree()
 	{
 		ThrowableItem skadi = PickUpAndThrow(ItemType.SkadiArtifact);
-		Land(skadi, blue.collider);
+		Land(skadi);
 		Host.RunFrames(5);
 		Object.FindObjectOfType<SphereWave>().SendMessage("OnTriggerEnter", blue.collider);
 		IceCubeController ice = Object.FindObjectOfType<IceCubeController>();

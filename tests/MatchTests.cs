@@ -178,7 +178,7 @@ public class MatchTests
 	[Fact]
 	public void RoundTimeWithNoLeaderEndsAOneRoundMatchInADraw()
 	{
-		MatchController match = Play(s => s.SetMatchSettings_CTH(1, 3, RoundTimeType.OneMinute, false));
+		MatchController match = Play(s => { s.SetMatchSettings_CTH(1, 3, RoundTimeType.OneMinute, false); Game.Humans(TeamColor.Red, TeamColor.Blue); });
 		Assert.True(Wait(() => match.matchStage == MatchStage.EndCountdown, 70, 0.5f));
 		RunToResults(match);
 		Assert.Empty(Winners());

@@ -1,5 +1,6 @@
 // Stand-in for Unity's colliders (Collider, BoxCollider, CapsuleCollider, MeshCollider), PhysicMaterial, Collision
-// and ContactPoint: shapes keep their sizes and give world bounds that Physics queries; nothing collides by itself.
+// and ContactPoint: shapes keep their sizes and give world bounds that Physics queries and its fixed step moves
+// bodies against and finds touching pairs by.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -30,6 +31,9 @@ namespace UnityEngine
 		public PhysicMaterial material;
 
 		public Collider() { lock (all) all.Add(this); }
+
+		// The body this collider moves with: its own or the nearest parent's
+		public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
 
 		// World axis-aligned bounds of a local box (center, size) under this transform.
 		protected Bounds WorldBox(Vector3 center, Vector3 size)

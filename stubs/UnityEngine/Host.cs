@@ -19,7 +19,6 @@ namespace UnityEngine
 		public static string DataPath;
 		public static bool LogToConsole = true;
 		public static Exception LastException;
-		public static Action FixedStep;
 		public static event Action Resetting;
 		public static bool IsQuitting { get; private set; }
 		public static bool InFrame { get; private set; }
@@ -61,7 +60,7 @@ namespace UnityEngine
 					try
 					{
 						SendAll(m => m.FixedUpdate);
-						try { FixedStep?.Invoke(); } catch (Exception e) { Report(e, null); }
+						try { Physics.Simulate(Time.fixedDeltaTime); } catch (Exception e) { Report(e, null); }
 						ResumeCoroutines(ModeFixed);
 					}
 					finally { Time.s_InFixed = false; }

@@ -30,6 +30,9 @@ namespace UnityEngine
 			extents = (hi - lo) * 0.5f;
 		}
 		public void Encapsulate(Bounds b) { Encapsulate(b.min); Encapsulate(b.max); }
+		public void Expand(float amount) => extents += Vector3.one * (amount * 0.5f);
+		public bool Intersects(Bounds b)
+			=> min.x <= b.max.x && max.x >= b.min.x && min.y <= b.max.y && max.y >= b.min.y && min.z <= b.max.z && max.z >= b.min.z;
 	}
 
 	public struct Plane

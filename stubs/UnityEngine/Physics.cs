@@ -1,5 +1,7 @@
-// Stand-in for Unity's 3D physics queries (Physics, RaycastHit) and physics enums: queries answer from the world
-// bounds (axis-aligned boxes) of the active colliders; nothing is simulated.
+// Stand-in for Unity's 3D physics (Physics, RaycastHit) and physics enums: queries answer from the world bounds
+// (axis-aligned boxes) of the active colliders. Each fixed step (Simulate) moves the bodies by their velocity, stops them
+// at the solid colliders of the others and of the level, and sends the trigger and collision messages of the pairs that
+// touch, as Unity does; no rotation, friction or bounce.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -49,6 +51,134 @@ namespace UnityEngine
 				if ((p - position).sqrMagnitude <= radius * radius) found.Add(c);
 			}
 			return found.ToArray();
+		}
+
+		// ---- the fixed step
+		const float ContactOffset = 0.01f;
+		static Dictionary<(int, int, bool), (Collider, Collider)> touching = new Dictionary<(int, int, bool), (Collider, Collider)>();
+
+		public static void Simulate(float step)
+		{
+			List<Collider> colliders = Collider.Active(AllLayers);
+			var bodyOf = new Dictionary<Collider, Rigidbody>();
+			foreach (Collider c in colliders) bodyOf[c] = c.attachedRigidbody;
+			var velocities = new Dictionary<Rigidbody, Vector3>();
+			foreach (Object o in Host.FindLive(typeof(Rigidbody)))
+			{
+				Rigidbody rb = (Rigidbody)o;
+				if (rb.isKinematic) continue;
+				Vector3 v = rb.velocity;
+				if (rb.useGravity) v += gravity * step;
+				v *= Mathf.Clamp01(1f - rb.drag * step);
+				rb.velocity = v = Frozen(rb, v);
+				rb.transform.position += v * step;
+				velocities[rb] = v;
+			}
+			// a moving body is pushed out of the solid colliders it entered, the lighter of two bodies the most
+			foreach (Collider c in colliders)
+			{
+				Rigidbody rb = bodyOf[c];
+				if (c.isTrigger || rb == null || rb.isKinematic || !rb.detectCollisions) continue;
+				foreach (Collider other in colliders)
+				{
+					Rigidbody otherBody = bodyOf[other];
+					Vector3 push;
+					if (other.isTrigger || otherBody == rb || (otherBody != null && !otherBody.detectCollisions)
+						|| !Exit(c.bounds, other.bounds, other is CapsuleCollider, out push)) continue;
+					bool shared = otherBody != null && !otherBody.isKinematic;
+					float share = shared ? otherBody.mass / (rb.mass + otherBody.mass) : 1f;
+					Stop(rb, push * share);
+					if (shared) Stop(otherBody, push * (share - 1f));
+				}
+			}
+			var now = new Dictionary<(int, int, bool), (Collider, Collider)>();
+			for (int i = 0; i < colliders.Count; i++)
+			{
+				Collider a = colliders[i];
+				Rigidbody ra = bodyOf[a];
+				if (ra == null) continue;
+				Bounds ab = a.bounds;
+				ab.Expand(ContactOffset * 2f);
+				for (int j = 0; j < colliders.Count; j++)
+				{
+					Collider b = colliders[j];
+					Rigidbody rbb = bodyOf[b];
+					if ((rbb != null && j <= i) || rbb == ra || !ab.Intersects(b.bounds)) continue;
+					bool trigger = a.isTrigger || b.isTrigger;
+					if (!trigger && (ra.isKinematic || !ra.detectCollisions) && (rbb == null || rbb.isKinematic || !rbb.detectCollisions)) continue;
+					now[(a.GetInstanceID(), b.GetInstanceID(), trigger)] = (a, b);
+				}
+			}
+			var before = touching;
+			touching = now;
+			foreach (var pair in now)
+			{
+				string message = (pair.Key.Item3 ? "OnTrigger" : "OnCollision") + (before.ContainsKey(pair.Key) ? "Stay" : "Enter");
+				Touch(pair.Value.Item1, pair.Value.Item2, message, pair.Key.Item3, velocities);
+			}
+			foreach (var pair in before)
+				if (!now.ContainsKey(pair.Key) && Live(pair.Value.Item1) && Live(pair.Value.Item2))
+					Touch(pair.Value.Item1, pair.Value.Item2, pair.Key.Item3 ? "OnTriggerExit" : "OnCollisionExit", pair.Key.Item3, velocities);
+		}
+
+		static bool Live(Collider c) => c != null && c.enabled && c.gameObject.activeInHierarchy;
+
+		static Vector3 Frozen(Rigidbody rb, Vector3 v)
+		{
+			if ((rb.constraints & RigidbodyConstraints.FreezePositionX) != 0) v.x = 0f;
+			if ((rb.constraints & RigidbodyConstraints.FreezePositionY) != 0) v.y = 0f;
+			if ((rb.constraints & RigidbodyConstraints.FreezePositionZ) != 0) v.z = 0f;
+			return v;
+		}
+
+		// Moves the body out by push, and drops its velocity into what it was pushed out of
+		static void Stop(Rigidbody rb, Vector3 push)
+		{
+			rb.transform.position += Frozen(rb, push);
+			Vector3 n = push.normalized;
+			float into = Vector3.Dot(rb.velocity, n);
+			if (into < 0f) rb.velocity -= n * into;
+		}
+
+		// The smallest move along an axis that takes box a out of box b; false when they don't overlap. A capsule's top is
+		// round: what lands on it slides off, sideways.
+		static bool Exit(Bounds a, Bounds b, bool sideways, out Vector3 push)
+		{
+			push = Vector3.zero;
+			float best = float.PositiveInfinity;
+			for (int i = 0; i < 3; i++)
+			{
+				float up = b.max[i] - a.min[i], down = a.max[i] - b.min[i];
+				if (up <= 0f || down <= 0f) return false;
+				if (sideways && i == 1) continue;
+				if (up < best) { best = up; push = Vector3.zero; push[i] = up; }
+				if (down < best) { best = down; push = Vector3.zero; push[i] = -down; }
+			}
+			return true;
+		}
+
+		// Sends the message of a touching pair to each collider's object and to its body's object
+		static void Touch(Collider a, Collider b, string message, bool trigger, Dictionary<Rigidbody, Vector3> velocities)
+		{
+			Bounds ab = a.bounds, bb = b.bounds;
+			Vector3 point = (Vector3.Max(ab.min, bb.min) + Vector3.Min(ab.max, bb.max)) * 0.5f;
+			foreach (var (self, other) in new[] { (a, b), (b, a) })
+			{
+				if (!Live(self) || !Live(other)) continue;
+				Rigidbody body = self.attachedRigidbody, otherBody = other.attachedRigidbody;
+				object arg = other;
+				if (!trigger)
+				{
+					Vector3 mine, theirs;
+					if (body == null || !velocities.TryGetValue(body, out mine)) mine = body != null ? body.velocity : Vector3.zero;
+					if (otherBody == null || !velocities.TryGetValue(otherBody, out theirs)) theirs = otherBody != null ? otherBody.velocity : Vector3.zero;
+					Bounds sb = self.bounds;
+					arg = new Collision { collider = other, relativeVelocity = mine - theirs,
+						contacts = new[] { new ContactPoint { point = point, normal = (sb.center - point).normalized, otherCollider = other } } };
+				}
+				Host.SendByName(self.gameObject, message, arg);
+				if (body != null && body.gameObject != self.gameObject && Live(self)) Host.SendByName(body.gameObject, message, arg);
+			}
 		}
 
 		static bool Cast(Vector3[] origins, float grow, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)

@@ -1,5 +1,5 @@
 // Stand-in for Unity's Rigidbody: forces change the kept velocity by ForceMode; position/rotation/Move* act on the
-// transform. Nothing is integrated over time (no simulation).
+// transform. Physics.Simulate moves the body by its velocity each fixed step.
 namespace UnityEngine
 {
 	public class Rigidbody : Component
