@@ -132,6 +132,14 @@ public static partial class Scenes
 			(0, "Idle", "Speed>0.1", "Locomotion"), (0, "Locomotion", "Speed<0.1", "Idle"),
 		});
 		animator.rootMotion["Locomotion"] = ("Speed", 6f); // the run clip's pace, at full speed
+		// the slide's, the dodges' (each along its own direction) and the roll's paces
+		animator.rootMotion["SlideAttack"] = (null, 8f);
+		animator.rootMotion["Roll"] = (null, 4f);
+		foreach ((string dodge, Vector3 direction) in new[] { ("DodgeFront", Vector3.forward), ("DodgeBack", Vector3.back), ("DodgeLeft", Vector3.left), ("DodgeRight", Vector3.right) })
+		{
+			animator.rootMotion[dodge] = (null, 5f);
+			animator.rootMotionDirection[dodge] = direction;
+		}
 		animator.Play("Idle", 0);
 		animator.Play("Empty", 1);
 

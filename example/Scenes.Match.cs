@@ -55,6 +55,10 @@ public static partial class Scenes
 		a.placeholderMidScale = Eased("MidScale", announcements.transform, typeof(TMPro.TextMeshProUGUI)).GetComponent<TMPro.TextMeshProUGUI>();
 		a.placeholderBot = Eased("Bot", announcements.transform, typeof(TMPro.TextMeshProUGUI)).GetComponent<TMPro.TextMeshProUGUI>();
 		a.scorePanel = Eased("ScorePanel", announcements.transform);
+		foreach (TMPro.TextMeshProUGUI top in new[] { a.placeholderTopBounce, a.placeholderTopSliding })
+		{
+			top.GetComponent<EasingController>().FromComponentToTarget = new EasingData { initialDelay = 3f }; // a point's or round's score stays three seconds
+		}
 		a.winBannerPanel = Eased("WinBanner", announcements.transform);
 		Make("StartTimer", gui.transform, typeof(StartTimer_CanvasController));
 		Make("IntroEffects", gui.transform, typeof(IntroEffects_CanvasController)).tag = Tags.INTRO_EFFECTS;
@@ -86,7 +90,8 @@ public static partial class Scenes
 			GameObject p = Panel(pause, panel.Name, panel);
 			foreach (string choice in new[] { "Confirm", "Cancel" }.Where(c => panel.GetMethod("OnClick" + c) != null))
 			{
-				Button(p, choice, choice == "Confirm" ? 0 : 1, (UnityEngine.Events.UnityAction)Delegate.CreateDelegate(typeof(UnityEngine.Events.UnityAction), p.GetComponent(panel), "OnClick" + choice));
+				Button(p, choice, choice == "Confirm" ? 0 : 1, (UnityEngine.Events.UnityAction)Delegate.CreateDelegate(typeof(UnityEngine.Events.UnityAction), p.GetComponent(panel), "OnClick" + choice))
+					.isDefaultButton = choice == "Confirm"; // selected as the panel shows: "0 SUBMIT" confirms
 			}
 		}
 		Pause_CanvasController pauseCanvas = pause.GetComponent<Pause_CanvasController>();
@@ -96,6 +101,10 @@ public static partial class Scenes
 		pauseMain.restartMatch = Button(pauseMain.gameObject, "RestartMatch", 2, pauseCanvas.OnClickRestartMatch).gameObject;
 		Button(pauseMain.gameObject, "PauseOptions", 3, pauseCanvas.OnClickOptions);
 		pauseMain.levelSelect = Button(pauseMain.gameObject, "PauseLevelSelect", 4, pauseCanvas.OnClickMatchSettings).gameObject;
+		// a trial's buttons, in the places of the match's buttons they stand for
+		pauseMain.nextTrial = Button(pauseMain.gameObject, "NextTrial", 1, pauseCanvas.OnClickNextTrial).gameObject;
+		pauseMain.restartTrial = Button(pauseMain.gameObject, "RestartTrial", 2, pauseCanvas.OnClickRestartTrial).gameObject;
+		pauseMain.trialSelect = Button(pauseMain.gameObject, "TrialSelect", 4, pauseCanvas.OnClickTrialSelect).gameObject;
 		Button(pauseMain.gameObject, "TitleScreen", 5, pauseCanvas.OnClickTitleScreen);
 		pauseCanvas.optionsPanel = Options(pause, pauseCanvas.ReturnToPauseMenuFromOptions);
 		DebugTools(gui.transform);
@@ -112,8 +121,13 @@ public static partial class Scenes
 			d.projectors = world.transform.Find("projectors"); d.props = world.transform.Find("props");
 			cameras.GetComponent<CameraController>().mainCamera = main.GetComponent<Camera>();
 			cameras.GetComponent<CameraController>().followablePrefab = FollowablePrefab();
-			a.messageWindows = Parts<TeamMessageWindow>(announcements.transform, "MessageWindow", typeof(TMPro.TextMeshProUGUI), typeof(TeamMessageRow));
-			a.placeholdersScores = Parts<TMPro.TextMeshProUGUI>(announcements.transform, "Score");
+			a.messageWindows = Parts<TeamMessageWindow>(announcements.transform, "MessageWindow", false, typeof(TMPro.TextMeshProUGUI), typeof(TeamMessageRow));
+			for (int i = 0; i < 4; i++)
+			{
+				a.messageWindows[i].teamColor = (TeamColor)i;
+				a.messageWindows[i].row = a.messageWindows[i].GetComponent<TeamMessageRow>(); // each window writes on its own row
+			}
+			a.placeholdersScores = Parts<TMPro.TextMeshProUGUI>(a.scorePanel.transform, "Score", true);
 			FixEasings(go);
 		});
 	}
@@ -124,13 +138,13 @@ public static partial class Scenes
 		return Make(name, parent, new[] { typeof(RectTransform), typeof(EasingController) }.Concat(with).ToArray());
 	}
 
-	// One part for each team, each under its own panel
-	static T[] Parts<T>(Transform parent, string name, params Type[] with) where T : Component
+	// One part for each team, each under its own panel (the panel the game hides for a team with no players)
+	static T[] Parts<T>(Transform parent, string name, bool active, params Type[] with) where T : Component
 	{
 		return Enumerable.Range(0, 4).Select(i =>
 		{
 			GameObject part = Make(name + (TeamColor)i, Make(name + "Panel" + (TeamColor)i, parent).transform, new[] { typeof(T) }.Concat(with).ToArray());
-			part.SetActive(false);
+			part.SetActive(active);
 			foreach (Component c in part.GetComponents<Component>())
 			{
 				Serialize(c, part, 0);

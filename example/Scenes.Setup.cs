@@ -163,7 +163,8 @@ public static partial class Scenes
 	}
 
 	// What the Database's assets hold for the flow: every character and team selectable, the levels with a scene
-	// selectable and unlocked but Vulcano (unlocked by matches played), the heads unlocked but Badb and Flag
+	// selectable and unlocked but Vulcano (unlocked by matches played) and the Tower of Trials (by ten gold medals), the
+	// heads unlocked but Badb and Flag
 	static void SetupData()
 	{
 		MatchPrefabs();
@@ -181,7 +182,7 @@ public static partial class Scenes
 		foreach (LevelSetup level in db.levels.levels)
 		{
 			level.selectable = Host.SceneBuilders.ContainsKey(level.type.ToString());
-			level.unlocked = level.type != SelectableLevelType.Vulcano;
+			level.unlocked = level.type != SelectableLevelType.Vulcano && level.type != SelectableLevelType.TowerOfTrials;
 			level.locationIndex = (int)level.type;
 			level.defaultInMap = level.type == SelectableLevelType.EgyptianPyramid;
 		}

@@ -1,7 +1,8 @@
 // The Tower of Trials: the trials menu (two towers of ten trial buttons in a row, "0 UIHorizontal 1" moves to the next
 // trial and shows its description, difficulty and medal goals, "0 SUBMIT" plays it, "0 UICancel" goes back), the tower
 // levels (the level of Scenes.Match.cs with the trial's description and result panels: "0 SUBMIT" starts the trial
-// once its description shows; on the result "0 UISubmit" next trial, "0 UIStart" restart, "0 UICancel" the menu),
+// once its description shows; on the result "0 UISubmit" next trial, "0 UIStart" restart, "0 UICancel" the menu;
+// the pause menu "0 START" holds the trial's NextTrial, RestartTrial and TrialSelect, each confirmed by "0 SUBMIT"),
 // the Treasure Room and the trials' data (TrialsData, called by the Database fill).
 using System;
 using System.Linq;
@@ -225,10 +226,20 @@ public static partial class Scenes
 	// What the Database's trial and unlockable assets hold: each trial's handler prefab (its Trial_ class with the
 	// spawn points it spawns its own CPUs on), HUD, timer banner and profile; the unlockables won by gold medals
 	// (Badb's head at 3, the second tower at 5, the tower arena at 10, Mr. AI at 20); the panel that shows an unlock
+	// and its accept
 	public static void TrialsData(GameObject db)
 	{
 		SpawnDataProfile spawnData = SpawnData("Trials");
 		GameObject[] cpuSpawns = spawnData.spawnConfigs.Last().teamSpawnConfigs.SelectMany(t => t.teamSpawnPrefabs).ToArray();
+		// and a row at the back for the trials that spawn more CPUs, up to their handler's maximumCpus
+		GameObject[] moreSpawns = Enumerable.Range(0, 8).Select(i =>
+		{
+			GameObject spawn = MatchPrefab("SpawnPoint", typeof(SpawnPoint));
+			spawn.transform.position = new Vector3(2f * i - 7f, 0f, -6f);
+			MatchPrefab("Player", spawn.transform);
+			MatchPrefab("Base", spawn.transform);
+			return spawn;
+		}).ToArray();
 		spawnData.spawnConfigs.Add(new SpawnConfig { name = "1", teamSpawnConfigs = spawnData.spawnConfigs[0].teamSpawnConfigs.Take(1).ToList() });
 		GameObject hud = Asset("TrialHUD", typeof(HUDController));
 		GameObject timer = Asset("TrialTimer", typeof(HUDController));
@@ -242,7 +253,8 @@ public static partial class Scenes
 			trial.handler = Asset("Trial_" + trial.type, Type.GetType("Trial_" + trial.type + ", Assembly-CSharp"));
 			TrialHandler handler = trial.handler.GetComponent<TrialHandler>();
 			handler.spawnDataProfile = spawnData;
-			handler.spawnPointsPrefabs = cpuSpawns;
+			int cpus = (handler.GetType().GetField("maximumCpus")?.GetValue(handler) as int?) ?? 0;
+			handler.spawnPointsPrefabs = cpuSpawns.Concat(moreSpawns).Take(Math.Max(cpus, cpuSpawns.Length)).ToArray();
 			trial.hudPrefab = hud;
 			TrialProfile p = trial.profile;
 			p.name = trial.name;
@@ -271,5 +283,6 @@ public static partial class Scenes
 		}
 		GameObject panel = Make("UnlockPanel", db.transform.parent, typeof(RectTransform), typeof(EasingController), typeof(UnlockPanelController));
 		panel.GetComponent<EasingController>().targetToAnimate = panel;
+		Action(panel, "Accept", "UISubmit", "COM_CNT", panel.GetComponent<UnlockPanelController>().Disable); // "0 SUBMIT" closes it
 	}
 }

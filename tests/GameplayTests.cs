@@ -96,11 +96,13 @@ public class GameplayTests : System.IDisposable
 		NoErrors();
 	}
 
+	// A dodge carries the player its way (back here: the stick pulled back), a slide forwards
 	[Fact]
-	public void APlayerDodgesAndIsInvincibleMeanwhile()
+	public void APlayerDodgesAndIsInvincibleMeanwhileThenSlides()
 	{
 		PlayerController[] players = Match();
-		ReInput.Host.SetAxis(0, 79, 1f);
+		Vector3 start = players[0].model.position;
+		ReInput.Host.SetAxis(0, 79, -1f);
 		Host.RunFrames(1);
 		ReInput.Host.SetAxis(0, 79, 0f);
 		Assert.True(Host.RunUntil(() => players[0].animState.IsDodge(), 10));
@@ -109,6 +111,14 @@ public class GameplayTests : System.IDisposable
 		players[1].sword.SendMessage("OnTriggerEnter", players[0].collider);
 		Assert.True(players[0].characterHealth.IsAlive());
 		Assert.True(Host.RunUntil(() => players[0].animState.IsIdle(), 120));
+		Assert.True(players[0].model.position.z < start.z - 3f);
+		Assert.True(Mathf.Abs(players[0].model.position.x - start.x) < 0.1f);
+
+		start = players[0].model.position;
+		ReInput.Host.Press(0, 4);
+		Assert.True(Host.RunUntil(() => players[0].animState.IsSlideAttack(), 10));
+		Assert.True(Host.RunUntil(() => players[0].animState.IsIdle(), 120));
+		Assert.True(players[0].model.position.z > start.z + 3f);
 		NoErrors();
 	}
 

@@ -54,6 +54,15 @@ public class MatchTests
 		Host.RunFrame();
 	}
 
+	static void Submit()
+	{
+		Rewired.ReInput.Host.Press(0, (int)GameInput.SUBMIT);
+		Host.RunFrame();
+	}
+
+	// What the HUD's banner of the team reads
+	static string Banner(TeamColor team) => Object.FindObjectsOfType<Banner_PanelController>().Single(b => b.teamColor == team).pointsText.text;
+
 	// The results screen: the panels of the winning team show the happy face
 	static string[] Winners()
 	{
@@ -121,6 +130,11 @@ public class MatchTests
 		Touch(lava, "OnTriggerEnter", Player(PlayerNumber.P2).model);
 		Assert.True(Host.RunUntil(() => match.matchStage == MatchStage.AfterPoint, 300));
 		Assert.Equal(1, match.GetRound(TeamColor.Red));
+		Host.RunFrame();
+		Assert.Equal("1", Banner(TeamColor.Red)); // the rounds won, in a match of two
+		TMPro.TextMeshProUGUI score = Object.FindObjectOfType<Announcements_CanvasController>().placeholdersScores[(int)TeamColor.Red];
+		Assert.True(score.isActiveAndEnabled); // the round's score shows at its end
+		Assert.Equal("1", score.text);
 		Assert.True(Wait(() => match.matchStage == MatchStage.Playing, 20));
 		Assert.True(Player(PlayerNumber.P2).characterHealth.IsAlive());
 
@@ -140,6 +154,9 @@ public class MatchTests
 		Slash(red, blue);
 		Assert.Equal(1, match.GetPoints(TeamColor.Red));
 		Assert.Equal(MatchStage.Playing, match.matchStage);
+		Host.RunFrame();
+		Assert.Equal("1", Banner(TeamColor.Red)); // the points, in a match of one round
+		Assert.Equal("0", Banner(TeamColor.Blue));
 		Slash(red, blue);
 		Assert.True(Host.RunUntil(() => match.matchStage == MatchStage.EndCountdown, 120));
 		Assert.Equal(1, match.GetRound(TeamColor.Red));
@@ -147,7 +164,7 @@ public class MatchTests
 		Assert.Equal(new[] { "Player1" }, Winners());
 	}
 
-	// Pause in the match: restart the point, then leave for the title screen
+	// Pause in the match: restart the point, then leave for the title screen, each confirmed by "submit"
 	[Fact]
 	public void PauseRestartsThePointAndReturnsToTheTitle()
 	{
@@ -161,14 +178,14 @@ public class MatchTests
 		Assert.True(pause.paused);
 		Assert.True(pause.mainPanel.restartPoint.activeSelf);
 		Click("RestartPoint");
-		Click("Confirm");
+		Submit(); // the confirmation's default button
 		Assert.False(pause.paused);
 		Assert.True(blue.characterHealth.IsAlive());
 
 		Rewired.ReInput.Host.Press(0, ControllerButtons.Start);
 		Host.RunFrame();
 		Click("TitleScreen");
-		Click("Confirm");
+		Submit();
 		Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "Title", 600));
 	}
 

@@ -249,6 +249,7 @@ public class TrialTests
 		Assert.True(Database.instance.heads.IsUnlocked(HeadType.Badb));
 		UnlockPanelController panel = Object.FindObjectOfType<UnlockPanelController>();
 		Assert.Equal(GameManager.instance.textManager.GetText("UNL_TIT_BDB"), panel.txtTitle.text);
+		Assert.False(Database.instance.levels.IsUnlocked(SelectableLevelType.TowerOfTrials)); // the tower arena waits for ten
 
 		Host.RunFrames(60);
 		SceneManager.LoadScene("Trials");
@@ -257,7 +258,55 @@ public class TrialTests
 		Assert.Equal(new[] { "goldMedal", "goldMedal", "goldMedal" }, tower.medalImages.Take(3).Select(m => m.gameObject.activeSelf ? m.sprite.name : "-"));
 		Assert.False(tower.medalImages[3].gameObject.activeSelf);
 		Assert.Equal(new[] { false, false, false, false, true }, tower.trialLocks.Take(5).Select(l => l.activeSelf));
+		Assert.True(panel.gameObject.activeSelf);
+		ReInput.Host.Press(0, (int)GameInput.SUBMIT); // its accept closes it
+		Host.RunFrame();
+		Assert.False(panel.gameObject.activeSelf);
 		Assert.Empty(Game.Errors);
+	}
+
+	// Pause, a button of the trial's menu, and "submit" on its confirmation
+	static void PauseAnd(string button)
+	{
+		ReInput.Host.Press(0, ControllerButtons.Start);
+		Host.RunFrame();
+		Object.FindObjectsOfType<UnityEngine.UI.Button>().Single(b => b.name == button).onClick.Invoke();
+		Host.RunFrame();
+		ReInput.Host.Press(0, (int)GameInput.SUBMIT);
+		Host.RunFrame();
+	}
+
+	[Fact]
+	public void ThePauseMenuRestartsTheTrialGoesToTheNextAndBackToTrialSelect()
+	{
+		TrialManager trials = Menu();
+		trials.SetScore(TrialType.KillEmAll, 5000); // a medal opens the next trial
+		MatchController_Trials match = Play();
+		PauseAnd("RestartTrial");
+		Assert.True(Host.RunUntil(() => match == null, 600));
+		Played();
+		PauseAnd("NextTrial");
+		Assert.True(Host.RunUntil(() => Object.FindObjectOfType<MatchController_Trials>()?.trialType == TrialType.KillEmAllWithPies, 600));
+		Played();
+
+		// the pies trial: the blue team alone, its six CPUs spawned in turn, a team message in the blue team's window
+		Input.SetKey(KeyCode.F1, true);
+		Host.RunFrame();
+		Input.SetKey(KeyCode.F1, false);
+		for (int i = 0; i < 2; i++) Object.FindObjectsOfType<UnityEngine.UI.Button>().Single(b => b.name == "Team message Blue").onClick.Invoke();
+		Host.FrameTime = 0.25f;
+		try
+		{
+			Assert.True(Host.RunUntil(() => Cpus().Length == 6, 4 * 20));
+		}
+		finally
+		{
+			Host.FrameTime = 1f / 60f;
+		}
+		Assert.Equal(TeamMessageType.AutoPass, Object.FindObjectOfType<Announcements_CanvasController>().messageWindows[(int)TeamColor.Blue].row.GetCurrentMessage());
+		Assert.Empty(Game.Errors);
+		PauseAnd("TrialSelect");
+		Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "Trials", 600));
 	}
 
 	[Fact]

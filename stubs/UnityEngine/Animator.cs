@@ -2,8 +2,9 @@
 // parameters are kept and read back, Play records the current state per layer, each frame advances its normalized time
 // and calls the registered StateMachineBehaviours. The controller's transitions are data (transitions): a state goes on
 // to the next at its exit time, when a trigger (used up) or bool is on, or a float passes a value. The clips' root
-// motion is data too (rootMotion): with applyRootMotion on, it moves the object along its forward. So are the clips'
-// animation events (events), sent to the object when the state passes their time, and the default state.
+// motion is data too (rootMotion): with applyRootMotion on, it moves the object along its forward (or the state's
+// rootMotionDirection). So are the clips' animation events (events), sent to the object when the state passes their
+// time, and the default state.
 using System.Collections.Generic;
 using System.Text;
 
@@ -62,6 +63,8 @@ namespace UnityEngine
 		// The base layer's root motion per state: units a second along the object's forward, times a float parameter
 		// (a blend tree's, null: none).
 		public Dictionary<string, (string param, float speed)> rootMotion = new Dictionary<string, (string, float)>();
+		// The direction a state's clip moves in, in the object's own axes (Vector3.back: backwards), where not forward.
+		public Dictionary<string, Vector3> rootMotionDirection = new Dictionary<string, Vector3>();
 		// The clips' animation events: the function sent when the state's normalized time passes the event's.
 		public List<(string state, float time, string function)> events = new List<(string, float, string)>();
 		// The state played on the base layer each time the Animator is enabled (null: none).
@@ -182,7 +185,9 @@ namespace UnityEngine
 			if (applyRootMotion && stateNames.TryGetValue(0, out state) && state != null && rootMotion.TryGetValue(state, out motion))
 			{
 				float factor = motion.param == null ? 1f : GetFloat(motion.param);
-				transform.position += transform.forward * (motion.speed * factor * speed * deltaTime);
+				Vector3 direction;
+				if (!rootMotionDirection.TryGetValue(state, out direction)) direction = Vector3.forward;
+				transform.position += transform.TransformDirection(direction) * (motion.speed * factor * speed * deltaTime);
 			}
 		}
 

@@ -26,7 +26,13 @@ public class Banner_PanelController : MonoBehaviour
 
     public virtual void Update()
     {
-
+        MatchController matchController = SceneController.instance.matchController;
+        if (pointsText && matchController != null && (matchController.GetPoints(teamColor) != currentPoints || matchController.GetRound(teamColor) != currentRounds))
+        {
+            currentPoints = matchController.GetPoints(teamColor);
+            currentRounds = matchController.GetRound(teamColor);
+            pointsText.text = (MatchSettings.instance.rounds > 1 ? currentRounds : currentPoints).ToString();
+        }
     }
 
     internal bool IsUsed()
