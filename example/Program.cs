@@ -1,8 +1,10 @@
 // The start: does Unity's part and no more. Builds the game's first scene as Unity would load it (Scenes.cs),
 // then runs frames until Application.Quit() or a frame limit. Lines typed on standard input press buttons:
-// "0 SUBMIT" (or "0 9") presses that action for player 0 for one frame; "0 UIHorizontal -1" pushes that axis for
-// one frame; "type ANA" types into the selected text field; "key F1" presses a keyboard key for one frame;
-// "click Kill P2" clicks the active button of that name (the mouse); "wait 60" runs 60 frames first.
+// "0 SUBMIT" (or "0 9") presses that action for player 0 for one frame; "0 7 -1" (or "0 UIHorizontal -1") pushes
+// that axis for one frame; "hold 0 RESET" / "hold 0 7 -1" keep a button or axis down until "release 0 RESET";
+// "type ANA" types into the selected text field; "key F1" presses a keyboard key for one frame; "click Kill P2"
+// clicks the active, interactable selectable of that name (the mouse); "wait 60" runs 60 frames first.
+// An exception in a handler a line reaches is logged, as Unity logs it, and the frames go on.
 // `dotnet run --project example -- Title` is a try that begins behind the licence guards: it builds the
 // services and that scene directly, as the tests do.
 using System;
@@ -39,7 +41,7 @@ public static class Program
 			}
 			if (wait > 0) wait--;
 			Host.RunFrame();
-			foreach ((int player, string axis) in pushed) ReInput.Host.SetAxis(player, axis, 0f);
+			foreach ((int player, int axis) in pushed) ReInput.Host.SetAxis(player, axis, 0f);
 			pushed.Clear();
 			foreach (KeyCode key in keys) Input.SetKey(key, false);
 			keys.Clear();
@@ -55,11 +57,36 @@ public static class Program
 		return !lines.IsCompleted && lines.TryTake(out line, Timeout.Infinite);
 	}
 
-	static readonly System.Collections.Generic.List<(int, string)> pushed = new System.Collections.Generic.List<(int, string)>();
+	static readonly System.Collections.Generic.List<(int, int)> pushed = new System.Collections.Generic.List<(int, int)>();
 	static readonly System.Collections.Generic.List<KeyCode> keys = new System.Collections.Generic.List<KeyCode>();
 
 	// Applies one typed line; returns the frames to run before the next line
 	public static int Apply(string line)
+	{
+		try
+		{
+			return Take(line);
+		}
+		catch (Exception e)
+		{
+			Debug.LogException(e);
+			return 1;
+		}
+	}
+
+	// The action a typed word names: its id, a constant of the game's (Scenes.ActionId) or a Rewired action's name
+	static int Action(string word)
+	{
+		int id = Scenes.ActionId(word);
+		return id >= 0 ? id : ReInput.Host.Resolve(word);
+	}
+
+	static bool Value(string word, out float value)
+	{
+		return float.TryParse(word, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out value);
+	}
+
+	static int Take(string line)
 	{
 		string[] parts = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 		if (parts.Length == 2 && parts[0] == "wait" && int.TryParse(parts[1], out int frames))
@@ -81,29 +108,36 @@ public static class Program
 		}
 		if (parts.Length > 1 && parts[0] == "click")
 		{
+			// the mouse pressed and let go over it, as the event system sends it
 			string name = line.Trim().Substring(6).Trim();
-			foreach (UnityEngine.UI.Button button in UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Button>())
+			UnityEngine.UI.Selectable target = Array.Find(UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Selectable>(), s => s.name == name && s.IsActive() && s.IsInteractable());
+			if (target != null)
 			{
-				if (button.name == name && button.IsInteractable()) { button.onClick.Invoke(); break; }
+				var pointer = new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current) { pointerPress = target.gameObject, clickCount = 1 };
+				UnityEngine.EventSystems.ExecuteEvents.Execute(target.gameObject, pointer, UnityEngine.EventSystems.ExecuteEvents.pointerDownHandler);
+				UnityEngine.EventSystems.ExecuteEvents.Execute(target.gameObject, pointer, UnityEngine.EventSystems.ExecuteEvents.pointerUpHandler);
+				UnityEngine.EventSystems.ExecuteEvents.Execute(target.gameObject, pointer, UnityEngine.EventSystems.ExecuteEvents.pointerClickHandler);
 			}
 			return 1;
 		}
-		if (parts.Length == 3 && int.TryParse(parts[0], out int axisPlayer) && float.TryParse(parts[2], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float value))
+		if (parts.Length == 3 && int.TryParse(parts[0], out int axisPlayer) && Value(parts[2], out float value))
 		{
-			ReInput.Host.SetAxis(axisPlayer, parts[1], value);
-			pushed.Add((axisPlayer, parts[1]));
+			int axis = Action(parts[1]);
+			ReInput.Host.SetAxis(axisPlayer, axis, value);
+			pushed.Add((axisPlayer, axis));
 			return 1;
 		}
-		if (parts.Length == 3 && (parts[0] == "hold" || parts[0] == "release") && int.TryParse(parts[1], out int holder))
+		if ((parts.Length == 3 || parts.Length == 4) && (parts[0] == "hold" || parts[0] == "release") && int.TryParse(parts[1], out int holder))
 		{
-			int id = Scenes.ActionId(parts[2]);
-			if (parts[0] == "hold") ReInput.Host.Hold(holder, id); else ReInput.Host.Release(holder, id);
+			int id = Action(parts[2]);
+			if (parts.Length == 4 && Value(parts[3], out float held)) ReInput.Host.SetAxis(holder, id, held);
+			else if (parts[0] == "hold") ReInput.Host.Hold(holder, id);
+			else { ReInput.Host.Release(holder, id); ReInput.Host.SetAxis(holder, id, 0f); }
 			return 1;
 		}
 		if (parts.Length == 2 && int.TryParse(parts[0], out int player))
 		{
-			int id = Scenes.ActionId(parts[1]);
-			if (id >= 0) ReInput.Host.Press(player, id); else ReInput.Host.Press(player, parts[1]);
+			ReInput.Host.Press(player, Action(parts[1]));
 			return 1;
 		}
 		if (parts.Length > 0)

@@ -1,7 +1,8 @@
 // The level scene's debug tools, under its GUI object: the DebugController (F1 shows the tools), the debug menu with
-// its buttons wired to DebugMenu as the scene's inspector wires them, the console window with its filters, and the
-// debug cameras the menu switches to.
+// its buttons wired to DebugMenu as the scene's inspector wires them, the console window with its filters, the
+// ragdoll spawner (E), and the debug cameras the menu switches to.
 using System;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -45,6 +46,11 @@ public static partial class Scenes
 		console.infoToggle = DebugToggle(consoleObject, "Info", console.OnFilterToggled);
 		console.warningsToggle = DebugToggle(consoleObject, "Warnings", console.OnFilterToggled);
 		DebugButton(consoleObject, "Clear", console.OnClearClicked);
+
+		// E drops a ragdoll in a team's colour over the level
+		RagdollSpawner ragdolls = Make("RagdollSpawner", tools.transform, typeof(RagdollSpawner), typeof(DebugFilter)).GetComponent<RagdollSpawner>();
+		ragdolls.ragdollPrefab = RagdollPrefab();
+		ragdolls.colors = Database.instance.teams.teams.Select(t => (Color)t.color).ToList();
 
 		Activate(tools);
 

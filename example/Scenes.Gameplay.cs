@@ -55,7 +55,14 @@ public static partial class Scenes
 		}
 		// the effects the gameplay reads a component of
 		VfxList vfx = Assets.vfx;
-		vfx.pieExplosion = Asset("PieExplosion", typeof(DebugComponentFilter), typeof(Explosion));
+		// the pie's explosion draws its blast sphere (OnBlowUp) when the debug tools show
+		vfx.pieExplosion = Part("PieExplosion", null, typeof(DebugComponentFilter), typeof(Explosion));
+		DebugComponentFilter blastFilter = vfx.pieExplosion.GetComponent<DebugComponentFilter>();
+		blastFilter.source = vfx.pieExplosion.GetComponent<Explosion>();
+		blastFilter.RetrieveAvailableMethods();
+		blastFilter.methodIdx = blastFilter.availableMethods.FindIndex(m => m.Name == nameof(Explosion.OnBlowUp));
+		vfx.pieExplosion.GetComponent<Explosion>().debugSphere = Asset("DebugSphere");
+		Filled(vfx.pieExplosion);
 		vfx.moverEffect = Asset("MoverEffect", typeof(ParticleSystemsColorHandler));
 		vfx.crowTrailEffect = Asset("CrowTrailEffect", typeof(ParticleSystemsColorHandler));
 		vfx.suicideFishTrail = Asset("SuicideFishTrail", typeof(ParticleSystemsColorHandler));

@@ -168,10 +168,12 @@ public static partial class Scenes
 		settings.SetPlayers(players, teams);
 	}
 
-	// The default match settings asset: a last man standing round is one point
+	// The default match settings asset: a last man standing round is one point; capture the head starts each player with
+	// three pies (the item menu's start item once an amount is set)
 	static void MatchProfile(MatchSettingsProfile profile)
 	{
 		profile.lmsModeSettings.points = 1;
+		profile.cthModeSettings.initialItem = ItemType.Pie;
 		profile.modeSettings = profile.cthModeSettings;
 	}
 

@@ -2,17 +2,18 @@
 using System.Linq;
 using Steamworks;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
 public class DebugTests
 {
 	// A level with its match going and the debug tools shown
-	static PlayerManager LoadLevel()
+	static PlayerManager LoadLevel(System.Action<MatchSettings> settings = null)
 	{
 		Game.Reset();
-		Game.Load("EgyptianPyramid");
+		Scenes.Services();
+		settings?.Invoke(MatchSettings.instance);
+		UnityEngine.SceneManagement.SceneManager.LoadScene("EgyptianPyramid");
 		PlayerManager players = Object.FindObjectOfType<PlayerManager>();
 		Host.RunUntil(() => players.players.Count == 2 && players.players.TrueForAll(p => p.characterHealth.IsAlive()), 1200);
 		ShowDebug();
@@ -20,18 +21,19 @@ public class DebugTests
 	}
 
 	// F1 shows the debug tools, as the player does it
-	static void ShowDebug()
+	static void ShowDebug() => Key(KeyCode.F1);
+
+	static void Key(KeyCode key)
 	{
-		Input.SetKey(KeyCode.F1, true);
+		Input.SetKey(key, true);
 		Host.RunFrame();
-		Input.SetKey(KeyCode.F1, false);
+		Input.SetKey(key, false);
 	}
 
-	// A mouse click on the debug button or toggle labelled so
+	// A mouse click on the debug button or toggle labelled so, typed to the start
 	static void Click(string label)
 	{
-		GameObject target = GameObject.Find("GUI/DebugController").GetComponentsInChildren<Selectable>().Single(s => s.name == label).gameObject;
-		ExecuteEvents.Execute(target, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+		Assert.Equal(1, Program.Apply("click " + label));
 		Host.RunFrame();
 	}
 
@@ -52,6 +54,36 @@ public class DebugTests
 		Assert.True(p1.characterHealth.IsAlive());
 		Click("Kill all");
 		Assert.False(p1.characterHealth.IsAlive());
+	}
+
+	[Fact]
+	public void APointButtonScoresForThatTeamThroughTheMatchRulesUntilItWinsTheRound()
+	{
+		LoadLevel();
+		MatchController_Points match = (MatchController_Points)SceneController.instance.matchController;
+		Assert.True(Host.RunUntil(() => match.matchStage == MatchStage.Playing, 600));
+
+		Click("Point Red");
+		Assert.Equal(1, match.GetPoints(TeamColor.Red));
+		Assert.Equal(0, match.GetPoints(TeamColor.Blue));
+		Assert.Equal(MatchStage.AfterPoint, match.matchStage);
+		Click("Point Red");
+		Click("Point Red"); // the third of three
+		Assert.Equal(1, match.GetRound(TeamColor.Red));
+		Assert.Equal(MatchStage.EndCountdown, match.matchStage);
+	}
+
+	[Fact]
+	public void AClickWhoseHandlerThrowsIsLoggedAndTheFramesGoOn()
+	{
+		PlayerManager players = LoadLevel(s => s.SetMatchType_LMS()); // no head in the level
+		Click("Player camera"); // follows P1, then P2, then the head
+		Click("Player camera");
+		Click("Player camera");
+		Assert.Contains(Game.Errors, e => e.Contains("NullReferenceException"));
+
+		Click("Kill P2");
+		Assert.False(players.players.Single(p => p.playerNumber == PlayerNumber.P2).characterHealth.IsAlive());
 	}
 
 	[Fact]
@@ -108,29 +140,32 @@ public class DebugTests
 	}
 
 	[Fact]
-	public void AComponentsDebugLevelBelowTheControllersHidesItsDrawing()
+	public void APiesExplosionDrawsItsBlastSphereUnlessTheControllersDebugLevelIsAboveItsOwn()
 	{
 		LoadLevel();
-		Object.FindObjectOfType<DebugController>().debugLevel = DebugLevel.Release;
-
-		Assert.Null(Explode(DebugLevel.Development));
-		Assert.NotNull(Explode(DebugLevel.Release));
+		DebugController debug = Object.FindObjectOfType<DebugController>();
+		debug.debugLevel = DebugLevel.Release;
+		Assert.Null(Explode());
+		debug.debugLevel = DebugLevel.Development;
+		Assert.NotNull(Explode());
 	}
 
-	// An explosion whose debug filter draws its blast sphere (OnBlowUp) at that level; the sphere it left, if any
-	static GameObject Explode(DebugLevel level)
+	// A pie's explosion, spawned and set off in the same frame as a landing pie does it; the sphere it left, if any
+	static GameObject Explode()
 	{
-		GameObject go = Scenes.Make("Explosion", typeof(Explosion));
-		DebugComponentFilter filter = go.GetComponent<DebugComponentFilter>();
-		filter.source = go.GetComponent<Explosion>();
-		filter.debugLevel = level;
-		go.GetComponent<Explosion>().debugSphere = Host.CreatePrefab("BlastSphere");
-		Scenes.Activate(go);
+		GameObject explosion = SceneController.instance.matchController.effectManager.SpawnPieExplosion(new Vector3(100, 0, 100));
+		explosion.GetComponent<Explosion>().Explode(explosion.transform.position);
 		Host.RunFrame();
-		filter.methodIdx = filter.availableMethods.FindIndex(m => m.Name == nameof(Explosion.OnBlowUp));
-		go.GetComponent<Explosion>().Explode(new Vector3(100, 0, 100));
-		Host.RunFrame();
-		return GameObject.Find("BlastSphere(Clone)");
+		return GameObject.Find("DebugSphere(Clone)");
+	}
+
+	[Fact]
+	public void EDropsARagdollOverTheLevel()
+	{
+		LoadLevel();
+		int ragdolls = Object.FindObjectsOfType<Ragdoll>().Length;
+		Key(KeyCode.E);
+		Assert.Equal(ragdolls + 1, Object.FindObjectsOfType<Ragdoll>().Length);
 	}
 
 	[Fact]

@@ -60,14 +60,18 @@ public class GameplayTests : System.IDisposable
 	{
 		PlayerController[] players = Match();
 		float x = players[0].model.position.x;
-		ReInput.Host.SetAxis(0, 7, 1f);
+		Program.Apply("hold 0 7 -1"); // the move axis, typed to the start, held left
 		Host.RunFrames(10);
 
 		Assert.Equal(1f, players[0].locomotionController.speed);
 		Assert.True(Anim(players[0]).GetFloat("Speed") > 0.5f);
-		Assert.True(players[0].model.forward.x > 0.5f);
-		Assert.True(players[0].model.position.x > x + 0.3f);
+		Assert.True(players[0].model.forward.x < -0.5f);
+		Assert.True(players[0].model.position.x < x - 0.3f);
 		Assert.Equal(0f, players[1].locomotionController.speed);
+
+		Program.Apply("release 0 7");
+		Host.RunFrames(2);
+		Assert.Equal(0f, players[0].locomotionController.speed);
 		NoErrors();
 	}
 

@@ -8,10 +8,11 @@ using Xunit;
 
 public class SteamTests
 {
-	// Services behind the licence guards, and the "Kill 'em all" trial's medal times (seconds, lower is better)
-	static TrialManager Start()
+	// Services behind the licence guards (with the save folder given, a restart), and the "Kill 'em all" trial's medal
+	// times (seconds, lower is better)
+	static TrialManager Start(string dataDir = null)
 	{
-		Game.Reset();
+		Game.Reset(dataDir);
 		Scenes.Services();
 		Host.RunFrames(2);
 		TrialProfile profile = Database.instance.trialsSetup.GetTrialSetup(TrialType.KillEmAll).profile;
@@ -93,6 +94,24 @@ public class SteamTests
 		Assert.Empty(Game.Errors);
 	}
 
+	[Fact]
+	public void AMedalAnAchievementAndALeaderboardScoreAreStillThereAfterARestart()
+	{
+		TrialManager trials = Start();
+		trials.SetScore(TrialType.KillEmAll, 2500); // gold
+		Host.RunFrames(120);
+		Assert.True(Achieved(AchievementType.ACH_GOLDEN_TRIALIST));
+
+		trials = Start(Application.persistentDataPath);
+		Host.RunFrames(120);
+		Assert.Equal(MedalType.Gold, trials.GetMedal(TrialType.KillEmAll));
+		Assert.True(trials.IsUnlocked(TrialType.KillEmAllWithPies));
+		Assert.Equal(2500, trials.GetBestScore("KillEmAll"));
+		Assert.True(Achieved(AchievementType.ACH_GOLDEN_TRIALIST));
+		Assert.Equal(1, Stat("TrialsGold"));
+		Assert.Empty(Game.Errors);
+	}
+
 	static Image Row(GameObject panel) => Scenes.Make("RowBackground", panel.transform, typeof(Image)).GetComponent<Image>();
 
 	[Fact]
@@ -125,5 +144,41 @@ public class SteamTests
 		foreach (AchievementType type in new[] { AchievementType.ACH_FOR_GODS_SAKE, AchievementType.ACH_NO_COLOR, AchievementType.ACH_TOUS_POUR_UN,
 			AchievementType.ACH_TRIALIST, AchievementType.ACH_ULTRA_TRIALIST, AchievementType.ACH_GOLDEN_TRIALIST, AchievementType.ACH_EXTERMINATOR })
 			Assert.True(Achieved(type), type.ToString());
+	}
+
+	[Fact]
+	public void GodhunterIsSetOnceTheOtherSixteenAre()
+	{
+		Start();
+		Host.RunFrames(2);
+		SocialBridge bridge = GameManager.instance.socialClient.socialBridge;
+		bridge.CheckForGodsSake(600f);
+		bridge.CheckNoColor(1f);
+		bridge.CheckTousPourUn(4);
+		bridge.CheckTrialist(20);
+		bridge.CheckUltraTrialist(20);
+		bridge.CheckGoldenTrialist(1);
+		float now = Time.time;
+		List<float> kills = new List<float> { now, now, now, now };
+		bridge.CheckExterminator(ref kills);
+		bridge.LastStatPageViewed();
+		for (int i = 0; i < 500; i++)
+		{
+			bridge.IncPiesDies();
+			bridge.IncPointsScored();
+			if (i < 100) { bridge.IncJumpAttackKills(); bridge.IncTrialsPlayed(); bridge.IncPiesThrown(); }
+			if (i < 10) { bridge.IncPiesDeflects(); bridge.IncZeusKills(); }
+		}
+		Host.RunFrames(60);
+		Assert.Equal(15, Stat("AchievementsUnlocked"));
+		Assert.False(Achieved(AchievementType.ACH_GODHUNTER));
+
+		GameTeam alone = new GameTeam(TeamColor.Red); // one player who beat three CPU players
+		alone.AddPlayer(null);
+		for (int i = 0; i < 3; i++) alone.AddEnemy(Scenes.Make("Cpu", typeof(PlayerController)).GetComponent<PlayerController>());
+		alone.enemies.ForEach(p => p.playerType = PlayerType.CPU);
+		bridge.CheckIWorkAlone(alone);
+		Host.RunFrames(60);
+		Assert.True(Achieved(AchievementType.ACH_GODHUNTER));
 	}
 }

@@ -12,7 +12,7 @@ public class DebugComponentFilter : MonoBehaviour
     private DebugController debugController;
     public List<MethodInfo> availableMethods = new List<MethodInfo>();
 
-    void Start()
+    void Awake()
     {
         var guiDebugController = GameObject.Find("GUI/DebugController");
 

@@ -152,7 +152,8 @@ namespace Rewired
 				return a;
 			}
 
-			internal static int Resolve(string action)
+			// The id of the action of that name (a new action if none has it yet)
+			public static int Resolve(string action)
 			{
 				InputAction a = mapping.GetAction(action);
 				return a != null ? a.id : DefineAction(nextAutoId++, action).id;

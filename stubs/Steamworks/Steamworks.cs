@@ -1,11 +1,13 @@
 // Stand-in for Steamworks.NET (Valve's Steam client API), which is not available here. Only the members the game
-// calls. One fixed local user is signed in; its stats, achievements and leaderboards live in memory for the run, and
-// requests are answered through Callback<T> / CallResult<T> on SteamAPI.RunCallbacks, as the Steam client would.
-// A new run of the engine (UnityEngine.Host.Reset) is a new run of the game: the stand-in starts empty again.
+// calls. One fixed local user is signed in; requests are answered through Callback<T> / CallResult<T> on
+// SteamAPI.RunCallbacks, as the Steam client would. What Steam keeps for the user (stats, achievements, leaderboard
+// scores) is kept in Steam.json under Application.persistentDataPath: read at SteamAPI.Init, written by StoreStats,
+// ResetAllStats and UploadLeaderboardScore. A new run of the engine (UnityEngine.Host.Reset) is a new run of the game.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
+using System.Text.Json;
 
 namespace Steamworks
 {
@@ -216,6 +218,7 @@ namespace Steamworks
 			if (File.Exists("steam_appid.txt") && uint.TryParse(File.ReadAllText("steam_appid.txt").Trim(), out id))
 				appId = new AppId_t(id);
 			running = true;
+			SteamUserStats.Load();
 			return true;
 		}
 
@@ -321,6 +324,38 @@ namespace Steamworks
 
 		static ulong GameID { get { return SteamUtils.GetAppID().m_AppId; } }
 
+		// What Steam keeps for the user between runs
+		sealed class Kept
+		{
+			public Dictionary<string, int> Stats { get; set; } = new Dictionary<string, int>();
+			public Dictionary<string, bool> Achievements { get; set; } = new Dictionary<string, bool>();
+			public Dictionary<string, Dictionary<ulong, int>> Leaderboards { get; set; } = new Dictionary<string, Dictionary<ulong, int>>();
+		}
+
+		static string FilePath { get { return Path.Combine(UnityEngine.Application.persistentDataPath, "Steam.json"); } }
+
+		internal static void Load()
+		{
+			if (!File.Exists(FilePath))
+				return;
+			Kept kept = JsonSerializer.Deserialize<Kept>(File.ReadAllText(FilePath));
+			foreach (KeyValuePair<string, int> stat in kept.Stats)
+				stats[stat.Key] = stat.Value;
+			foreach (KeyValuePair<string, bool> achievement in kept.Achievements)
+				achievements[achievement.Key] = achievement.Value;
+			foreach (KeyValuePair<string, Dictionary<ulong, int>> board in kept.Leaderboards)
+				if (!boards.Exists(b => b.name == board.Key))
+					boards.Add(new Board { name = board.Key, scores = board.Value });
+		}
+
+		static void Save()
+		{
+			Kept kept = new Kept { Stats = stats, Achievements = achievements };
+			foreach (Board board in boards)
+				kept.Leaderboards[board.name] = board.scores;
+			File.WriteAllText(FilePath, JsonSerializer.Serialize(kept));
+		}
+
 		static Board GetBoard(SteamLeaderboard_t hSteamLeaderboard)
 		{
 			ulong i = hSteamLeaderboard.m_SteamLeaderboard;
@@ -374,6 +409,7 @@ namespace Steamworks
 		{
 			if (!SteamAPI.running)
 				return false;
+			Save();
 			SteamAPI.Post(new UserStatsStored_t { m_nGameID = GameID, m_eResult = EResult.k_EResultOK });
 			foreach (string name in newlyAchieved)
 				SteamAPI.Post(new UserAchievementStored_t { m_nGameID = GameID, m_rgchAchievementName = name });
@@ -389,6 +425,7 @@ namespace Steamworks
 				achievements.Clear();
 				newlyAchieved.Clear();
 			}
+			Save();
 			return true;
 		}
 
@@ -419,6 +456,7 @@ namespace Steamworks
 				result.m_bSuccess = 1;
 				result.m_bScoreChanged = (byte)(change && (!had || old != nScore) ? 1 : 0);
 				result.m_nGlobalRankNew = board.RankOf(user);
+				Save();
 			}
 			return SteamAPI.Answer(result);
 		}

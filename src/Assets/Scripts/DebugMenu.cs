@@ -81,12 +81,23 @@ public class DebugMenu : MonoBehaviour
 
     public void OnScorePointRedTeam(int numOfPoints)
     {
-        Debug.Log("Method not implemented");
+        ScorePoints(TeamColor.Red, numOfPoints);
     }
 
     public void OnScorePointBlueTeam(int numOfPoints)
     {
-        Debug.Log("Method not implemented");
+        ScorePoints(TeamColor.Blue, numOfPoints);
+    }
+
+    private void ScorePoints(TeamColor team, int numOfPoints)
+    {
+        MatchController_Points matchController = SceneController.instance.matchController as MatchController_Points;
+        if (matchController == null) return;
+
+        for (int i = 0; i < numOfPoints; i++)
+        {
+            matchController.ProcessPointScored(team);
+        }
     }
 
     public void OnClickKillPlayer(int player)

@@ -196,7 +196,7 @@ public class SteamBridge : SocialBridge
 
             switch(achievement.achievementId)
             {
-                case AchievementType.ACH_ALL_ACHIEVEMENTS:
+                case AchievementType.ACH_GODHUNTER:
                     if(stats.AchievementsUnlocked == 16)
                     {
                         UnlockAchievement(achievement);
