@@ -1,6 +1,9 @@
 // The ProfileManagement scene: the profiles menu (ProfileMenuController) with its panels and message overlays, their
 // buttons calling what the scene's buttons call, under an EventSystem driven by Rewired's UI input module.
-// Parts are stacked upwards, so "0 1" (UI vertical) moves to the next one and "0 0" (UI horizontal) steps a selector.
+// Parts are stacked upwards, so "0 1" (UI vertical) moves to the next one and "0 0" (UI horizontal) steps a selector;
+// cancel ("0 10", UICancel) leaves a create, edit or delete panel for the manage panel, and the manage panel (on the
+// title, opened from the stats) for the stats.
+using System.Linq;
 using Rewired;
 using Rewired.Integration.UnityUI;
 using UnityEngine;
@@ -31,14 +34,21 @@ public static partial class Scenes
 		}
 	}
 
-	public static ProfileMenuController ProfileMenu(Transform parent)
+	// The profiles menu; with the title's main menu, back (cancel on the manage panel) goes to it
+	public static ProfileMenuController ProfileMenu(Transform parent, MainMenuController main = null)
 	{
 		ProfileMenuController menu = UIPart<ProfileMenuController>("ProfilesPanel", parent, 0);
+		menu.mainMenuController = main;
 
 		ProfileManagement_PanelController manage = menu.managePanel = UIPart<ProfileManagement_PanelController>("ProfileManagement", menu.transform, 0);
 		manage.firstSelected = ProfileButton("CreateProfile", manage.transform, 0, menu.OnClickCreateProfile);
+		manage.firstSelected.isDefaultButton = true;
 		ProfileButton("EditProfile", manage.transform, 100, menu.OnClickEditProfile);
 		ProfileButton("DeleteProfile", manage.transform, 200, menu.OnClickDeleteProfile);
+		if (main != null)
+		{
+			ProfileCancel(manage, menu.OnClickBack);
+		}
 
 		CreateProfile_PanelController create = menu.createPanel = UIPart<CreateProfile_PanelController>("CreateProfile", menu.transform, 0);
 		create.profileNameButton = create.firstSelected = ProfileButton("ProfileName", create.transform, 0, create.OnChangeProfileName);
@@ -61,8 +71,11 @@ public static partial class Scenes
 		rename.renameInputField.onEndEdit.AddListener(text => create.OnChangeProfileNameConfirm());
 		ProfileTrigger(rename.renameInputField, EventTriggerType.Cancel, create.OnChangeProfileNameCancel);
 
+		ProfileCancel(create, menu.OnClickCancelFromCreateProfile);
+
 		EditProfile_PanelController edit = menu.editPanel = UIPart<EditProfile_PanelController>("EditProfile", menu.transform, 0);
 		edit.profileSelector = ProfileSelectorPart(edit, menu.OnClickSelectFromEditProfile);
+		ProfileCancel(edit, menu.OnClickCancelFromEditProfile);
 
 		DeleteProfile_PanelController delete = menu.deletePanel = UIPart<DeleteProfile_PanelController>("DeleteProfile", menu.transform, 0);
 		delete.mainButtonsPanel = UIPart<RectTransform>("MainButtons", delete.transform, 0).gameObject;
@@ -70,6 +83,7 @@ public static partial class Scenes
 		delete.confirmationOverlay = ProfileOverlay<DeleteProfileConfirmation_PanelController>("DeleteProfileConfirmation", delete.transform, delete.OnClickConfirmFromDeleteConfirmation, true);
 		ProfileButton("Cancel", delete.confirmationOverlay.modalPanel.transform, 100, delete.OnClickCancelFromDeleteConfirmation);
 		delete.profileDeletedOverlay = ProfileOverlay<ProfileDeleted_PanelController>("ProfileDeleted", delete.transform, delete.OnClickAcceptFromProfileDeleted);
+		ProfileCancel(delete, menu.OnClickCancelFromDeleteProfile);
 
 		menu.noAvailableProfiles = UIPart<NoAvailableProfiles_PanelController>("NoAvailableProfiles", menu.transform, 0);
 		ProfileButton("Accept", menu.noAvailableProfiles.transform, 0, menu.OnClickAcceptFromNoAvailableProfiles).isDefaultButton = true;
@@ -114,6 +128,15 @@ public static partial class Scenes
 		selector.onValueChanged.AddListener(v => panel.OnProfileChanged());
 		ProfileTrigger(selector, EventTriggerType.Submit, submit);
 		return selector;
+	}
+
+	// Cancel (UICancel) on a panel's own selectables, not its overlays', calls back, as the rename field's cancel does
+	static void ProfileCancel(Component panel, UnityAction back)
+	{
+		foreach (Selectable selectable in panel.GetComponentsInChildren<Selectable>(true).Where(s => s.GetComponentInParent<ModalOverlay>(true) == null))
+		{
+			Trigger(selectable.gameObject, EventTriggerType.Cancel, back);
+		}
 	}
 
 	static void ProfileTrigger(Component target, EventTriggerType type, UnityAction call)

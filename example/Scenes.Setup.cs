@@ -30,6 +30,7 @@ public static partial class Scenes
 			Button(panel, "Headhunters", 3, modes.OnClickHeadhunters),
 			Button(panel, "Trials", 4, modes.OnClickTrials),
 		};
+		ModeTexts(modes);
 		Activate(canvas, FixEasings);
 	}
 
@@ -132,9 +133,7 @@ public static partial class Scenes
 		ItemSettingsTabController items = Ui("Items", menu.transform, 0, 0, typeof(ItemSettingsTabController)).GetComponent<ItemSettingsTabController>();
 		settings.itemsTab = items;
 		items.prevButton = generalHeader;
-		items.selAmount = Ui("Amount", items.transform, 0, 0, typeof(ItemAmountSelector)).GetComponent<ItemAmountSelector>();
-		items.selFrequency = Ui("Frequency", items.transform, 0, 50, typeof(SpawnFrequencySelector)).GetComponent<SpawnFrequencySelector>();
-		items.firstSelected = items.selAmount;
+		ItemRows(settings, items);
 		items.gameObject.SetActive(false);
 		settings.backButton = Action(menu, "Back", "UICancel", "COM_BCK", back);
 		settings.defaultButton = Action(menu, "Default", "RestoreDefaults", "OPT_CAM_DEF", settings.OnClickRestore);
@@ -158,6 +157,7 @@ public static partial class Scenes
 		mode.teamKillsSlider = Ui("teamKills", mode.transform, 0, -50 * y, typeof(OnOffSelector)).GetComponent<OnOffSelector>();
 		mode.teamKillsSlider.txtKeyOff = "COM_OFF";
 		mode.teamKillsSlider.txtKeyOn = "COM_ONN";
+		ModeRows(mode);
 		mode.gameObject.SetActive(false);
 		return mode;
 	}

@@ -1,8 +1,8 @@
 // The stats menu (StatsMenuController) as the Title and GameModeSelect scenes hold it, hidden until a menu shows it:
 // five tab headers in a row (selecting one shows its tab; "0 0" steps along them, NEXT "0 61" / PREV "0 62" select the
 // next/previous one), the page buttons above them ("0 1" from the headers; submit on "NextPage"/"PrevPage" turns the
-// page), the general/session switch and back above those, and the eight content rows below, where a tab puts the focus
-// ("0 1" from there reaches the headers). A tab fills the rows from its row prefab, eight profiles (or session players) a page.
+// page), the general/session switch, back and (on the title) Profiles above those, and the eight content rows below,
+// where a tab puts the focus ("0 1" from there reaches the headers). A tab fills the rows from its row prefab, eight profiles (or session players) a page.
 // Also each player's card on a level's results screen (submit "0 SUBMIT" goes from the titles to the match stats, "0 UIHorizontal 1"
 // turns their page, submit again: ready). Both log what they show (ShownLog).
 using System;
@@ -44,6 +44,10 @@ public static partial class Scenes
 			tabs[i].nextButton = tabs[(i + 1) % tabs.Length].tabPlaceholder.GetComponent<AdvancedButton>();
 		}
 		StatsButton("Back", menu.transform, 150, 200, menu.OnClickCancel);
+		if (mainMenu != null)
+		{
+			StatsButton("Profiles", menu.transform, 300, 200, mainMenu.OnClickProfiles);
+		}
 		menu.gameObject.AddComponent<ShownLog>();
 		menu.gameObject.SetActive(false);
 		return menu;
@@ -147,10 +151,12 @@ public static partial class Scenes
 }
 
 // Logs what a stats screen shows each time it changes, for a try to read: the stats menu's rows ("StatsPanel: P1 | 1 | 0 | 0%
-// ..."), a results card's tuples (deaths, kills, points, titles, name) or its match stats ("Kills 1"); a change is logged once
-// it has held a frame (rows replaced in a frame are gone the next)
+// ..."), a results card's tuples (deaths, kills, points, titles, name) or its match stats ("Kills 1"), and the texts a menu
+// names (a message panel's text, a menu's values); a change is logged once it has held a frame (rows replaced in a frame are
+// gone the next)
 public class ShownLog : MonoBehaviour
 {
+	public Text[] texts = new Text[0];
 	string last = "", seen = "";
 
 	void LateUpdate()
@@ -158,7 +164,8 @@ public class ShownLog : MonoBehaviour
 		string shown = string.Join(" / ", GetComponentsInChildren<Stats_BaseRow>()
 			.Select(r => string.Join(" | ", new[] { r.column1, r.column2, r.column3, r.column4, r.column5, r.column6 }.Select(t => t.text).Where(t => t != "")))
 			.Concat(GetComponentsInChildren<IconTextTuple>().Select(t => t.text.text))
-			.Concat(GetComponentsInChildren<KeyValueTuple>().Where(t => t.key.text != "").Select(t => t.key.text + " " + t.value.text)));
+			.Concat(GetComponentsInChildren<KeyValueTuple>().Where(t => t.key.text != "").Select(t => t.key.text + " " + t.value.text))
+			.Concat(texts.Where(t => t.gameObject.activeInHierarchy).Select(t => t.text)));
 		if (shown == seen && shown != last)
 		{
 			last = shown;

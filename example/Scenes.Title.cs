@@ -1,7 +1,8 @@
 // The menu scenes: the transitions kept with the services, the title (press start, the title menu, options,
 // quit, campaign/version overlays, error 1749) and the credits. Menus are laid out so that typed input reaches
-// them: the title's buttons in a row (UIHorizontal "0 0" moves right), option rows stacked up from each tab's
-// first row (UIVertical "0 1" moves up), tabs by "0 61"/"0 62", back by "0 Escape", submit by "0 SUBMIT".
+// them: the title's buttons in a row (Play, Options, Credits, Campaign, OhMyGodheads, Quit, Stats; UIHorizontal
+// "0 0" moves right), option rows stacked up from each tab's first row (UIVertical "0 1" moves up), tabs by
+// "0 61"/"0 62", back by "0 Escape", submit by "0 SUBMIT".
 using System;
 using System.Linq;
 using System.Reflection;
@@ -35,14 +36,26 @@ public static partial class Scenes
 	public static void Title()
 	{
 		UIInput();
-		GameObject canvas = Canvas("MainMenu", typeof(MainMenuController), typeof(MainMenu_CanvasController));
+		GameObject canvas = Canvas("MainMenu", typeof(MainMenuController));
 		MainMenuController main = canvas.GetComponent<MainMenuController>();
-		MainMenu_CanvasController title = canvas.GetComponent<MainMenu_CanvasController>();
 		main.pressStart = Make("PressStart", canvas.transform, typeof(PressStartController));
 
+		// The message overlays are in the scene at load (their panels' Start, which sets the campaign's default text, has
+		// run) and hidden until the title shows them. The title's canvas controller is on the title menu: the server data's
+		// overlays come over the title, once press start has passed the emulated-Steam check (error 1749 comes alone)
+		MainMenu_CanvasController title = null;
+		GenericMessage_OverlayController campaign = Overlay(canvas, "CampaignOverlay", typeof(Campaign_PanelController), () => title.OnClickCampaignAccept(), () => title.OnClickCampaignCancel());
+		GenericMessage_OverlayController version = Overlay(canvas, "VersionOverlay", typeof(Version_PanelController), () => title.OnClickVersionAccept(), () => title.OnClickVersionCancel());
+		campaign.gameObject.SetActive(true);
+		version.gameObject.SetActive(true);
+		canvas.AddComponent<HiddenAfterStart>().parts = new[] { campaign.gameObject, version.gameObject };
+
 		// The title menu (the main menu after press start), its buttons in a row
-		GameObject menu = Ui("TitleMenu", canvas.transform, 0, 0, typeof(EasingController), typeof(TitleMenu_PanelController), typeof(GameModeSelectController), typeof(GameModeSelect_PanelController));
+		GameObject menu = Ui("TitleMenu", canvas.transform, 0, 0, typeof(EasingController), typeof(TitleMenu_PanelController), typeof(GameModeSelectController), typeof(GameModeSelect_PanelController), typeof(MainMenu_CanvasController));
 		TitleMenu_PanelController titleMenu = menu.GetComponent<TitleMenu_PanelController>();
+		title = menu.GetComponent<MainMenu_CanvasController>();
+		title.campaignOverlay = campaign;
+		title.versionOverlay = version;
 		AdvancedButton[] buttons =
 		{
 			Button(menu, "Play", 0, titleMenu.OnClickStart),
@@ -51,10 +64,10 @@ public static partial class Scenes
 			Button(menu, "Campaign", 3, titleMenu.OnClickCampaign, typeof(CampaignButtonController)),
 			Button(menu, "OhMyGodheads", 4, titleMenu.OnClickOhMyGodheads),
 			Button(menu, "Quit", 5, titleMenu.OnClickQuit),
-			Button(menu, "Profiles", 6, main.OnClickProfiles),
-			Button(menu, "Stats", 7, main.OnClickStats),
+			Button(menu, "Stats", 6, main.OnClickStats),
 		};
-		main.profilesPanel = ProfileMenu(canvas.transform);
+		// the profiles are opened from the stats panel, which they hide and go back to
+		main.profilesPanel = ProfileMenu(canvas.transform, main);
 		main.profilesPanel.gameObject.SetActive(false);
 		main.statsPanel = StatsMenu(canvas.transform, main);
 		titleMenu.firstSelected = buttons[0];
@@ -68,13 +81,19 @@ public static partial class Scenes
 		Panel(canvas, "QuitSplash", typeof(QuitSplash_PanelController));
 		GameObject error = Panel(canvas, "Error1749", typeof(Error1749_PanelController));
 		Button(error, "Accept", 0, main.OnClickAcceptFromError1749Panel).isDefaultButton = true;
-		title.campaignOverlay = Overlay(canvas, "CampaignOverlay", typeof(Campaign_PanelController), title.OnClickCampaignAccept, title.OnClickCampaignCancel);
-		title.versionOverlay = Overlay(canvas, "VersionOverlay", typeof(Version_PanelController), title.OnClickVersionAccept, title.OnClickVersionCancel);
 		main.optionsPanel = title.optionsPanel = Options(canvas, title.OnClickCancelFromOptions);
 		Activate(canvas, go =>
 		{
 			FixEasings(go);
 			ProfileMenuValues(go);
+			foreach (DualModalPanel panel in new[] { campaign.modalPanel, version.modalPanel })
+			{
+				panel.gameObject.AddComponent<ShownLog>().texts = new[] { panel.txtDescription };
+			}
+			foreach (GameObject tab in go.GetComponentsInChildren<OptionsTabController>(true).Select(t => t.gameObject).Distinct())
+			{
+				tab.AddComponent<ShownLog>().texts = tab.GetComponentsInChildren<AdvancedSlider>(true).Select(s => s.targetText).ToArray();
+			}
 		});
 	}
 
@@ -121,7 +140,7 @@ public static partial class Scenes
 		{
 			Slider slider = (Slider)Ui(f.Name, tab.transform, 0, -250 + 50 * row++, f.FieldType).GetComponent(f.FieldType);
 			slider.wholeNumbers = !(slider is AdvancedSlider) || slider is CustomSelector || slider is ShadowDistanceSelector;
-			slider.maxValue = slider is ShadowDistanceSelector ? 100 : slider is AdvancedSlider ? 1 : 10;
+			slider.maxValue = slider is ShadowDistanceSelector ? 100 : slider is CustomSelector ? LastOption(slider) : slider is AdvancedSlider ? 1 : 10;
 			if (slider is OnOffSelector onOff)
 			{
 				onOff.txtKeyOff = "COM_OFF";
@@ -133,6 +152,9 @@ public static partial class Scenes
 			if (row == 1 && slider is AdvancedSlider first) tab.firstSelected = first;
 		}
 	}
+
+	// A selector's last option, as its scene holds its maximum (its tab sets its value before the selector's own Awake)
+	static int LastOption(Slider selector) => (int)typeof(CustomSelector).GetMethod("GetNumElements", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(selector, null) - 1;
 
 	public static void Credits()
 	{
@@ -227,6 +249,21 @@ public static partial class Scenes
 		foreach (EasingController easing in root.GetComponentsInChildren<EasingController>(true))
 		{
 			easing.targetToAnimate = easing.gameObject;
+		}
+	}
+}
+
+// Parts a scene holds active at load and hides once they have started (the title's message overlays: their panels' Start
+// has run when the title shows them)
+public class HiddenAfterStart : MonoBehaviour
+{
+	public GameObject[] parts;
+
+	void Start()
+	{
+		foreach (GameObject part in parts)
+		{
+			part.SetActive(false);
 		}
 	}
 }

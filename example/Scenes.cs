@@ -81,7 +81,9 @@ public static partial class Scenes
 		canvas.transform.SetParent(manager.transform, false);
 		MatchSettings match = MatchSettings.instance;
 		Debug.Log("Loading " + match.levelSetup?.type + ": " + match.matchType + ", " + match.playerSetups.Count + " players in " + match.teams.GetTeamsWithPlayers().Count
-			+ " teams, " + match.rounds + " rounds of " + match.winScore + " points, " + match.roundTime + ", head " + match.headSetup?.type);
+			+ " teams, " + match.rounds + " rounds of " + match.winScore + " points, " + match.roundTime + ", head " + match.headSetup?.type
+			+ ", start items " + match.numOfInitialItems + " " + match.initialItem + ", spawned items: "
+			+ string.Join(" ", typeof(ItemSpawnerConfig).GetFields().Where(f => f.FieldType == typeof(bool) && (bool)f.GetValue(match.itemSpawnerConfig)).Select(f => f.Name)));
 	}
 
 	// ---- Unity's part: objects, serialized values, activation

@@ -1,6 +1,9 @@
-// The menus from the logos to the title, options, credits and quit, through the start's scenes and typed-like input
+// The menus from the logos to the title, options, credits, quit, profiles and the server data's panels, through the start's
+// scenes and typed-like input
 using System.IO;
+using System.Linq;
 using System.Reflection;
+using System.Xml.Linq;
 using Rewired;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -24,6 +27,29 @@ public class MenuTests
 	{
 		ReInput.Host.Press(0, Scenes.ActionId(action));
 		Host.RunFrames(frames);
+	}
+
+	// The server data the debug path brings, with attributes changed (the game's texts kept); undone by Host.DataPath = null
+	static void ServerData(params string[] attributeValues)
+	{
+		string resources = Path.Combine(Application.dataPath, "Resources"), data = Path.Combine(Path.GetTempPath(), "omg-tests", System.Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(Path.Combine(data, "Resources", "ServerData"));
+		Directory.CreateSymbolicLink(Path.Combine(data, "Resources", "Locale"), Path.Combine(resources, "Locale"));
+		XDocument xml = XDocument.Load(Path.Combine(resources, "ServerData", "ServerData.xml"));
+		for (int i = 0; i < attributeValues.Length; i += 2)
+		{
+			xml.Root.Descendants().Attributes(attributeValues[i]).Single().Value = attributeValues[i + 1];
+		}
+		xml.Save(Path.Combine(data, "Resources", "ServerData", "ServerData.xml"));
+		Host.DataPath = data;
+	}
+
+	static void Push(string axis, float value)
+	{
+		ReInput.Host.SetAxis(0, axis, value);
+		Host.RunFrame();
+		ReInput.Host.SetAxis(0, axis, 0f);
+		Host.RunFrames(40);
 	}
 
 	static string Selected => EventSystem.current.currentSelectedGameObject?.name;
@@ -68,6 +94,33 @@ public class MenuTests
 		Assert.Empty(Game.Errors);
 	}
 
+	// The profiles open from the stats panel, on their first button; cancel goes back a panel at a time to the stats,
+	// whose back returns to the title
+	[Fact]
+	public void ProfilesOpenOnTheirFirstButtonAndCancelLeadsBackToTheTitle()
+	{
+		Start("Title");
+		Press("SUBMIT");
+		for (int i = 0; i < 6; i++) Press("0");
+		Press("SUBMIT");                      // Stats
+		foreach (string move in new[] { "1", "1", "0", "0" }) Press(move);
+		Assert.Equal("Profiles", Selected);
+		Press("SUBMIT");
+		Assert.Equal("CreateProfile", Selected);
+		Press("SUBMIT");                      // the create panel, left by cancel
+		Assert.Equal("ProfileName", Selected);
+		Press("Escape");                      // UICancel
+		Assert.Equal("CreateProfile", Selected);
+		Press("Escape");
+		Assert.Null(Object.FindObjectOfType<ProfileMenuController>());
+		foreach (string move in new[] { "1", "1", "0" }) Press(move);
+		Assert.Equal("Back", Selected);
+		Press("SUBMIT");
+		Assert.Null(Object.FindObjectOfType<StatsMenuController>());
+		Assert.Equal("Stats", Selected);
+		Assert.Empty(Game.Errors);
+	}
+
 	[Fact]
 	public void OptionsChangedByInputAreAppliedSavedAndBackAfterARestart()
 	{
@@ -91,12 +144,28 @@ public class MenuTests
 		Assert.Equal("Play", Selected);
 		Assert.Equal("Jouer", Object.FindObjectOfType<TitleMenu_PanelController>().txtPlay.text);
 
+		QualitySettings.anisotropicFiltering = AnisotropicFiltering.Enable;    // a new process starts on the engine's own
 		Start("Title", dir);
 		GameSettings settings = GameManager.instance.gameSettings;
 		Assert.Equal(AILevel.Hard, settings.general.cpuLevel);
 		Assert.Equal(Language.French, settings.general.language);
+		Assert.Equal(AnnouncementModeType.HUD_VOICES, settings.general.announcements);
 		Assert.Equal(AnisotropicFiltering.ForceEnable, settings.graphics.aniso);
+		Assert.Equal(0, QualitySettings.GetQualityLevel());                   // Custom, applied
+		Assert.Equal(AnisotropicFiltering.ForceEnable, QualitySettings.anisotropicFiltering);
 		Assert.Equal(Language.French, (Language)GameManager.instance.textManager.GetCurrentLanguage());
+
+		Press("SUBMIT");
+		Press("0");
+		Press("SUBMIT");                      // Options again: they show what was saved, and leaving saves it again
+		Assert.Equal("Difficile", Find("selAILevel").GetComponent<AILevelSelector>().targetText.text);
+		for (int i = 0; i < 3; i++) Press("61");
+		Assert.Equal("Custom", Find("selGameQuality").GetComponent<GameQualitySelector>().targetText.text);
+		Press("Escape");
+		Assert.Equal(AILevel.Hard, settings.general.cpuLevel);
+		Assert.Equal(Language.French, settings.general.language);
+		Assert.Equal(2, PlayerPrefs.GetInt("OhMyGodheads.CpuLevel"));
+		Assert.Equal(0, PlayerPrefs.GetInt("OhMyGodheads.QualityLevel"));
 		Assert.Empty(Game.Errors);
 	}
 
@@ -117,12 +186,15 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void ServerDataShowsTheCampaignWhoseLinksAreOpened()
+	public void ServerDataShowsTheCampaignWithItsMessageOverTheTitleAndItsLinksAreOpened()
 	{
+		ServerData("overlayMessage", "Godheads II is out!");
 		Start("Title", null, false);
-		Press("SUBMIT");
-		GenericMessage_OverlayController campaign = Object.FindObjectOfType<MainMenu_CanvasController>().campaignOverlay;
+		Host.DataPath = null;
+		Press("SUBMIT");                      // past press start: the title, and over it the campaign
+		GenericMessage_OverlayController campaign = Resources.FindObjectsOfTypeAll<MainMenu_CanvasController>()[0].campaignOverlay;
 		Assert.True(campaign.gameObject.activeSelf);
+		Assert.Equal("Godheads II is out!", ((Campaign_PanelController)campaign.modalPanel).txtDescription.text);
 		var opened = new System.Collections.Generic.List<string>();
 		Application.LogCallback log = (text, stack, type) => { if (text.StartsWith("Application.OpenURL")) opened.Add(text); };
 		Application.logMessageReceived += log;
@@ -141,13 +213,39 @@ public class MenuTests
 	}
 
 	[Fact]
+	public void AChangedVersionShowsTheVersionPanelWhoseAcceptOpensTheDownload()
+	{
+		ServerData("version", "v0.5.0", "downloadUrl", "http://www.game-site.example/v0.5.0");
+		Start("Title", null, false);
+		Host.DataPath = null;
+		Press("SUBMIT");
+		MainMenu_CanvasController title = Resources.FindObjectsOfTypeAll<MainMenu_CanvasController>()[0];
+		Assert.True(title.versionOverlay.gameObject.activeSelf);
+		Assert.False(title.campaignOverlay.gameObject.activeSelf);
+		string opened = null;
+		Application.LogCallback log = (text, stack, type) => { if (text.StartsWith("Application.OpenURL")) opened = text; };
+		Application.logMessageReceived += log;
+		Push("UIHorizontal", -1);             // from Cancel to Accept
+		Press("SUBMIT");
+		Application.logMessageReceived -= log;
+		Assert.Equal("Application.OpenURL: http://www.game-site.example/v0.5.0", opened);
+		Assert.Equal("Play", Selected);
+	}
+
+	// The error is all the title shows: the campaign the server data brings does not come, no press leaves its Accept
+	[Fact]
 	public void AnEmulatedSteamShowsError1749WhoseAcceptQuits()
 	{
-		Start("Title");
+		Start("Title", null, false);
 		File.WriteAllText(Path.Combine(Application.persistentDataPath, "SmartSteamEmu.dll"), "");
 		Press("SUBMIT");
 		Assert.NotNull(Object.FindObjectOfType<Error1749_PanelController>());
 		Assert.Null(Object.FindObjectOfType<TitleMenu_PanelController>());
+		Assert.Null(Object.FindObjectOfType<GenericMessage_OverlayController>());
+		foreach (string action in new[] { "UICancel", "START", "0", "1" }) Press(action);
+		Push("UIHorizontal", -1);
+		Assert.Equal("Accept", Selected);
+		Assert.False(Host.IsQuitting);
 		Press("SUBMIT");
 		Assert.True(Host.IsQuitting);
 	}

@@ -60,12 +60,17 @@ public class SetupTests
 	{
 		Game.Reset();
 		typeof(MainMenuController).GetField("firstTime", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
+		typeof(MainMenu_CanvasController).GetField("messageOverlayShown", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
 		Game.Load("Title");
 		Press(0, "START", 30);
 		Press(0, "SUBMIT");
 		GoTo("GameModeSelect");
 		Host.RunFrames(5);
+		GameModeSelectController modes = Object.FindObjectOfType<GameModeSelectController>();
+		Assert.Equal("Capture the Head", modes.txtTitle.text);
 		Push(0, "UIHorizontal", 1f);
+		Assert.Equal("King of the Head", modes.txtTitle.text);
+		Assert.Equal(GameManager.instance.textManager.GetText("GMS_KOH_DSC"), modes.txtDescription.text);
 		Press(0, "SUBMIT");
 		GoTo("PlayerSelect");
 		Assert.Equal(MatchType.KOH, MatchSettings.instance.matchType);
@@ -122,10 +127,20 @@ public class SetupTests
 	}
 
 	[Fact]
-	public void TheLoadingSceneHandsTheMatchToTheLevelWhichStartsIt()
+	public void TheMatchSettingsChosenReachTheLevelThroughTheLoadingScene()
 	{
 		TwoPlayers(MatchType.KOH);
 		ReadyAndGo();
+		Press(0, "Settings");                 // the match settings: down to the round time, one step shorter
+		for (int i = 0; i < 5; i++) Push(0, "UIVertical", -1f);
+		Push(0, "UIHorizontal", -1f);
+		TextManager texts = GameManager.instance.textManager;
+		Assert.Equal(texts.GetRoundTimeText(RoundTimeType.ThreeMinutes), Object.FindObjectOfType<KOH_Settings_PanelController>().roundTimeSlider.targetText.text);
+		Press(0, "61");                       // the items tab: down to the items that spawn, All on
+		for (int i = 0; i < 4; i++) Push(0, "UIVertical", -1f);
+		Press(0, "UISubmit");
+		Assert.True(Object.FindObjectOfType<ItemSettingsTabController>().ispPie.isOn);
+		Press(0, "UICancel");                 // back applies them
 		Press(0, "UISubmit");
 		Press(0, "UIStart");
 		GoTo("Loading");
@@ -136,6 +151,9 @@ public class SetupTests
 		Assert.IsType<MatchController_KOH>(match);
 		Assert.True(Host.RunUntil(() => match.matchStage == MatchStage.Playing, 1200));
 		Assert.Equal(2, Object.FindObjectsOfType<PlayerController>().Length);
+		Assert.Equal(RoundTimeType.ThreeMinutes, MatchSettings.instance.roundTime);
+		Assert.NotEmpty(Object.FindObjectsOfType<ItemSpawner>());
+		Assert.All(Object.FindObjectsOfType<ItemSpawner>(), spawner => Assert.True(spawner.HasItem()));
 	}
 
 	// ---- the rules

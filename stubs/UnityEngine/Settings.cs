@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine's display and quality settings: Screen, Resolution, Display, Cursor, QualitySettings and its enums,
-// RenderSettings, SystemInfo and UnityEngine.Rendering.GraphicsDeviceType. They only hold the values set.
+// RenderSettings, SystemInfo and UnityEngine.Rendering.GraphicsDeviceType. They only hold the values set; the quality levels
+// are the project's eight (Custom first, then the presets the game's options name).
 namespace UnityEngine
 {
 	public enum AnisotropicFiltering { Disable, Enable, ForceEnable }
@@ -43,7 +44,7 @@ namespace UnityEngine
 
 	public static class QualitySettings
 	{
-		public static string[] names { get; } = { "Very Low", "Low", "Medium", "High", "Very High", "Ultra", "Custom" };
+		public static string[] names { get; } = { "Custom", "Fastest", "Fast", "Simple", "Good", "Beautiful", "Fantastic", "Godlike" };
 		static int level = 3;
 		public static int GetQualityLevel() => level;
 		public static void SetQualityLevel(int index, bool applyExpensiveChanges = true) { level = Mathf.Clamp(index, 0, names.Length - 1); }

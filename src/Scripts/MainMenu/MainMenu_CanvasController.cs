@@ -176,7 +176,10 @@ public class MainMenu_CanvasController : MonoBehaviour {
             (campaignOverlay.modalPanel as Campaign_PanelController).Initialize(campaign);
             (versionOverlay.modalPanel as Version_PanelController).Initialize(versionInfo);
 
-            if (!VersionChanged(versionInfo) && campaign != null) {
+            if (VersionChanged(versionInfo)) {
+                TransitionToVersion();
+            }
+            else if (campaign != null) {
                 TransitionToCampaign();
             }
 
