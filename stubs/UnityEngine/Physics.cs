@@ -63,10 +63,10 @@ namespace UnityEngine
 			var bodyOf = new Dictionary<Collider, Rigidbody>();
 			foreach (Collider c in colliders) bodyOf[c] = c.attachedRigidbody;
 			var velocities = new Dictionary<Rigidbody, Vector3>();
-			foreach (Object o in Host.FindLive(typeof(Rigidbody)))
+			Rigidbody.all.RemoveAll(b => b == null);
+			foreach (Rigidbody rb in Rigidbody.all.ToArray())
 			{
-				Rigidbody rb = (Rigidbody)o;
-				if (rb.isKinematic) continue;
+				if (rb.isKinematic || !rb.gameObject.activeInHierarchy) continue;
 				Vector3 v = rb.velocity;
 				if (rb.useGravity) v += gravity * step;
 				v *= Mathf.Clamp01(1f - rb.drag * step);
@@ -92,18 +92,19 @@ namespace UnityEngine
 				}
 			}
 			var now = new Dictionary<(int, int, bool), (Collider, Collider)>();
+			Bounds[] bounds = colliders.ConvertAll(c => c.bounds).ToArray();
 			for (int i = 0; i < colliders.Count; i++)
 			{
 				Collider a = colliders[i];
 				Rigidbody ra = bodyOf[a];
 				if (ra == null) continue;
-				Bounds ab = a.bounds;
+				Bounds ab = bounds[i];
 				ab.Expand(ContactOffset * 2f);
 				for (int j = 0; j < colliders.Count; j++)
 				{
 					Collider b = colliders[j];
 					Rigidbody rbb = bodyOf[b];
-					if ((rbb != null && j <= i) || rbb == ra || !ab.Intersects(b.bounds)) continue;
+					if ((rbb != null && j <= i) || rbb == ra || !ab.Intersects(bounds[j])) continue;
 					bool trigger = a.isTrigger || b.isTrigger;
 					if (!trigger && (ra.isKinematic || !ra.detectCollisions) && (rbb == null || rbb.isKinematic || !rbb.detectCollisions)) continue;
 					now[(a.GetInstanceID(), b.GetInstanceID(), trigger)] = (a, b);

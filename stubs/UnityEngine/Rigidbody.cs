@@ -1,9 +1,12 @@
 // Stand-in for Unity's Rigidbody: forces change the kept velocity by ForceMode; position/rotation/Move* act on the
 // transform. Physics.Simulate moves the body by its velocity each fixed step.
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
 	public class Rigidbody : Component
 	{
+		internal static readonly List<Rigidbody> all = new List<Rigidbody>();
 		public Vector3 velocity;
 		public Vector3 angularVelocity;
 		public bool isKinematic;
@@ -13,6 +16,8 @@ namespace UnityEngine
 		public float drag;
 		public float angularDrag = 0.05f;
 		public RigidbodyConstraints constraints;
+
+		public Rigidbody() { all.Add(this); }
 
 		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
 		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
