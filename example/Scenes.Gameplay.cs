@@ -73,6 +73,7 @@ public static partial class Scenes
 		vfx.skadiExplosion = Asset("SkadiExplosion");
 		Part("FreezingWave", vfx.skadiExplosion.transform, typeof(BoxCollider), typeof(SphereWave));
 		Filled(vfx.skadiExplosion);
+		vfx.impactOutOfRing.vfxList = Enumerable.Range(0, 4).Select(team => Asset("OutOfRing" + (TeamColor)team)).ToList(); // on who leaves the stage
 		vfx.namazuStumbleWave = Asset("NamazuStumbleWave", typeof(MeshCollider), typeof(StumbleWave));
 		// the gods' faces: the head reads a blend's end by the profile's name
 		Assets.anims.agyoAngry.name = "Agyo_Angry";

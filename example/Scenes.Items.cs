@@ -87,12 +87,42 @@ public static partial class Scenes
 
 	public static void LevelParts(string level, Transform world)
 	{
+		// every stage's limits: the ground and a fall's depth below it; whoever leaves them is out of bounds (and the
+		// out of ring effect shows on him), a head that leaves goes back to its spawn, a pie is gone
+		Area<StageLimits>("StageLimits", world, new Vector3(0f, 7f, 0f), new Vector3(56f, 24f, 56f));
 		switch (level)
 		{
-			case "Vulcano": VulcanoPlatforms(world); break;
-			case "SkyCity": SkyCityPlinths(world); break;
-			case "EgyptianPyramid": Effects(Make("Pyramid", world, typeof(EgyptianPyramidController)).GetComponent<EgyptianPyramidController>(), "dustParticles", "ufoSmokeD11", "ufoSmokeD9"); break;
+			case "Vulcano": VulcanoPlatforms(world); Below<AdvancedDeathArea>("Lava", world).attackedWith = AttackedWith.Lava; break;
+			case "TowerOfTrials2": Below<AdvancedDeathArea>("Lava", world).attackedWith = AttackedWith.Lava; break; // Gaia's trial is played here, over the lava
+			case "SkyCity": SkyCityPlinths(world); StatueSpikes(world); break;
+			case "EgyptianPyramid":
+				Effects(Make("Pyramid", world, typeof(EgyptianPyramidController)).GetComponent<EgyptianPyramidController>(), "dustParticles", "ufoSmokeD11", "ufoSmokeD9");
+				Below<RollArea>("PyramidSides", world); // who steps off the top rolls down its sides
+				break;
 			case "ForestRuins": Effects(Make("Forest", world, typeof(CambodianForestController)).GetComponent<CambodianForestController>(), "fallingLeavesParticles", "rainstorm"); break;
+			case "TreasureRoom": Area<EyeBallDeathArea>("EyeBallsEnd", world, new Vector3(0f, 0.5f, -19.5f), new Vector3(40f, 1f, 1f)); break; // where the eyes' lines end
+		}
+	}
+
+	// A trigger box in the world that the component acts on
+	static T Area<T>(string name, Transform world, Vector3 center, Vector3 size) where T : Component
+	{
+		BoxCollider box = Make(name, world, typeof(BoxCollider), typeof(T)).GetComponent<BoxCollider>();
+		box.isTrigger = true;
+		box.center = center;
+		box.size = size;
+		return box.GetComponent<T>();
+	}
+
+	// What lies around and below the ground's edges (out of reach of what stands, lands or floats on it): what falls off reaches it
+	static T Below<T>(string name, Transform world) where T : Component => Area<T>(name, world, new Vector3(0f, -3f, 0f), new Vector3(56f, 2f, 56f));
+
+	// The statues' electrified spikes, one on each side of the stage
+	static void StatueSpikes(Transform world)
+	{
+		foreach (float x in new[] { -14f, 14f })
+		{
+			Area<Spike_HitboxController>("Spikes", world, new Vector3(x, 1f, 0f), new Vector3(1f, 2f, 1f));
 		}
 	}
 

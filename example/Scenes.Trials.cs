@@ -170,12 +170,22 @@ public static partial class Scenes
 	}
 
 	// The Treasure Room: the match level with its controller, which fades the stalagmites after the intro, lets the
-	// water drop once the countdown ends and rolls eyes down its two lines (an eye that reaches a player kills it)
+	// water drop once the countdown ends and rolls eyes down its two lines (an eye that reaches a player kills it; the
+	// lines end in the eyes' death area, LevelParts)
 	public static void TreasureRoom()
 	{
 		IntroOfThreePaths(SelectableLevelType.TreasureRoom);
 		Level("TreasureRoom");
-		GameObject eye = MatchPrefab("EyeBall", typeof(Rigidbody), typeof(BoxCollider), typeof(EyeBall_HitBoxController));
+		// the left line's top, at the back (the right line is 18.5 to its right); its clip rolls it to the front
+		GameObject eye = MatchPrefab("EyeBall", typeof(Animator));
+		eye.transform.position = new Vector3(-9.25f, 0.5f, 19f);
+		Animator roll = eye.GetComponent<Animator>();
+		(roll.applyRootMotion, roll.defaultState) = (true, "Roll");
+		roll.rootMotion["Roll"] = (null, 4f);
+		roll.rootMotionDirection["Roll"] = Vector3.back;
+		GameObject ball = MatchPrefab("Ball", eye.transform, typeof(Rigidbody), typeof(BoxCollider), typeof(EyeBall_HitBoxController));
+		ball.tag = Tags.EYE_BALL;
+		ball.GetComponent<Rigidbody>().isKinematic = true;
 		GameObject room = Make("TreasureRoom", typeof(TreasureRoomController));
 		Activate(room, go =>
 		{

@@ -1,7 +1,7 @@
-// The levels: each level controller's cycle on its level scene, then the traps and areas a level holds, each on a
-// match on Vulcano; what a collider would start is started by sending the message it reaches
-using System;
+// The levels: each level controller's cycle on its level scene, then the traps and areas the levels hold; a player is
+// placed in a trap or walks into it, and the physics step sends the messages
 using System.Linq;
+using Rewired;
 using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.SceneManagement;
@@ -12,23 +12,18 @@ public class LevelTests
 {
 	int errors;
 
-	void Play(string level, MatchType type = MatchType.CTH)
+	void Play(string level, MatchType type = MatchType.CTH, ItemAmount pies = ItemAmount.Zero)
 	{
 		Game.Reset();
 		Scenes.Services();
 		MatchSettings.instance.matchType = type;
+		MatchSettings.instance.SetItemSettings(ItemType.Pie, pies); // the players' start items
 		SceneManager.LoadScene(level);
 		Assert.True(Host.RunUntil(() => SceneController.instance?.matchController?.matchStage == MatchStage.Playing, 3000));
 		errors = Game.Errors.Count;
 	}
 
 	static PlayerController Player(PlayerNumber number) => Object.FindObjectsOfType<PlayerController>().Single(p => p.playerNumber == number);
-
-	static T Put<T>(string name, params Type[] with) where T : Component
-	{
-		GameObject go = Scenes.Make(name, GameObject.FindWithTag(Tags.WORLD).transform, with.Concat(new[] { typeof(T) }).ToArray());
-		return go.GetComponent<T>();
-	}
 
 	void NoNewErrors() => Assert.Equal(errors, Game.Errors.Count);
 
@@ -83,61 +78,88 @@ public class LevelTests
 		NoNewErrors();
 	}
 
+	// ---- the traps
+
 	[Fact]
-	public void TheTrapsAndAreasKillThePlayersTheyReach()
+	public void WhoWalksOffTheEdgeBurnsInVulcanosLavaOrRollsDownThePyramid()
 	{
-		Play("Vulcano", MatchType.HHS);
-		PlayerController p1 = Player(PlayerNumber.P1), p2 = Player(PlayerNumber.P2);
-
-		RollArea roll = Put<RollArea>("RollArea", typeof(BoxCollider));
-		roll.SendMessage("OnTriggerEnter", p1.collider);
-		Assert.True(p1.characterHealth.IsDead());
-		Assert.Equal(AttackedWith.RollArea, p1.characterHealth.attackedWith);
-		Assert.True(p1.model.GetComponent<Animator>().GetBool("Roll"));
-
-		Spike_HitboxController spikes = Put<Spike_HitboxController>("Spikes", typeof(BoxCollider));
-		spikes.SendMessage("OnTriggerEnter", p2.collider);
-		Assert.Equal(AttackedWith.SpikesTrap, p2.characterHealth.attackedWith);
+		foreach ((string level, AttackedWith death) in new[] { ("Vulcano", AttackedWith.Lava), ("EgyptianPyramid", AttackedWith.RollArea) })
+		{
+			Play(level, MatchType.HHS);
+			PlayerController p1 = Player(PlayerNumber.P1);
+			p1.model.position = new Vector3(-19f, 0f, 0f);
+			ReInput.Host.SetAxis(0, 7, -1f);
+			Assert.True(Host.RunUntil(() => p1.characterHealth.IsDead(), 60));
+			ReInput.Host.SetAxis(0, 7, 0f);
+			Assert.Equal(death, p1.characterHealth.attackedWith);
+		}
+		Assert.True(Player(PlayerNumber.P1).model.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Roll"));
 		NoNewErrors();
 	}
 
 	[Fact]
-	public void ALavaAreaBurnsThePlayerAndSendsTheHeadBackToItsSpawn()
+	public void AHeadThrownInTheLavaSplashesAndGoesBackToItsSpawn()
 	{
 		Play("Vulcano");
-		AdvancedDeathArea lava = Put<AdvancedDeathArea>("Lava", typeof(BoxCollider));
-		lava.attackedWith = AttackedWith.Lava;
-		Host.RunFrames(1);
+		PlayerController p1 = Player(PlayerNumber.P1);
 		Head head = Object.FindObjectOfType<Head>();
 		Vector3 spawn = head.transform.position;
-		head.transform.position = new Vector3(4f, -3f, 0f);
-		lava.SendMessage("OnTriggerEnter", head.GetComponentsInChildren<Collider>().Single(c => c.CompareTag(Tags.HEAD_COLLIDER)));
-		Assert.True((spawn - head.transform.position).magnitude < 0.01f);
-
-		PlayerController p1 = Player(PlayerNumber.P1);
-		lava.SendMessage("OnTriggerEnter", p1.collider);
-		Assert.True(p1.characterHealth.IsDead());
-		Assert.Equal(AttackedWith.Lava, p1.characterHealth.attackedWith);
+		p1.model.position = new Vector3(spawn.x - 0.9f, 0f, spawn.z); // against it: takes it
+		Assert.True(Host.RunUntil(() => head.GetOwner() == p1, 10));
+		p1.model.SetPositionAndRotation(new Vector3(-19f, 0f, 0f), Quaternion.LookRotation(Vector3.left)); // at the edge, facing out
+		ReInput.Host.Hold(0, 5);
+		Host.RunFrames(5);
+		ReInput.Host.Release(0, 5);
+		Assert.True(Host.RunUntil(() => GameObject.Find("impactLava(Clone)") != null, 120));
+		Assert.True((spawn - head.transform.position).magnitude < 1f);
 		NoNewErrors();
 	}
 
 	[Fact]
-	public void TheStageLimitsKillWhoeverLeavesAndDropThePiesThatLeave()
+	public void SkyCitysStatueSpikesElectrocuteWhoTouchesThem()
 	{
-		Play("Vulcano", MatchType.HHS);
+		Play("SkyCity");
 		PlayerController p1 = Player(PlayerNumber.P1);
-		StageLimits limits = Put<StageLimits>("StageLimits", typeof(BoxCollider));
-		Host.RunFrames(1);
+		p1.model.position = new Vector3(-13.8f, 0f, 0f);
+		Assert.True(Host.RunUntil(() => p1.characterHealth.IsDead(), 5));
+		Assert.Equal(AttackedWith.SpikesTrap, p1.characterHealth.attackedWith);
+		NoNewErrors();
+	}
 
-		limits.SendMessage("OnTriggerExit", p1.collider);
-		Assert.True(p1.characterHealth.IsDead());
+	[Fact]
+	public void TheStageLimitsDropThePiesThatLeaveAndKillWhoeverLeaves()
+	{
+		Play("JapaneseGarden", MatchType.HHS, ItemAmount.One);
+		PlayerController p1 = Player(PlayerNumber.P1);
+		p1.model.SetPositionAndRotation(new Vector3(-17f, 0f, 0f), Quaternion.LookRotation(Vector3.left)); // facing out, at the edge
+		ReInput.Host.Hold(0, 5);
+		Host.RunFrames(1);
+		ReInput.Host.Release(0, 5);
+		Assert.True(Host.RunUntil(() => ProjectileManager.instance.HasProjectiles(), 30));
+		ThrowableItem pie = Object.FindObjectOfType<ThrowableItem>();
+		Vector3 last = Vector3.zero;
+		Assert.True(Host.RunUntil(() => { if (pie != null) last = pie.transform.position; return pie == null; }, 120));
+		Assert.True(last.x < -20f); // gone past the ground's edge, out of the limits, not blown up on the ground
+		Assert.True(p1.characterHealth.IsAlive());
+
+		p1.model.position = new Vector3(0f, 0f, 30f);
+		Assert.True(Host.RunUntil(() => p1.characterHealth.IsDead(), 5));
 		Assert.Equal(AttackedWith.OutOfBounds, p1.characterHealth.attackedWith);
+		Assert.Contains(p1.model.GetComponentsInChildren<Transform>(), t => t.name.StartsWith("OutOfRingRed")); // shown on who leaves
+		NoNewErrors();
+	}
 
-		GameObject pie = ProjectileManager.instance.SpawnProjectile(Database.instance.GetItemSetup(ItemType.Pie).projectileModel, Vector3.zero, Quaternion.identity);
-		limits.SendMessage("OnTriggerExit", pie.GetComponent<Collider>());
-		Host.RunFrames(1);
-		Assert.True(pie == null);
-		Assert.False(ProjectileManager.instance.HasProjectiles());
+	[Fact]
+	public void TheTreasureRoomsEyesRollDownTheirLinesAndEndInTheirDeathArea()
+	{
+		Play("TreasureRoom", MatchType.HHS);
+		Assert.True(Host.RunUntil(() => Object.FindObjectOfType<EyeBall_HitBoxController>() != null, 60 * 12));
+		Transform eye = Object.FindObjectOfType<EyeBall_HitBoxController>().transform.parent;
+		float z = eye.position.z;
+		Host.RunFrames(30);
+		Assert.True(eye.position.z < z - 1.5f);
+		eye.position = new Vector3(eye.position.x, eye.position.y, -18f); // near the line's end
+		Assert.True(Host.RunUntil(() => eye == null, 30));
 		NoNewErrors();
 	}
 }
