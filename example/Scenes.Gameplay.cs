@@ -71,9 +71,19 @@ public static partial class Scenes
 		vfx.runningTrails = Asset("RunningTrails", typeof(CloneDestroyer));
 		vfx.shockwave = Asset("Shockwave", typeof(Shockwave));
 		vfx.skadiExplosion = Asset("SkadiExplosion");
-		Part("FreezingWave", vfx.skadiExplosion.transform, typeof(BoxCollider), typeof(SphereWave));
+		// its freezing wave (a trigger) grows to its particles' size, as the artifact's
+		SphereWave freezing = Part("FreezingWave", vfx.skadiExplosion.transform, typeof(BoxCollider), typeof(SphereWave)).GetComponent<SphereWave>();
+		freezing.GetComponent<Collider>().isTrigger = true;
+		freezing.freezingWaveVFX = Part("FreezingWaveVFX", freezing.transform, typeof(ParticleSystem)).GetComponent<ParticleSystem>();
+		freezing.freezingWaveVFX.startSize = 30f;
 		Filled(vfx.skadiExplosion);
 		vfx.namazuStumbleWave = Asset("NamazuStumbleWave", typeof(MeshCollider), typeof(StumbleWave));
+		// its ring (a trigger) lies on the ground: grown full (0.9) it reaches 4.5 round the head
+		MeshCollider ring = vfx.namazuStumbleWave.GetComponent<MeshCollider>();
+		ring.isTrigger = true;
+		ring.sharedMesh = new Mesh { name = "StumbleWave", vertices = new[] { new Vector3(-5f, -5f, -1f), new Vector3(5f, 5f, 1f) } };
+		vfx.namazuStumbleWave.transform.rotation = Quaternion.Euler(-90f, 0f, 0f);
+		vfx.namazuStumbleWave.transform.localScale = Vector3.zero; // it grows from nothing after its delay
 		// the gods' faces: the head reads a blend's end by the profile's name
 		Assets.anims.agyoAngry.name = "Agyo_Angry";
 		Assets.anims.bastetAngry.name = "Bastet_Angry";

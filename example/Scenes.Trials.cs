@@ -269,6 +269,14 @@ public static partial class Scenes
 			p.numOfPies = ItemAmount.Infinite;
 			p.requiresProps = trial.type == TrialType.BastetTrial; // the line to carry Bastet's head over
 			p.props = p.requiresProps ? Asset("BastetLine", typeof(BoxCollider), typeof(CursBastette_LineArea)) : null;
+			if (handler is Trial_BastetTrial bastet)
+			{
+				// the line, a trigger across the floor, moves between its marks either side of the head
+				p.props.GetComponent<Collider>().isTrigger = true;
+				p.props.GetComponent<BoxCollider>().size = new Vector3(1f, 1f, 20f);
+				bastet.leftMarkPosition.localPosition = new Vector3(-8f, 0f, 0f);
+				bastet.rightMarkPosition.localPosition = new Vector3(8f, 0f, 0f);
+			}
 			p.refillItems = true;
 		}
 		foreach (UnlockableSetup unlockable in db.GetComponent<UnlockablesSetup>().unlockables)

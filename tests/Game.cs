@@ -48,6 +48,15 @@ public static class Game
 		MatchSettings.instance.SetPlayers(players, teams);
 	}
 
+	// The player placed where the head is (the body round it): the physics step pushes them apart and finds them touching
+	public static void AtHead(PlayerController player, Head head) => player.model.position = head.transform.position - Vector3.up;
+
+	// The enemy placed in front of the player, in the sword's reach (the hitbox reaches 1.5 ahead)
+	public static void InReach(PlayerController player, PlayerController enemy)
+	{
+		enemy.model.position = player.model.position + player.model.forward * 1.2f;
+	}
+
 	// Begins behind the licence guards: the services, then the scene
 	public static void Load(string scene)
 	{

@@ -1,4 +1,6 @@
-// The character, heads and items in a match: each job through the game's own code, then the rules they rest on
+// The character, heads and items in a match: each job through the game's own code, then the rules they rest on; the
+// players are placed where they touch what they reach (the head, a sword, a pie's or a wave's way) and the physics step
+// sends the messages
 using System.Linq;
 using Rewired;
 using UnityEngine;
@@ -32,11 +34,11 @@ public class GameplayTests : System.IDisposable
 	static Animator Anim(PlayerController player) => player.model.GetComponent<Animator>();
 	static Head Head() => Object.FindObjectOfType<Head>();
 
-	// The player walks into the head: the message its collider would reach, then the grab the player takes
+	// The player placed against the head takes it
 	static Head Carry(PlayerController player)
 	{
 		Head head = Head();
-		head.SendMessage("OnTriggerEnter", player.collider);
+		Game.AtHead(player, head);
 		Assert.True(Host.RunUntil(() => head.GetOwner() == player, 10));
 		return head;
 	}
@@ -79,11 +81,11 @@ public class GameplayTests : System.IDisposable
 	public void APlayerAttacksAndKillsTheEnemyTheSwordReaches()
 	{
 		PlayerController[] players = Match();
+		Game.InReach(players[0], players[1]);
 		ReInput.Host.Press(0, 3);
 		Assert.True(Host.RunUntil(() => players[0].meleeController.isSlashAttackDamage, 60));
-		players[0].sword.SendMessage("OnTriggerEnter", players[1].collider);
+		Assert.True(Host.RunUntil(() => players[1].characterHealth.IsDead(), 2));
 
-		Assert.True(players[1].characterHealth.IsDead());
 		Assert.Equal(AttackedWith.SwordSlashAttack, players[1].characterHealth.attackedWith);
 		Assert.True(Host.RunUntil(() => players[0].animState.IsEmpty(), 120));
 		NoErrors();
@@ -95,13 +97,18 @@ public class GameplayTests : System.IDisposable
 	{
 		PlayerController[] players = Match();
 		Vector3 start = players[0].model.position;
+		// Blue beside the way back, facing it, slashing: the blade lies across it just behind Red
+		players[1].model.position = start + new Vector3(1.05f, 0f, -1.2f);
+		players[1].model.rotation = Quaternion.LookRotation(Vector3.left);
+		ReInput.Host.Press(1, 3);
+		Assert.True(Host.RunUntil(() => players[1].meleeController.isSlashAttackDamage, 60));
 		ReInput.Host.SetAxis(0, 79, -1f);
 		Host.RunFrames(1);
 		ReInput.Host.SetAxis(0, 79, 0f);
 		Assert.True(Host.RunUntil(() => players[0].animState.IsDodge(), 10));
 
 		Assert.Equal(HealthState.invincible, players[0].characterHealth.state);
-		players[1].sword.SendMessage("OnTriggerEnter", players[0].collider);
+		Host.RunFrames(3); // Red dodges through the blade
 		Assert.True(players[0].characterHealth.IsAlive());
 		Assert.True(Host.RunUntil(() => players[0].animState.IsIdle(), 120));
 		Assert.True(players[0].model.position.z < start.z - 3f);
@@ -139,6 +146,7 @@ public class GameplayTests : System.IDisposable
 	{
 		PlayerController[] players = Match();
 		players[0].useItem.AssignItem(ItemType.Pie, 1);
+		players[1].model.position = players[0].model.position + players[0].model.forward * 8f; // in its way, beyond its blast (4)
 		ReInput.Host.Hold(0, 5);
 		Host.RunFrames(1);
 		ReInput.Host.Release(0, 5);
@@ -146,11 +154,9 @@ public class GameplayTests : System.IDisposable
 		ThrowingPie pie = Object.FindObjectOfType<ThrowingPie>();
 		Assert.True(pie.GetComponent<Rigidbody>().velocity.magnitude > 0f);
 
-		pie.transform.position = players[1].model.position;
-		pie.SendMessage("OnCollisionEnter", new Collision { collider = players[1].collider });
-		Host.RunFrames(2);
-		Assert.True(pie == null);
+		Assert.True(Host.RunUntil(() => pie == null, 40));
 		Assert.True(players[1].characterHealth.IsDead());
+		Assert.True(players[0].characterHealth.IsAlive());
 		NoErrors();
 	}
 
@@ -178,6 +184,7 @@ public class GameplayTests : System.IDisposable
 	{
 		PlayerController[] players = Match(HeadType.Agyo);
 		Head head = Carry(players[0]);
+		players[1].model.position = players[0].model.position + Vector3.right * 10f; // beyond the wave's reach (7.5)
 		Assert.True(Host.RunUntil(() => head.evil, 120));
 		Assert.True(Host.RunUntil(() => head.HasNoOwner(), 180));
 		Assert.False(players[0].useHead.holding);
@@ -219,8 +226,8 @@ public class GameplayTests : System.IDisposable
 	{
 		PlayerController[] players = Match(HeadType.Namazu);
 		Assert.True(Host.RunUntil(() => Object.FindObjectOfType<StumbleWave>() != null, 120));
-		Object.FindObjectOfType<StumbleWave>().SendMessage("OnTriggerEnter", players[0].collider);
-		Assert.True(Host.RunUntil(() => players[0].animState.IsStumble(), 10));
+		players[0].model.position = new Vector3(Head().transform.position.x + 2.5f, 0f, Head().transform.position.z); // in the waves' reach
+		Assert.True(Host.RunUntil(() => players[0].animState.IsStumble(), 40));
 
 		Carry(players[1]);
 		Assert.False(((Namazu)Head()).IsThrowingWaves());
@@ -236,8 +243,7 @@ public class GameplayTests : System.IDisposable
 		Assert.True(Host.RunUntil(() => !head.gameObject.activeSelf, 150));
 		Assert.False(players[0].useHead.holding);
 
-		Object.FindObjectOfType<SphereWave>().SendMessage("OnTriggerEnter", players[1].collider);
-		Assert.False(players[1].model.gameObject.activeSelf);
+		Assert.True(Host.RunUntil(() => !players[1].model.gameObject.activeSelf, 10)); // the wave reaches Blue
 		Assert.False(players[1].locomotionController.enabled);
 		NoErrors();
 	}
@@ -286,10 +292,10 @@ public class GameplayTests : System.IDisposable
 	{
 		PlayerController[] players = Match();
 		Head head = Carry(players[1]);
+		Game.InReach(players[0], players[1]);
 		ReInput.Host.Press(0, 3);
 		Assert.True(Host.RunUntil(() => players[0].meleeController.isSlashAttackDamage, 30));
-		players[0].sword.SendMessage("OnTriggerEnter", players[1].collider);
-		Assert.True(players[1].characterHealth.IsDead());
+		Assert.True(Host.RunUntil(() => players[1].characterHealth.IsDead(), 2));
 		Assert.True(head.HasNoOwner());
 		Assert.False(players[1].useHead.holding);
 
@@ -297,11 +303,11 @@ public class GameplayTests : System.IDisposable
 		Carry(players[0]);
 		ReInput.Host.Press(0, 5);
 		Assert.True(Host.RunUntil(() => head.HasNoOwner(), 60));
-		head.SendMessage("OnTriggerEnter", players[0].collider);
+		Game.AtHead(players[0], head);
 		Host.RunFrames(2);
 		Assert.True(head.HasNoOwner());
-		Host.RunFrames(60);
-		head.SendMessage("OnTriggerEnter", players[0].collider);
+		Host.RunFrames(60); // the grab's cooldown (1 s) is over
+		Game.AtHead(players[0], head);
 		Assert.True(Host.RunUntil(() => head.GetOwner() == players[0], 10));
 		NoErrors();
 	}

@@ -1,8 +1,8 @@
-// A local match of each mode on a level scene, played to its results by the game's own code; what a collision would
-// start is started by calling the method the collider reaches
+// A local match of each mode on a level scene, played to its results by the game's own code; the players are placed
+// where they touch what they reach (the head, their base, a sword, the fall below the ground) and the physics step sends
+// the messages
 using System;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -33,19 +33,21 @@ public class MatchTests
 
 	static PlayerController Player(PlayerNumber number) => Object.FindObjectsOfType<PlayerController>().Single(p => p.playerNumber == number);
 
-	// What a collider reaches: the message Unity would send
-	static void Touch(Component target, string message, Component other)
+	// The player placed in the fall below the ground (the level's death area)
+	static void Fall(PlayerController player)
 	{
-		target.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)
-			.Invoke(target, new object[] { other.GetComponent<Collider>() });
+		player.model.position = Object.FindObjectOfType<DeathArea>().GetComponent<Collider>().bounds.center;
 	}
 
-	// What a sword hitbox on the victim's body calls, once the victim can be hit
+	// Once the victim can be hit, the killer slashes and the victim is placed in the sword's reach
 	static void Slash(PlayerController killer, PlayerController victim)
 	{
 		Assert.True(Wait(() => victim.characterHealth.IsAlive() && victim.characterHealth.state == HealthState.normal, 10));
-		victim.characterHealth.ReceiveSwordAttack(killer, AttackedWith.SwordSlashAttack, 1, killer.model.position, false);
-		Assert.False(victim.characterHealth.IsAlive());
+		Assert.True(Host.RunUntil(() => killer.animState.IsEmpty(), 60));
+		Rewired.ReInput.Host.Press(killer.inputSetup.playerId, 3);
+		Assert.True(Host.RunUntil(() => killer.meleeController.isSlashAttackDamage, 60));
+		Game.InReach(killer, victim);
+		Assert.True(Host.RunUntil(() => !victim.characterHealth.IsAlive(), 10));
 	}
 
 	static void Click(string name)
@@ -80,10 +82,10 @@ public class MatchTests
 			p => Assert.Matches("^\\d$", p.matchResultsCard.killsTuple.text.text));
 	}
 
-	// The red player grabs the head where it lies
+	// The red player, placed where the head lies (the body round it), grabs it
 	static void Grab(PlayerController player, Head head)
 	{
-		head.HandleTrigger(player.model.GetComponent<Collider>());
+		Game.AtHead(player, head);
 		Assert.True(Host.RunUntil(() => head.GetOwner() == player, 600));
 	}
 
@@ -96,8 +98,8 @@ public class MatchTests
 		Assert.True(Host.RunUntil(() => red.useHead.CanScore(), 600));
 
 		Base redBase = Object.FindObjectsOfType<Base>().Single(b => b.teamColor == TeamColor.Red);
-		Touch(redBase, "OnTriggerStay", red.model);
-		Assert.Equal(MatchStage.EndCountdown, match.matchStage);
+		red.model.position = redBase.transform.position; // the carrier in his base
+		Assert.True(Host.RunUntil(() => match.matchStage == MatchStage.EndCountdown, 10));
 		Assert.Equal(1, match.GetRound(TeamColor.Red));
 
 		RunToResults(match);
@@ -107,7 +109,8 @@ public class MatchTests
 	[Fact]
 	public void KingOfTheHillIsWonByHoldingTheHeadLongEnough()
 	{
-		MatchController match = Play(s => s.SetMatchSettings_KOH(1, 1, RoundTimeType.Infinite, false, 2f, KOHTimerType.Individual, KOHDecayTime.Normal));
+		// two people: a CPU would come and take the head
+		MatchController match = Play(s => { s.SetMatchSettings_KOH(1, 1, RoundTimeType.Infinite, false, 2f, KOHTimerType.Individual, KOHDecayTime.Normal); Game.Humans(TeamColor.Red, TeamColor.Blue); });
 		MatchController_KOH koh = (MatchController_KOH)match;
 		PlayerController red = Player(PlayerNumber.P1);
 		Grab(red, koh.head);
@@ -125,9 +128,7 @@ public class MatchTests
 	public void LastManStandingIsWonByTheLastTeamAlive()
 	{
 		MatchController match = Play(s => { s.SetMatchType_LMS(); s.SetMatchSettings_LMS(2, RoundTimeType.Infinite, false); });
-		DeathArea lava = Object.FindObjectOfType<DeathArea>();
-
-		Touch(lava, "OnTriggerEnter", Player(PlayerNumber.P2).model);
+		Fall(Player(PlayerNumber.P2));
 		Assert.True(Host.RunUntil(() => match.matchStage == MatchStage.AfterPoint, 300));
 		Assert.Equal(1, match.GetRound(TeamColor.Red));
 		Host.RunFrame();
@@ -138,7 +139,7 @@ public class MatchTests
 		Assert.True(Wait(() => match.matchStage == MatchStage.Playing, 20));
 		Assert.True(Player(PlayerNumber.P2).characterHealth.IsAlive());
 
-		Touch(lava, "OnTriggerEnter", Player(PlayerNumber.P2).model);
+		Fall(Player(PlayerNumber.P2));
 		RunToResults(match);
 		Assert.Equal(2, match.GetRound(TeamColor.Red));
 		Assert.Equal(0, match.GetRound(TeamColor.Blue));
@@ -171,7 +172,8 @@ public class MatchTests
 		MatchController match = Play(s => s.SetMatchSettings_CTH(1, 3, RoundTimeType.Infinite, false));
 		Pause_CanvasController pause = Object.FindObjectOfType<Pause_CanvasController>();
 		PlayerController blue = Player(PlayerNumber.P2);
-		Touch(Object.FindObjectOfType<DeathArea>(), "OnTriggerEnter", blue.model);
+		Fall(blue);
+		Assert.True(Host.RunUntil(() => blue.characterHealth.IsDead(), 10));
 
 		Rewired.ReInput.Host.Press(0, ControllerButtons.Start);
 		Host.RunFrame();

@@ -1,5 +1,6 @@
 // Match stats, titles and the stats menu: what a match counts for each player, the titles given at its end, the
-// totals kept in the profiles, and the stats menu showing them
+// totals kept in the profiles, and the stats menu showing them; in the match the players are placed where they touch
+// what they reach (the head, a sword, their base) and the physics step sends the messages
 using System.Collections.Generic;
 using System.Linq;
 using Rewired;
@@ -43,28 +44,30 @@ public class StatsTests : System.IDisposable
 
 	static Head TheHead => ((MatchController_CTH)SceneController.instance.matchController).head;
 
-	// The player walks into the head and takes it
+	// The player placed where the head is (the body round it) takes it
 	static void Grab(PlayerController player)
 	{
-		TheHead.HandleTrigger(player.collider);
+		Game.AtHead(player, TheHead);
 		Assert.True(Host.RunUntil(() => TheHead.GetOwner() == player, 60));
 	}
 
-	// The player slashes and the sword reaches the victim
+	// The victim placed in front of the player, in the sword's reach; the player slashes
 	static void Slash(PlayerController player, PlayerController victim)
 	{
+		Game.InReach(player, victim);
 		ReInput.Host.Press(player.inputSetup.playerId, 3);
 		Assert.True(Host.RunUntil(() => player.meleeController.isSlashAttackDamage, 60));
-		player.sword.SendMessage("OnTriggerEnter", victim.collider);
+		Assert.True(Host.RunUntil(() => victim.characterHealth.IsDead(), 2));
 		Assert.True(Host.RunUntil(() => player.animState.IsEmpty(), 60));
 	}
 
-	// The carrier reaches his base: the point
+	// The carrier placed in his base: the point
 	static void Score(PlayerController player)
 	{
 		Assert.True(Host.RunUntil(() => player.useHead.CanScore(), 120));
 		Base home = Object.FindObjectsOfType<Base>().Single(b => b.teamColor == player.teamColor);
-		home.SendMessage("OnTriggerStay", player.collider);
+		player.model.position = home.transform.position;
+		Assert.True(Host.RunUntil(() => SceneController.instance.matchController.matchStage != MatchStage.Playing, 2));
 	}
 
 	// Red takes the head from Blue with a slash and scores the match's point

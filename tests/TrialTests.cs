@@ -1,5 +1,6 @@
 // The Tower of Trials from the trials menu: choosing a trial, playing it to its goal or its failure, the result and
-// the next trial, the medal's unlocks, the leaderboard; then the medal and unlock rules
+// the next trial, the medal's unlocks, the leaderboard; then the medal and unlock rules. In a trial the player and the
+// enemies are placed where they touch (a sword, a pie, the head, the line, an eye) and the physics step sends the messages
 using System.Linq;
 using Rewired;
 using UnityEngine;
@@ -38,14 +39,14 @@ public class TrialTests
 	static PlayerController Human() => Object.FindObjectsOfType<PlayerController>().Single(p => p.playerType == PlayerType.Human);
 	static PlayerController[] Cpus() => Object.FindObjectsOfType<PlayerController>().Where(p => p.playerType == PlayerType.CPU).ToArray();
 
-	// The player's slash reaching an enemy: the sword's trigger gets the enemy's body
+	// The player's slash reaching an enemy: the enemy placed in front of the player, in the sword's reach
 	static void Slash(PlayerController player, PlayerController enemy)
 	{
 		Assert.True(Host.RunUntil(() => player.animState.IsEmpty(), 300));
 		ReInput.Host.Press(0, 3);
 		Assert.True(Host.RunUntil(() => player.meleeController.isSlashAttackDamage, 120));
-		player.sword.SendMessage("OnTriggerEnter", enemy.collider);
-		Assert.True(enemy.characterHealth.IsDead());
+		Game.InReach(player, enemy);
+		Assert.True(Host.RunUntil(() => enemy.characterHealth.IsDead(), 10));
 		Host.RunUntil(() => !player.meleeController.IsAnyDamage(), 120);
 	}
 
@@ -142,14 +143,18 @@ public class TrialTests
 		{
 			PlayerController cpu = null;
 			Assert.True(Host.RunUntil(() => (cpu = Cpus().FirstOrDefault(c => c.characterHealth.IsAlive())) != null, 600));
+			Assert.True(Host.RunUntil(() => player.animState.IsEmpty(), 120)); // the last throw is over
 			ReInput.Host.Hold(0, 5);
 			Host.RunFrames(1);
 			ReInput.Host.Release(0, 5);
 			ThrowingPie pie = null;
-			Assert.True(Host.RunUntil(() => (pie = Object.FindObjectOfType<ThrowingPie>()) != null, 60));
-			pie.transform.position = cpu.model.position;
-			pie.SendMessage("OnCollisionEnter", new Collision { collider = cpu.collider });
-			Assert.True(Host.RunUntil(() => cpu.characterHealth.IsDead(), 2));
+			Assert.True(Host.RunUntil(() => (pie = Object.FindObjectOfType<ThrowingPie>()) != null && pie.GetComponent<Rigidbody>().velocity != Vector3.zero, 60));
+			// once it is beyond its blast (4) from the player, the enemy is placed just ahead of it, in its way
+			Vector3 start = player.model.position;
+			Assert.True(Host.RunUntil(() => Vector3.ProjectOnPlane(pie.transform.position - start, Vector3.up).magnitude > 5f, 60));
+			Vector3 way = Vector3.ProjectOnPlane(pie.GetComponent<Rigidbody>().velocity, Vector3.up).normalized;
+			cpu.model.position = Vector3.ProjectOnPlane(pie.transform.position, Vector3.up) + way;
+			Assert.True(Host.RunUntil(() => cpu.characterHealth.IsDead(), 10));
 			Host.RunFrames(30);
 		}
 		TrialResultPanel_Controller result = Object.FindObjectOfType<TrialResultPanel_Controller>();
@@ -192,12 +197,14 @@ public class TrialTests
 		trials.LoadTrial(TrialType.BastetTrial);
 		MatchController_Trials match = Played();
 		PlayerController player = Human();
-		match.head.SendMessage("OnTriggerEnter", player.collider); // the player reaches Bastet's head
+		Game.AtHead(player, match.head); // the player reaches Bastet's head
 		Assert.True(Host.RunUntil(() => ((Bastet)match.head).GetOwner() == player, 60));
 		CursBastette_LineArea line = Object.FindObjectOfType<CursBastette_LineArea>();
 		for (int lap = 0; lap < 3; lap++)
 		{
-			line.SendMessage("OnTriggerEnter", player.collider); // and carries it over the line
+			Vector3 at = line.transform.position;
+			player.model.position = at; // and carries it over the line, which moves to the other side
+			Assert.True(Host.RunUntil(() => line.transform.position != at, 10));
 			Host.RunFrames(10);
 		}
 		TrialResultPanel_Controller result = Object.FindObjectOfType<TrialResultPanel_Controller>();
@@ -322,8 +329,8 @@ public class TrialTests
 		Assert.True(Host.RunUntil(() => Object.FindObjectOfType<EyeBall_HitBoxController>() != null, 60 * 12));
 		EyeBall_HitBoxController eye = Object.FindObjectOfType<EyeBall_HitBoxController>();
 		PlayerController player = Human();
-		eye.SendMessage("OnCollisionEnter", new Collision { collider = player.collider });
-		Assert.True(player.characterHealth.IsDead());
+		player.model.position = eye.transform.position; // in the eye's way
+		Assert.True(Host.RunUntil(() => player.characterHealth.IsDead(), 10));
 		Assert.Equal(AttackedWith.EyeBall, player.characterHealth.attackedWith);
 		Assert.Empty(Game.Errors);
 	}

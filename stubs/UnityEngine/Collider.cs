@@ -87,6 +87,10 @@ namespace UnityEngine
 		}
 	}
 
-	// Without a mesh its bounds are the unit box under the transform.
-	public class MeshCollider : Collider { }
+	// Its bounds are its mesh's (the unit box without one) under the transform.
+	public class MeshCollider : Collider
+	{
+		public Mesh sharedMesh;
+		public override Bounds bounds { get { return sharedMesh != null ? WorldBox(sharedMesh.bounds.center, sharedMesh.bounds.size) : base.bounds; } }
+	}
 }
