@@ -117,10 +117,7 @@ public class ItemTests
 		Assert.NotNull(Object.FindObjectOfType<Watermageddon>());
 
 		Assert.True(Host.RunUntil(() => Object.FindObjectOfType<FishDrop>() != null, 120));
-		FishDropCollisionController fish = Object.FindObjectOfType<FishDropCollisionController>();
-		fish.SendMessage("OnCollisionEnter", new Collision { collider = blue.collider, contacts = new[] { new ContactPoint { point = blue.model.position } } });
-		Host.RunFrames(1);
-		Assert.True(blue.characterHealth.IsDead());
+		Assert.True(Host.RunUntil(() => blue.characterHealth.IsDead(), 600));
 		NoNewErrors();
 	}
 
@@ -130,12 +127,7 @@ public class ItemTests
 		ThrowableItem skadi = PickUpAndThrow(ItemType.SkadiArtifact);
 		Land(skadi);
 		Assert.True(skadi == null);
-		SphereWave wave = Object.FindObjectOfType<SphereWave>();
-		Host.RunFrames(5);
-
-		wave.SendMessage("OnTriggerEnter", blue.collider);
-		IceCubeController ice = Object.FindObjectOfType<IceCubeController>();
-		Assert.NotNull(ice);
+		Assert.True(Host.RunUntil(() => Object.FindObjectOfType<IceCubeController>() != null, 60));
 		Assert.False(blue.model.gameObject.activeSelf);
 		Assert.True(blue.characterHealth.IsAlive());
 		NoNewErrors();
@@ -161,8 +153,7 @@ public class ItemTests
 		Leg leg = Object.FindObjectOfType<Leg>();
 		Assert.Equal(blue.model.position, leg.transform.position);
 
-		leg.GetComponentInChildren<Foot>().SendMessage("OnTriggerEnter", blue.collider);
-		Assert.True(blue.characterHealth.IsDead());
+		Assert.True(Host.RunUntil(() => blue.characterHealth.IsDead(), 120));
 		Assert.Equal(AttackedWith.Leg, blue.characterHealth.attackedWith);
 		NoNewErrors();
 	}
@@ -185,8 +176,7 @@ public class ItemTests
 		red.useItem.Use();
 		Assert.Null(zeus.transform.parent);
 		Host.RunUntil(() => zeus == null, 120);
-		Leg leg = Object.FindObjectOfType<Leg>();
-		leg.GetComponentInChildren<Foot>().SendMessage("OnTriggerEnter", blue.collider);
+		Assert.True(Host.RunUntil(() => blue.characterHealth.IsDead(), 120)); // the leg comes down where Blue stands
 		Assert.Equal(AttackedWith.Leg, blue.characterHealth.attackedWith);
 		NoNewErrors();
 	}
@@ -199,9 +189,9 @@ public class ItemTests
 		Play(ItemType.Pie);
 		PickUp(ItemType.Pie);
 		ItemSpawner other = Object.FindObjectsOfType<ItemSpawner>().Single(s => s.HasItem());
-		other.SendMessage("OnTriggerEnter", red.collider);
+		red.model.position = other.transform.position;
+		Assert.True(Host.RunUntil(() => other.isShaking, 5));
 		Assert.True(other.HasItem());
-		Assert.True(other.isShaking);
 		Assert.Equal(1, red.useItem.numHeld);
 
 		ItemSpawner taken = Object.FindObjectsOfType<ItemSpawner>().Single(s => !s.HasItem());
@@ -215,8 +205,7 @@ public class ItemTests
 	{
 		ThrowableItem skadi = PickUpAndThrow(ItemType.SkadiArtifact);
 		Land(skadi);
-		Host.RunFrames(5);
-		Object.FindObjectOfType<SphereWave>().SendMessage("OnTriggerEnter", blue.collider);
+		Assert.True(Host.RunUntil(() => Object.FindObjectOfType<IceCubeController>() != null, 60));
 		IceCubeController ice = Object.FindObjectOfType<IceCubeController>();
 
 		Assert.False(Host.RunUntil(() => ice == null, 60 * 7));

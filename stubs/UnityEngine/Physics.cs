@@ -74,25 +74,33 @@ namespace UnityEngine
 				rb.transform.position += v * step;
 				velocities[rb] = v;
 			}
-			// a moving body is pushed out of the solid colliders it entered, the lighter of two bodies the most
-			foreach (Collider c in colliders)
+			// a moving body is pushed out of the solid colliders it entered, the lighter of two bodies the most; a push moves
+			// the boxes of the body's colliders with it
+			Bounds[] bounds = colliders.ConvertAll(c => c.bounds).ToArray();
+			void Push(Rigidbody body, Vector3 by)
 			{
+				by = Stop(body, by);
+				for (int k = 0; k < colliders.Count; k++) if (bodyOf[colliders[k]] == body) bounds[k].center += by;
+			}
+			for (int i = 0; i < colliders.Count; i++)
+			{
+				Collider c = colliders[i];
 				Rigidbody rb = bodyOf[c];
 				if (c.isTrigger || rb == null || rb.isKinematic || !rb.detectCollisions) continue;
-				foreach (Collider other in colliders)
+				for (int j = 0; j < colliders.Count; j++)
 				{
+					Collider other = colliders[j];
 					Rigidbody otherBody = bodyOf[other];
 					Vector3 push;
 					if (other.isTrigger || otherBody == rb || (otherBody != null && !otherBody.detectCollisions)
-						|| !Exit(c.bounds, other.bounds, other is CapsuleCollider, out push)) continue;
+						|| !Exit(bounds[i], bounds[j], other is CapsuleCollider, out push)) continue;
 					bool shared = otherBody != null && !otherBody.isKinematic;
 					float share = shared ? otherBody.mass / (rb.mass + otherBody.mass) : 1f;
-					Stop(rb, push * share);
-					if (shared) Stop(otherBody, push * (share - 1f));
+					Push(rb, push * share);
+					if (shared) Push(otherBody, push * (share - 1f));
 				}
 			}
 			var now = new Dictionary<(int, int, bool), (Collider, Collider)>();
-			Bounds[] bounds = colliders.ConvertAll(c => c.bounds).ToArray();
 			for (int i = 0; i < colliders.Count; i++)
 			{
 				Collider a = colliders[i];
@@ -112,14 +120,16 @@ namespace UnityEngine
 			}
 			var before = touching;
 			touching = now;
+			var boxOf = new Dictionary<Collider, Bounds>();
+			for (int i = 0; i < colliders.Count; i++) boxOf[colliders[i]] = bounds[i];
 			foreach (var pair in now)
 			{
 				string message = (pair.Key.Item3 ? "OnTrigger" : "OnCollision") + (before.ContainsKey(pair.Key) ? "Stay" : "Enter");
-				Touch(pair.Value.Item1, pair.Value.Item2, message, pair.Key.Item3, velocities);
+				Touch(pair.Value.Item1, pair.Value.Item2, message, pair.Key.Item3, velocities, bodyOf, boxOf);
 			}
 			foreach (var pair in before)
-				if (!now.ContainsKey(pair.Key) && Live(pair.Value.Item1) && Live(pair.Value.Item2))
-					Touch(pair.Value.Item1, pair.Value.Item2, pair.Key.Item3 ? "OnTriggerExit" : "OnCollisionExit", pair.Key.Item3, velocities);
+				if (!now.ContainsKey(pair.Key) && Live(pair.Value.Item1) && Live(pair.Value.Item2) && bodyOf.ContainsKey(pair.Value.Item1) && bodyOf.ContainsKey(pair.Value.Item2))
+					Touch(pair.Value.Item1, pair.Value.Item2, pair.Key.Item3 ? "OnTriggerExit" : "OnCollisionExit", pair.Key.Item3, velocities, bodyOf, boxOf);
 		}
 
 		static bool Live(Collider c) => c != null && c.enabled && c.gameObject.activeInHierarchy;
@@ -132,13 +142,15 @@ namespace UnityEngine
 			return v;
 		}
 
-		// Moves the body out by push, and drops its velocity into what it was pushed out of
-		static void Stop(Rigidbody rb, Vector3 push)
+		// Moves the body out by push (its frozen axes kept), and drops its velocity into what it was pushed out of
+		static Vector3 Stop(Rigidbody rb, Vector3 push)
 		{
-			rb.transform.position += Frozen(rb, push);
+			Vector3 moved = Frozen(rb, push);
+			rb.transform.position += moved;
 			Vector3 n = push.normalized;
 			float into = Vector3.Dot(rb.velocity, n);
 			if (into < 0f) rb.velocity -= n * into;
+			return moved;
 		}
 
 		// The smallest move along an axis that takes box a out of box b; false when they don't overlap. A capsule's top is
@@ -158,28 +170,37 @@ namespace UnityEngine
 			return true;
 		}
 
-		// Sends the message of a touching pair to each collider's object and to its body's object
-		static void Touch(Collider a, Collider b, string message, bool trigger, Dictionary<Rigidbody, Vector3> velocities)
+		// Sends the message of a touching pair to each collider's object and to its body's object (those that have it)
+		static void Touch(Collider a, Collider b, string message, bool trigger, Dictionary<Rigidbody, Vector3> velocities,
+			Dictionary<Collider, Rigidbody> bodyOf, Dictionary<Collider, Bounds> boxOf)
 		{
-			Bounds ab = a.bounds, bb = b.bounds;
+			Bounds ab = boxOf[a], bb = boxOf[b];
 			Vector3 point = (Vector3.Max(ab.min, bb.min) + Vector3.Min(ab.max, bb.max)) * 0.5f;
 			foreach (var (self, other) in new[] { (a, b), (b, a) })
 			{
 				if (!Live(self) || !Live(other)) continue;
-				Rigidbody body = self.attachedRigidbody, otherBody = other.attachedRigidbody;
+				Rigidbody body = bodyOf[self], otherBody = bodyOf[other];
+				GameObject own = Hears(self.gameObject, message) ? self.gameObject : null;
+				GameObject bodys = body != null && body.gameObject != self.gameObject && Hears(body.gameObject, message) ? body.gameObject : null;
+				if (own == null && bodys == null) continue;
 				object arg = other;
 				if (!trigger)
 				{
 					Vector3 mine, theirs;
 					if (body == null || !velocities.TryGetValue(body, out mine)) mine = body != null ? body.velocity : Vector3.zero;
 					if (otherBody == null || !velocities.TryGetValue(otherBody, out theirs)) theirs = otherBody != null ? otherBody.velocity : Vector3.zero;
-					Bounds sb = self.bounds;
 					arg = new Collision { collider = other, relativeVelocity = mine - theirs,
-						contacts = new[] { new ContactPoint { point = point, normal = (sb.center - point).normalized, otherCollider = other } } };
+						contacts = new[] { new ContactPoint { point = point, normal = (boxOf[self].center - point).normalized, otherCollider = other } } };
 				}
-				Host.SendByName(self.gameObject, message, arg);
-				if (body != null && body.gameObject != self.gameObject && Live(self)) Host.SendByName(body.gameObject, message, arg);
+				if (own != null) Host.SendByName(own, message, arg);
+				if (bodys != null && Live(self)) Host.SendByName(bodys, message, arg);
 			}
+		}
+
+		static bool Hears(GameObject go, string message)
+		{
+			foreach (Component c in go.components) if (c is MonoBehaviour && Host.FindMethod(c.GetType(), message, -1) != null) return true;
+			return false;
 		}
 
 		static bool Cast(Vector3[] origins, float grow, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
