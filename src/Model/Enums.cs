@@ -92,7 +92,7 @@ public enum AntiAliasingType { DISABLED, X2, X4, X8 }
 public enum BlendWeightType { BONE_1, BONE_2, BONE_4 }
 public enum ShadowCascadesType { NO_CASCADES, TWO_CASCADES, FOUR_CASCADES }
 public enum ShadowProjectionType { StableFit, CloseFit }
-public enum TextureQualityType { FULL_RES, HALF_RES }
+public enum TextureQualityType { HALF_RES, FULL_RES }
 public enum ParticleRaycastBudgetType { LOW, MEDIUM, HIGH, VERY_HIGH, Low = LOW, Medium = MEDIUM, High = HIGH, Unlimited = VERY_HIGH }
 public enum VSyncType { DontSync, EveryVBlank }
 public enum CameraStyleType { Default, Sports }

@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine's display and quality settings: Screen, Resolution, Display, Cursor, QualitySettings and its enums,
-// RenderSettings, SystemInfo and UnityEngine.Rendering.GraphicsDeviceType. They only hold the values set; the quality levels
-// are the project's eight (Custom first, then the presets the game's options name).
+// RenderSettings, SystemInfo and UnityEngine.Rendering.GraphicsDeviceType. They only hold the values set (the screen size
+// kept in PlayerPrefs for the next run); the quality levels are the project's eight (Custom first, then the presets the
+// game's options name).
 namespace UnityEngine
 {
 	public enum AnisotropicFiltering { Disable, Enable, ForceEnable }
@@ -15,8 +16,9 @@ namespace UnityEngine
 
 	public static class Screen
 	{
-		public static int width { get; private set; } = 1920;
-		public static int height { get; private set; } = 1080;
+		// the size SetResolution last set, kept in PlayerPrefs for the next run as the standalone player keeps it
+		public static int width => PlayerPrefs.GetInt("Screenmanager Resolution Width", 1920);
+		public static int height => PlayerPrefs.GetInt("Screenmanager Resolution Height", 1080);
 		public static bool fullScreen { get; set; } = true;
 		public static Resolution currentResolution => new Resolution { width = width, height = height, refreshRate = 60 };
 		public static Resolution[] resolutions { get; } =
@@ -27,7 +29,7 @@ namespace UnityEngine
 			new Resolution { width = 1600, height = 900, refreshRate = 60 },
 			new Resolution { width = 1920, height = 1080, refreshRate = 60 },
 		};
-		public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
+		public static void SetResolution(int w, int h, bool full) { PlayerPrefs.SetInt("Screenmanager Resolution Width", w); PlayerPrefs.SetInt("Screenmanager Resolution Height", h); fullScreen = full; }
 	}
 
 	public class Display
