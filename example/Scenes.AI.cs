@@ -15,10 +15,12 @@ public static partial class Scenes
 	}
 
 	// Easy CPU players keep the profile's defaults (no dodging, jump or slide attacks, items or passes); Normal and Hard
-	// ones may do all a player does, each range the whole span the profile's slider allows
+	// ones may do all a player does, each range the whole span the profile's slider allows but the reaction times and aim
+	// errors: Normal ones' reach the slider's middle, Hard ones' a fifth of it; each chance (to attack, grab, throw,
+	// react) is at least a half for Normal ones, four fifths for Hard ones
 	static void AIProfiles()
 	{
-		foreach (AIProfile profile in new[] { Assets.ai.normal, Assets.ai.hard })
+		foreach ((AIProfile profile, float skill) in new[] { (Assets.ai.normal, 0.5f), (Assets.ai.hard, 0.8f) })
 		{
 			foreach (FieldInfo f in typeof(AIProfile).GetFields())
 			{
@@ -27,10 +29,15 @@ public static partial class Scenes
 				{
 					f.SetValue(profile, true);
 				}
+				else if (f.Name.EndsWith("Probability"))
+				{
+					f.SetValue(profile, Mathf.Max((float)f.GetValue(profile), skill));
+				}
 				else if (span != null)
 				{
-					f.SetValue(profile, new MinMaxRange { rangeStart = span.minLimit, rangeEnd = span.maxLimit,
-						rangeStartSqr = span.minLimit * span.minLimit, rangeEndSqr = span.maxLimit * span.maxLimit });
+					float end = f.Name.EndsWith("ReactionTime") || f.Name.EndsWith("Error") ? span.maxLimit * (1f - skill) : span.maxLimit;
+					f.SetValue(profile, new MinMaxRange { rangeStart = span.minLimit, rangeEnd = end,
+						rangeStartSqr = span.minLimit * span.minLimit, rangeEndSqr = end * end });
 				}
 			}
 		}

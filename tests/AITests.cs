@@ -65,6 +65,7 @@ public class AITests
 	[Fact]
 	public void EachModesCpuPlayersPlayItWithTheProfileOfTheSettingsLevel()
 	{
+		float hardReaction = 0f;
 		foreach (var (mode, behaviour, task, level) in new[] { (MatchType.CTH, typeof(CTH_BasicBehaviour), "get_head", AILevel.Hard),
 			(MatchType.KOH, typeof(KOH_BasicBehaviour), "get_head", AILevel.Normal), (MatchType.LMS, typeof(FFA_BasicBehaviour), "follow_target", AILevel.Easy) })
 		{
@@ -72,6 +73,9 @@ public class AITests
 
 			Assert.IsType(behaviour, cpu);
 			Assert.Same(level == AILevel.Hard ? Assets.ai.hard : level == AILevel.Normal ? Assets.ai.normal : Assets.ai.easy, cpu.data);
+			// from the same roll, a Hard CPU player reacts to the head's danger sooner than a Normal one
+			if (level == AILevel.Hard) hardReaction = cpu.memory.GetFloat("ReactionTime");
+			if (level == AILevel.Normal) Assert.True(hardReaction < cpu.memory.GetFloat("ReactionTime"));
 			Assert.Contains(task, choices);
 			Vector3 goal = task == "get_head" ? cpu.common.GetVector("Head") : Human().model.position;
 			Assert.NotEqual(Vector3.zero, goal);
