@@ -1,6 +1,6 @@
 // The level scene's debug tools, under its GUI object: the DebugController (F1 shows the tools), the debug menu with
 // its buttons wired to DebugMenu as the scene's inspector wires them, the console window with its filters, the
-// ragdoll spawner (E), and the debug cameras the menu switches to.
+// ragdoll spawner (E), and the debug cameras the menu switches to. A click on a console row shows its stack trace.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -38,10 +38,16 @@ public static partial class Scenes
 		Console console = consoleObject.GetComponent<Console>();
 		GameObject entry = Host.CreatePrefab("LogEntry_Panel");
 		entry.AddComponent<RectTransform>();
+		entry.AddComponent<Image>();
+		entry.AddComponent<Button>();
+		entry.AddComponent<LogEntryClick>();
 		LogEntry_Data row = entry.AddComponent<LogEntry_Data>();
 		row.messageText = Host.CreatePrefab("Message", entry.transform).AddComponent<Text>();
 		row.occurrencesText = Host.CreatePrefab("Occurrences", entry.transform).AddComponent<Text>();
 		console.LogEntry_Panel_Prefab = entry;
+		console.scrollbar = Make("Scrollbar", consoleObject.transform, typeof(Image), typeof(Scrollbar)).GetComponent<Scrollbar>();
+		console.stacktraceText = Make("Stacktrace", consoleObject.transform, typeof(Text)).GetComponent<Text>();
+		consoleObject.AddComponent<ShownLog>().texts = new[] { console.stacktraceText }; // the stack trace a click shows, logged
 		console.errorsToggle = DebugToggle(consoleObject, "Errors", console.OnFilterToggled);
 		console.infoToggle = DebugToggle(consoleObject, "Info", console.OnFilterToggled);
 		console.warningsToggle = DebugToggle(consoleObject, "Warnings", console.OnFilterToggled);
@@ -86,5 +92,15 @@ public static partial class Scenes
 		toggle.isOn = true;
 		toggle.onValueChanged.AddListener(on => onToggled());
 		return toggle;
+	}
+}
+
+// The console row prefab's button calls its row's LogEntry_Data.OnClick, as the prefab's persistent listener does (a
+// clone's UnityEvents start empty here, so each row adds it)
+public class LogEntryClick : MonoBehaviour
+{
+	void Awake()
+	{
+		GetComponent<Button>().onClick.AddListener(GetComponent<LogEntry_Data>().OnClick);
 	}
 }

@@ -221,7 +221,7 @@ public static partial class Scenes
 		collision.GetComponent<HeadColliderController>().headController = head;
 		switch (head.head)
 		{
-			case Agyo agyo: agyo.model = model.transform; agyo.fragmentedHeadPrefab = Asset("AgyoFragments", typeof(AgyoWave)); break;
+			case Agyo agyo: agyo.model = model.transform; agyo.fragmentedHeadPrefab = AgyoFragmentsPrefab(); break;
 			case Badb badb: badb.crowPrefab = Asset("Crow", typeof(Crow)); badb.eyesRdr = badb.eggsRdr = renderer; break;
 			case Flag flag: flag.flagColors = flag.flagEmissions = new System.Collections.Generic.List<Color> { Color.red, Color.blue, Color.green, Color.yellow }; flag.flagRenderer = flag.handleRenderer = renderer; break;
 			case Namazu _: root.AddComponent<NamazuWaveAttack>(); break;

@@ -44,6 +44,16 @@ public static partial class Scenes
 		}
 	}
 
+	// Agyo's head blown to pieces where it went off: the fragments' clip blows up the wave (its animation event)
+	public static GameObject AgyoFragmentsPrefab()
+	{
+		GameObject fragments = Asset("AgyoFragments", typeof(Animator), typeof(AgyoWave));
+		Animator anim = fragments.GetComponent<Animator>();
+		anim.defaultState = "Explode";
+		anim.events.Add(("Explode", 0.1f, "BlowUp"));
+		return fragments;
+	}
+
 	// Zeus' leg: its foot squashes whom it lands on
 	public static GameObject LegPrefab()
 	{

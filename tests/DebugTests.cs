@@ -2,6 +2,7 @@
 using System.Linq;
 using Steamworks;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -125,7 +126,7 @@ public class DebugTests
 	}
 
 	[Fact]
-	public void ALogLineReachesTheConsoleUnderItsFilter()
+	public void ALogLineReachesTheConsoleUnderItsFilterAndAClickOnItShowsItsStackTrace()
 	{
 		LoadLevel();
 		Debug.LogWarning("The head fell off the map");
@@ -137,6 +138,10 @@ public class DebugTests
 		Click("Warnings");
 		Assert.False(Row("The head fell off the map").activeInHierarchy);
 		Assert.True(Row("Round started").activeInHierarchy);
+
+		// the mouse on a row shows where it was logged
+		ExecuteEvents.Execute(Row("Round started"), new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+		Assert.Contains(nameof(ALogLineReachesTheConsoleUnderItsFilterAndAClickOnItShowsItsStackTrace), Object.FindObjectOfType<Console>().stacktraceText.text);
 	}
 
 	[Fact]

@@ -189,8 +189,7 @@ public class GameplayTests : System.IDisposable
 		Assert.True(Host.RunUntil(() => head.HasNoOwner(), 180));
 		Assert.False(players[0].useHead.holding);
 
-		Object.FindObjectOfType<AgyoWave>().BlowUp(); // the fragments' animation event
-		Assert.True(players[0].characterHealth.IsDead());
+		Assert.True(Host.RunUntil(() => players[0].characterHealth.IsDead(), 30)); // the fragments' clip blows them up
 		Assert.Equal(AttackedWith.AgyoExplosion, players[0].characterHealth.attackedWith);
 		Assert.True(players[1].characterHealth.IsAlive());
 		NoErrors();

@@ -1,5 +1,5 @@
 // Stand-in for Unity's Debug and LogType: messages go to stdout (unless Host.LogToConsole is off) and to
-// Application.logMessageReceived. Drawing calls do nothing.
+// Application.logMessageReceived with the stack trace of their call. Drawing calls do nothing.
 using System;
 
 namespace UnityEngine
@@ -10,11 +10,11 @@ namespace UnityEngine
 	{
 		public static bool isDebugBuild => true; // the start runs as a development build
 
-		static void Write(LogType type, object message, string stack = "", string console = null)
+		static void Write(LogType type, object message, string stack = null, string console = null)
 		{
 			string text = message == null ? "Null" : message.ToString();
 			if (Host.LogToConsole) Console.WriteLine(type == LogType.Log ? text : "[" + type + "] " + (console ?? text));
-			Application.RaiseLog(text, stack, type);
+			Application.RaiseLog(text, stack ?? new System.Diagnostics.StackTrace(1).ToString(), type); // the call's stack, as Unity gives each log
 		}
 
 		public static void Log(object message) => Write(LogType.Log, message);
