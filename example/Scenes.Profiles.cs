@@ -81,7 +81,8 @@ public static partial class Scenes
 		delete.mainButtonsPanel = UIPart<RectTransform>("MainButtons", delete.transform, 0).gameObject;
 		delete.profileSelector = ProfileSelectorPart(delete, delete.OnClickDelete);
 		delete.confirmationOverlay = ProfileOverlay<DeleteProfileConfirmation_PanelController>("DeleteProfileConfirmation", delete.transform, delete.OnClickConfirmFromDeleteConfirmation, true);
-		ProfileButton("Cancel", delete.confirmationOverlay.modalPanel.transform, 100, delete.OnClickCancelFromDeleteConfirmation);
+		// Cancel beside Accept (right of it), clear of the selector behind the overlay
+		ProfileButton("Cancel", delete.confirmationOverlay.modalPanel.transform, 0, delete.OnClickCancelFromDeleteConfirmation).transform.localPosition = new Vector3(200, 0, 0);
 		delete.profileDeletedOverlay = ProfileOverlay<ProfileDeleted_PanelController>("ProfileDeleted", delete.transform, delete.OnClickAcceptFromProfileDeleted);
 		ProfileCancel(delete, menu.OnClickCancelFromDeleteProfile);
 

@@ -116,7 +116,13 @@ public class ProfileTests
 		Assert.Equal("BOB", Menu.deletePanel.profileSelector.GetCurrentProfile());
 		Press(Submit);
 		Assert.True(Menu.deletePanel.confirmationOverlay.IsVisible());
+		Host.RunFrames(40);
+		Press(Horizontal);                    // Cancel, beside Accept: the overlay goes, BOB stays
+		Press(Submit);
+		Host.RunFrames(40);
+		Assert.False(Menu.deletePanel.confirmationOverlay.IsVisible());
 		Assert.True(Profiles.HasProfile("BOB"));
+		Press(Submit);
 		Host.RunFrames(40);
 		Press(Submit);
 
