@@ -90,9 +90,11 @@ public static partial class Scenes
 			{
 				panel.gameObject.AddComponent<ShownLog>().texts = new[] { panel.txtDescription };
 			}
+			// each tab logs its values, the display tab its apply button too while it shows
 			foreach (GameObject tab in go.GetComponentsInChildren<OptionsTabController>(true).Select(t => t.gameObject).Distinct())
 			{
-				tab.AddComponent<ShownLog>().texts = tab.GetComponentsInChildren<AdvancedSlider>(true).Select(s => s.targetText).ToArray();
+				tab.AddComponent<ShownLog>().texts = tab.GetComponentsInChildren<AdvancedSlider>(true).Select(s => s.targetText)
+					.Concat(tab.GetComponents<DisplayTabController>().Select(d => d.applyChangesButton.GetComponent<SimpleButton>().textPlaceholder)).ToArray();
 			}
 		});
 	}
@@ -126,6 +128,9 @@ public static partial class Scenes
 			Rows(tabs[i]);
 		}
 		options.applyResolutionButton = Action(panel, "ApplyResolution", "UIStart", "OPT_APL", tabs[2].GetComponent<DisplayTabController>().ApplyResolutionChanges);
+		// the display tab shows its apply button once the resolution has changed, and hides it
+		tabs[2].GetComponent<DisplayTabController>().applyChangesButton = options.applyResolutionButton.gameObject;
+		options.applyResolutionButton.gameObject.SetActive(false);
 		options.backButton = Action(panel, "Back", "UICancel", "COM_BCK", back);
 		options.defaultButton = Action(panel, "Default", "RestoreDefaults", "OPT_DEF", options.OnClickRestore);
 		options.creditsButton = null;

@@ -135,8 +135,14 @@ public class MenuTests
 		Press("0");                           // English -> French: the texts change at once
 		Assert.Equal("Français", Find("selLanguage").GetComponent<LanguageSelector>().targetText.text);
 		Press("61");                          // Audio tab: the general tab is saved
-		Press("61");                          // Display
+		Press("61");                          // Display: a new resolution shows its apply button, leaving the tab hides it
+		GameObject apply = Object.FindObjectOfType<OptionsMenuController>().applyResolutionButton.gameObject;
+		for (int i = 0; i < 5; i++) Press("1");
+		Assert.False(apply.activeSelf);
+		Push("UIHorizontal", -1);
+		Assert.True(apply.activeSelf);
 		Press("61");                          // Graphics
+		Assert.False(apply.activeSelf);
 		Press("1");                           // anisotropic filtering: per texture -> forced on
 		Press("0");
 		Assert.Equal(AnisotropicFiltering.ForceEnable, QualitySettings.anisotropicFiltering);
