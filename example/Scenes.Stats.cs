@@ -24,9 +24,17 @@ public static partial class Scenes
 		{
 			menu.contentRows[i] = StatsPart<Image>("Row" + i, menu.transform, -100 - 40 * i, typeof(Image));
 		}
+		// the texts of an empty list, over the rows, each hidden until a tab shows it
+		menu.txtNoProfilesAvailable = StatsPart<Text>("NoProfilesAvailable", menu.transform, -100);
+		menu.txtNoStatsAvailable = StatsPart<Text>("NoStatsAvailable", menu.transform, -100);
+		menu.txtNoProfilesAvailable.gameObject.SetActive(false);
+		menu.txtNoStatsAvailable.gameObject.SetActive(false);
 		menu.buttonsPanel = StatsPart<RectTransform>("Buttons", menu.transform, 200).gameObject;
 		menu.generalStatsButton = StatsButton("GeneralStats", menu.buttonsPanel.transform, 0, 0, menu.OnClickGeneralStats).gameObject;
 		menu.sessionStatsButton = StatsButton("SessionStats", menu.buttonsPanel.transform, 0, 0, menu.OnClickSessionStats).gameObject;
+		// the switch keeps the focus: each half, once it has switched and hidden, selects the other shown in its place
+		menu.generalStatsButton.GetComponent<AdvancedButton>().onClick.AddListener(menu.sessionStatsButton.GetComponent<AdvancedButton>().Select);
+		menu.sessionStatsButton.GetComponent<AdvancedButton>().onClick.AddListener(menu.generalStatsButton.GetComponent<AdvancedButton>().Select);
 		menu.prevNextPageButton = StatsPart<RectTransform>("PrevNextPage", menu.transform, 100).gameObject;
 		// the page buttons call the menu's page turns, as the scene's buttons are wired
 		StatsButton("PrevPage", menu.prevNextPageButton.transform, 0, 0, (UnityAction)Delegate.CreateDelegate(typeof(UnityAction), menu, "MoveToPrevStatsPage"));
@@ -48,7 +56,7 @@ public static partial class Scenes
 		{
 			StatsButton("Profiles", menu.transform, 300, 200, mainMenu.OnClickProfiles);
 		}
-		menu.gameObject.AddComponent<ShownLog>();
+		menu.gameObject.AddComponent<ShownLog>().texts = new[] { menu.txtNoProfilesAvailable, menu.txtNoStatsAvailable };
 		menu.gameObject.SetActive(false);
 		return menu;
 	}
@@ -101,8 +109,8 @@ public static partial class Scenes
 		tab.underline = StatsPart<RectTransform>("Underline", header.transform, -20).gameObject;
 		// the tab takes the focus on its rows, from where up reaches the headers and down the page buttons
 		tab.firstSelected = StatsPart<AdvancedSlider>("Rows", tab.transform, -200, typeof(Image));
-		tab.noProfilesAvailable = StatsPart<RectTransform>("NoProfilesAvailable", tab.transform, 0).gameObject;
-		tab.noStatsAvailable = StatsPart<RectTransform>("NoStatsAvailable", tab.transform, 0).gameObject;
+		tab.noProfilesAvailable = menu.txtNoProfilesAvailable.gameObject;
+		tab.noStatsAvailable = menu.txtNoStatsAvailable.gameObject;
 		tab.rowEven = Color.white;
 		tab.rowEmpty = Color.gray;
 

@@ -73,6 +73,8 @@ public static partial class Scenes
 		titleMenu.firstSelected = buttons[0];
 		titleMenu.animatedComponents = new[] { menu.GetComponent<EasingController>() };
 		menu.GetComponent<GameModeSelect_PanelController>().gameModeButtons = buttons;
+		// the title menu is the game mode buttons' navigation: hiding them (the stats) hides it, showing them shows it again
+		menu.GetComponent<GameModeSelect_PanelController>().navigationButtons = menu;
 		menu.SetActive(false);
 
 		GameObject quit = Panel(canvas, "Quit", typeof(Quit_PanelController));

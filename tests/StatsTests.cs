@@ -226,6 +226,17 @@ public class StatsTests : System.IDisposable
 		StatsMenuController menu = Object.FindObjectOfType<StatsMenuController>();
 		Assert.True(menu.generalTab.gameObject.activeInHierarchy);
 		Assert.Equal(new[] { "P1", "P2", "P3", "P4", "P5", "P6", "P7", "P8" }, Column(menu.generalTab, 1));
+		Assert.False(menu.txtNoProfilesAvailable.gameObject.activeSelf);
+
+		// up to the session switch, submit: no session stats yet in this run, said in place of the rows; the switch keeps
+		// the focus, submit again: the totals
+		for (int i = 0; i < 3; i++) Press(1);
+		Press((int)GameInput.SUBMIT);
+		Assert.Empty(Column(menu.generalTab, 1));
+		Assert.True(menu.txtNoStatsAvailable.gameObject.activeSelf);
+		Press((int)GameInput.SUBMIT);
+		Assert.Equal("P1", Column(menu.generalTab, 1)[0]);
+		Assert.False(menu.txtNoStatsAvailable.gameObject.activeSelf);
 
 		// NEXT: the player tab; up to the page buttons, submit: the second page, Ana's points, kills, deaths, star player
 		Press(61);
