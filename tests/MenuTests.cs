@@ -135,14 +135,16 @@ public class MenuTests
 		Press("0");                           // English -> French: the texts change at once
 		Assert.Equal("Français", Find("selLanguage").GetComponent<LanguageSelector>().targetText.text);
 		Press("61");                          // Audio tab: the general tab is saved
-		Press("61");                          // Display: a new resolution shows its apply button, leaving the tab hides it
+		Press("61");                          // Display: a new resolution shows its apply button, applying it hides it
 		GameObject apply = Object.FindObjectOfType<OptionsMenuController>().applyResolutionButton.gameObject;
 		for (int i = 0; i < 5; i++) Press("1");
 		Assert.False(apply.activeSelf);
 		Push("UIHorizontal", -1);
 		Assert.True(apply.activeSelf);
-		Press("61");                          // Graphics
+		Press("START");                       // 1600 x 900
 		Assert.False(apply.activeSelf);
+		Press("61");                          // Graphics, at full texture resolution
+		Assert.Equal("Full resolution", Find("selTextureQuality").GetComponent<TextureQualitySelector>().targetText.text);
 		Press("1");                           // anisotropic filtering: per texture -> forced on
 		Press("0");
 		Assert.Equal(AnisotropicFiltering.ForceEnable, QualitySettings.anisotropicFiltering);
@@ -160,6 +162,7 @@ public class MenuTests
 		Assert.Equal(0, QualitySettings.GetQualityLevel());                   // Custom, applied
 		Assert.Equal(AnisotropicFiltering.ForceEnable, QualitySettings.anisotropicFiltering);
 		Assert.Equal(Language.French, (Language)GameManager.instance.textManager.GetCurrentLanguage());
+		Assert.Equal(1600, Screen.width);                                    // the player keeps the size it last set
 
 		Press("SUBMIT");
 		Press("0");
