@@ -57,6 +57,15 @@ public static partial class Scenes
 		gui.tag = Tags.GUI;
 		GameObject announcements = Make("Announcements", gui.transform, typeof(Announcements_CanvasController), typeof(EndTimerController));
 		announcements.tag = Tags.ANNOUNCEMENTS;
+		// the end timer's panel holds the kill time panel, and that its texts and bars: hiding them hides these
+		EndTimerController endTimer = announcements.GetComponent<EndTimerController>();
+		endTimer.mainPanel = Make("EndTimerPanel", announcements.transform);
+		endTimer.killTimePanel = Make("KillTimePanel", endTimer.mainPanel.transform);
+		endTimer.killTimerBar = Make("KillTimerBar", endTimer.killTimePanel.transform, typeof(UnityEngine.UI.Image)).GetComponent<UnityEngine.UI.Image>();
+		endTimer.holdTimerGlowBar = Make("HoldTimerGlowBar", endTimer.killTimePanel.transform, typeof(UnityEngine.UI.Image)).GetComponent<UnityEngine.UI.Image>();
+		endTimer.killTimeText = Make("KillTimeText", endTimer.killTimePanel.transform, typeof(UnityEngine.UI.Text)).GetComponent<UnityEngine.UI.Text>();
+		endTimer.killTimeCountdownText = Make("KillTimeCountdownText", endTimer.killTimePanel.transform, typeof(UnityEngine.UI.Text)).GetComponent<UnityEngine.UI.Text>();
+		announcements.AddComponent<ShownLog>().texts = new[] { endTimer.killTimeText, endTimer.killTimeCountdownText }; // logs the kill time as it shows and goes
 		Announcements_CanvasController a = announcements.GetComponent<Announcements_CanvasController>();
 		a.placeholderTopBounce = Eased("TopBounce", announcements.transform, typeof(TMPro.TextMeshProUGUI)).GetComponent<TMPro.TextMeshProUGUI>();
 		a.placeholderTopSliding = Eased("TopSliding", announcements.transform, typeof(TMPro.TextMeshProUGUI)).GetComponent<TMPro.TextMeshProUGUI>();

@@ -165,6 +165,8 @@ public static partial class Scenes
 		result.nextTrialButton = Action(result.trialButtons, "Next", "UISubmit", "RES_TRI_NXT", result.OnClickNext).gameObject;
 		Action(result.trialButtons, "Restart", "UIStart", "RES_TRI_RST", result.OnClickRestart);
 		Action(result.trialButtons, "Quit", "UICancel", "RES_TRI_QUT", result.OnClickQuit);
+		go.AddComponent<ShownLog>().texts = result.trialButtons.GetComponentsInChildren<SimpleButton>(true) // logs the buttons as they show and go
+			.Select(b => b.textPlaceholder = Make("Text", b.transform, typeof(Text)).GetComponent<Text>()).ToArray();
 		result.trialButtons.SetActive(false);
 		result.trialResultsPanel.SetActive(false);
 	}
@@ -299,8 +301,10 @@ public static partial class Scenes
 		{
 			team.selectable = team.selectable.Append(MatchType.TRI).ToArray();
 		}
-		GameObject panel = Make("UnlockPanel", db.transform.parent, typeof(RectTransform), typeof(EasingController), typeof(UnlockPanelController));
+		GameObject unlocks = Make("Unlocks", db.transform.parent, typeof(Canvas));
+		GameObject panel = Make("UnlockPanel", unlocks.transform, typeof(RectTransform), typeof(EasingController), typeof(UnlockPanelController));
 		panel.GetComponent<EasingController>().targetToAnimate = panel;
+		unlocks.AddComponent<ShownLog>().texts = new[] { panel.GetComponent<UnlockPanelController>().txtTitle = Make("Title", panel.transform, typeof(Text)).GetComponent<Text>() }; // logs the unlock as it shows and closes
 		Action(panel, "Accept", "UISubmit", "COM_CNT", panel.GetComponent<UnlockPanelController>().Disable); // "0 SUBMIT" closes it
 	}
 }

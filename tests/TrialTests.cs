@@ -226,12 +226,22 @@ public class TrialTests
 	public void TheResultShowsTheLeaderboardAndGoesOnToTheNextTrial()
 	{
 		TrialManager trials = Menu();
+		trials.SetScore(TrialType.KillEmAllWithPies, 1500); // two golds: this trial's is the third, Badb's head
+		trials.SetScore(TrialType.KillingMachine, 12);
 		Play();
 		PlayerController player = Human();
 		foreach (PlayerController cpu in Cpus())
 		{
 			Slash(player, cpu);
 		}
+		// the unlock shows over the result; the press that closes it, once the result's buttons are due, leaves the result up
+		UnlockPanelController unlock = Object.FindObjectOfType<UnlockPanelController>();
+		Assert.Equal(GameManager.instance.textManager.GetText("UNL_TIT_BDB"), unlock.txtTitle.text);
+		Host.RunFrames(180);
+		ReInput.Host.Press(0, (int)GameInput.SUBMIT);
+		Host.RunFrames(120);
+		Assert.False(unlock.gameObject.activeSelf);
+		Assert.Equal(TrialType.KillEmAll, Object.FindObjectOfType<MatchController_Trials>()?.trialType);
 		TrialResultPanel_Controller result = Result();
 		int score = GameManager.instance.socialClient.socialBridge.GetBestScore("KillEmAll");
 		Assert.True(score > 0);

@@ -171,6 +171,13 @@ public class TrialResultPanel_Controller : MonoBehaviour
 
     private void ShowButtons()
     {
+        // Not while an unlock is shown over the result: the press that closes it is not the result's.
+        if (FindObjectOfType<UnlockPanelController>() != null)
+        {
+            Invoke("ShowButtons", 0.1f);
+            return;
+        }
+
         trialButtons.SetActive(true);
         EasingHelpers.ShowComponent(ref easingButtonPanel);
     }
