@@ -99,11 +99,13 @@ public static partial class Scenes
 		select.firstCustomizeButton = heads.headSelector = Ui("Head", customize.transform, 0, 0, typeof(AdvancedSlider)).GetComponent<AdvancedSlider>();
 		heads.headSelector.wholeNumbers = true;
 		heads.headSelector.onValueChanged.AddListener(v => heads.OnChangeHead());
+		customize.AddComponent<ShownLog>().texts = new[] { heads.headDescription = Make("Description", customize.transform, typeof(Text)).GetComponent<Text>() }; // logs the head shown
 		Action(customize, "Play", "UIStart", "", select.OnClickPlay);
 		Action(customize, "Back", "UICancel", "", select.OnClickBackFromHeadSettings);
 
 		select.settingsController = MatchSettingsMenu(canvas, select.OnClickBackFromMatchSettings);
 		select.levelLockedPopup = Ui("LevelLocked", canvas.transform, 0, 0, typeof(LockedLevelPanelController)).GetComponent<LockedLevelPanelController>();
+		select.levelLockedPopup.gameObject.AddComponent<ShownLog>().texts = new[] { select.levelLockedPopup.howToUnlockText = Make("HowToUnlock", select.levelLockedPopup.transform, typeof(Text)).GetComponent<Text>() }; // logs what unlocks the level
 		Action(select.levelLockedPopup.gameObject, "Accept", "UISubmit", "", select.OnClickAcceptFromLevelLocked);
 		select.levelLockedPopup.gameObject.SetActive(false);
 		Activate(canvas, go => select.settingsController.gameObject.SetActive(false));

@@ -237,8 +237,8 @@ public static partial class Scenes
 
 	// What the Database's trial and unlockable assets hold: each trial's handler prefab (its Trial_ class with the
 	// spawn points it spawns its own CPUs on), HUD, timer banner and profile; the unlockables won by gold medals
-	// (Badb's head at 3, the second tower at 5, the tower arena at 10, Mr. AI at 20); the panel that shows an unlock
-	// and its accept
+	// (Badb's head at 3, the second tower at 5, the tower arena at 10, Mr. AI at 20) and by matches played (the Flag's
+	// head at 3, the Vulcano level at 5); the panel that shows an unlock and its accept
 	public static void TrialsData(GameObject db)
 	{
 		SpawnDataProfile spawnData = SpawnData("Trials");
@@ -295,7 +295,8 @@ public static partial class Scenes
 		{
 			int gold = Array.IndexOf(new[] { UnlockableType.Badb, UnlockableType.TowerMedium, UnlockableType.TowerLevel, UnlockableType.MrAI }, unlockable.type);
 			unlockable.unlockMode = gold >= 0 ? UnlockModeType.GoldTrials : UnlockModeType.MatchesPlayed;
-			unlockable.amountToUnlock = gold >= 0 ? new[] { 3, 5, 10, 20 }[gold] : unlockable.amountToUnlock;
+			int matches = Array.IndexOf(new[] { UnlockableType.Flag, UnlockableType.Vulcano }, unlockable.type);
+			unlockable.amountToUnlock = gold >= 0 ? new[] { 3, 5, 10, 20 }[gold] : matches >= 0 ? new[] { 3, 5 }[matches] : unlockable.amountToUnlock;
 		}
 		foreach (TeamSetup team in db.GetComponent<TeamsSetup>().teams.Where(t => !t.selectable.Contains(MatchType.TRI)))
 		{

@@ -182,6 +182,31 @@ public class StatsTests : System.IDisposable
 		NoErrors();
 	}
 
+	// ---- unlocks by matches played: each match's end counts one; the third unlocks the Flag's head, the fifth Vulcano,
+	// each shown on the unlock panel, which a press closes
+
+	[Fact]
+	public void TheThirdMatchUnlocksTheFlagAndTheFifthVulcano()
+	{
+		Game.Reset();
+		Game.Load("GameModeSelect"); // the menus' data: the Flag and Vulcano locked
+		var shown = new List<string>();
+		for (int match = 1; match <= 5; match++)
+		{
+			PlayerController[] p = Level("Ana", "Bo");
+			Grab(p[0]);
+			Score(p[0]);
+			RunToResults();
+			shown.Add(Object.FindObjectOfType<UnlockPanelController>()?.txtTitle.text ?? "");
+			ReInput.Host.Press(0, (int)GameInput.SUBMIT);
+			Host.RunFrames(10);
+			Assert.Equal(match >= 3, Database.instance.heads.IsUnlocked(HeadType.Flag));
+		}
+		Assert.Equal(new[] { "", "", "New head: Flag", "", "New level: Vulcano" }, shown);
+		Assert.True(Database.instance.levels.IsUnlocked(SelectableLevelType.Vulcano));
+		NoErrors();
+	}
+
 	// ---- the stats menu
 
 	static string[] Column(StatsTabController tab, int column)
