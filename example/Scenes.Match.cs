@@ -274,6 +274,7 @@ public static partial class Scenes
 			score.GetComponent<BoxCollider>().isTrigger = true; // the area a carrier scores in
 			score.GetComponent<BoxCollider>().size = new Vector3(2f, 2f, 2f);
 			MatchPrefab("MountedHead", plinth.transform, typeof(BobUpDown), typeof(MountedHead));
+			score.GetComponent<BaseBehaviour>().torches = Enumerable.Range(0, 2).Select(i => MatchPrefab("MountedTorch" + i, plinth.transform, typeof(MountedTorch)).GetComponent<MountedTorch>()).ToArray(); // the plinth's two torches
 		}
 
 		Color32[] colors = { new Color32(220, 40, 40, 255), new Color32(40, 80, 220, 255), new Color32(40, 180, 60, 255), new Color32(230, 200, 40, 255) };

@@ -101,6 +101,8 @@ public class MatchTests
 		red.model.position = redBase.transform.position; // the carrier in his base
 		Assert.True(Host.RunUntil(() => match.matchStage == MatchStage.EndCountdown, 10));
 		Assert.Equal(1, match.GetRound(TeamColor.Red));
+		// the match's last point lights the base's two torches with the large fire
+		Assert.All(redBase.GetComponent<BaseBehaviour>().torches, t => Assert.NotNull(t.fireSpot.Find(Assets.vfx.torchFireLarge.name + "(Clone)")));
 
 		RunToResults(match);
 		Assert.Equal(new[] { "Player1" }, Winners());
