@@ -47,7 +47,7 @@ public class PlayerFacialAnimController : MonoBehaviour
 
 		if (animationPlayed && currentWeight > 0f)
 			currentWeight -= reverseAnimationSpeed * Time.deltaTime;
-		else
+		else if (animationPlayed)
 		{
 			animationPlayed = false;
 			playingAngry = false;
