@@ -10,6 +10,9 @@ public class RagdollController : PlayerMono
 	private List<Collider> ragdollColliders;
 	private float timeToRagdoll;
 	private float timeToStopRagdoll;
+	private RigidbodyConstraints normalConstraints;
+	private bool normalRootMotion;
+	private bool hasNormalState;
 
 	protected override void Awake()
 	{
@@ -37,12 +40,23 @@ public class RagdollController : PlayerMono
 		playerController.physController.enabled = true;
 		playerController.rigidbody.detectCollisions = true;
 		playerController.sword.gameObject.SetActive(true);
+		if (hasNormalState)
+		{
+			playerController.rigidbody.constraints = normalConstraints;
+			playerController.animator.applyRootMotion = normalRootMotion;
+		}
 
 		ragdolling = false;
 	}
 
 	public void SetRagdollState()
 	{
+		if (!ragdolling)
+		{
+			normalConstraints = playerController.rigidbody.constraints;
+			normalRootMotion = playerController.animator.applyRootMotion;
+			hasNormalState = true;
+		}
 		playerController.animator.applyRootMotion = false;
 		playerController.animator.enabled = false;
 		playerController.collider.enabled = false;
