@@ -86,7 +86,7 @@ public class BlendAnimation
 
         if (blendingTo != null)
         {
-            currentTime = currentWeight / MAX_WEIGHT * data.blendInTime;
+            currentTime = ((int)data.weight == 0 ? 1f - currentWeight / MAX_WEIGHT : currentWeight / MAX_WEIGHT) * data.blendInTime;
         }
         else
         {
