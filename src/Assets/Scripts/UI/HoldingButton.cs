@@ -89,7 +89,7 @@ public class HoldingButton : BaseButton
         if (keyboardImageToFill != null) keyboardImageToFill.fillAmount += amount;
 
         // Check if the fill has been completed.
-        if (imageToFill.fillAmount >= 1f)
+        if (imageToFill != null && imageToFill.fillAmount >= 1f)
         {
             actionRequested = true;
         }
