@@ -83,6 +83,7 @@ public class PrevNextSelectorCharacter : PrevNextSelector
         if (characterSetup == null)
         {
             Debug.Log("Setup is null and currentIdx: " + currentIdx);
+            return;
         }
 
         buttonText.text = characterSetup.name;
