@@ -290,7 +290,7 @@ public class UseItem : PlayerMono
 			return;
 		}
 
-		if (itemSetup.GetMaxItemsToHold() <= numHeld)
+		if ((itemSetup == null) || (itemSetup.GetMaxItemsToHold() <= numHeld))
 		{
 			return;
 		}
