@@ -6,6 +6,7 @@ using System.Collections.Generic;
 public class DelayedRemoval {
 	public GameObject target;
 	public float removeDelay;
+	public bool destroy;
 }
 
 [Serializable]
@@ -105,6 +106,10 @@ public class MidPointCamera : MonoBehaviour, IRestartable {
 
 		}else{
 			AddDelayedRemove(targetObject, delay);
+
+			if(destroy) {
+				delayedRemovals.Find(d => d.target == targetObject).destroy = true;
+			}
 		}
 	}
 
@@ -184,7 +189,8 @@ public class MidPointCamera : MonoBehaviour, IRestartable {
 
 		for(int i = 0; i < toRemove.Count; i++) {
 			dr = toRemove[i];
-			RemoveTarget(dr.target);
+			delayedRemovals.Remove(dr);
+			RemoveTarget(dr.target, 0.0f, dr.destroy);
 		}
 
 		toRemove.Clear();
