@@ -86,6 +86,10 @@ public class MultitargetCamera : MonoBehaviour {
 
 		}else{
 			AddDelayedRemove(targetObject, delay);
+
+			if(destroy) {
+				Destroy(targetObject, delay);
+			}
 		}
 	}
 
@@ -163,9 +167,9 @@ public class MultitargetCamera : MonoBehaviour {
 
  		for(int i = 0; i < targets.Count; i++) {
 			GameObject t = targets[i];
-			Transform tr = t.transform;
  			
 			if(t) {
+				Transform tr = t.transform;
 				float posX = Mathf.Clamp(tr.position.x, cameraData.limits.min.x, cameraData.limits.max.x);
 				float posY = Mathf.Clamp(tr.position.y, cameraData.limits.min.y, cameraData.limits.max.y);
 				float posZ = Mathf.Clamp(tr.position.z, cameraData.limits.min.z, cameraData.limits.max.z);
