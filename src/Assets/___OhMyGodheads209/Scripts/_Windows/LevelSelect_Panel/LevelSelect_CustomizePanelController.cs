@@ -54,6 +54,21 @@ public class LevelSelect_CustomizePanelController : MonoBehaviour
         int counter = 0;
         int result = 0;
 
+        bool hasOtherUnlocked = false;
+        for (int i = 0; i < heads.Count; i++)
+        {
+            if (headSelector.value != i && heads[i].unlocked)
+            {
+                hasOtherUnlocked = true;
+                break;
+            }
+        }
+
+        if (!hasOtherUnlocked)
+        {
+            return;
+        }
+
         do
         {
             result = UnityEngine.Random.Range(0, heads.Count);
