@@ -64,6 +64,22 @@ public class LevelSelect_MainPanelController : MonoBehaviour
         int counter = 0;
         int result = 0;
 
+        bool hasOther = false;
+        int count = Mathf.Min(levels.Count, locationHandler.GetNumOfLocations());
+        for (int i = 0; i < count; i++)
+        {
+            if (levelSelector.value != i && levels[i].unlocked)
+            {
+                hasOther = true;
+                break;
+            }
+        }
+
+        if (!hasOther)
+        {
+            return;
+        }
+
         do
         {
             result = UnityEngine.Random.Range(0, locationHandler.GetNumOfLocations());
