@@ -125,7 +125,11 @@ public class Namazu_Old : Head
 
     private void ResetState()
     {
-        timeToShakeEffects = float.MaxValue;
+        if (shaking)
+        {
+            StopShaking();
+        }
+        ScheduleNextShake();
         timeToShakeGround = float.MaxValue;
         timeToStopShaking = float.MaxValue;
         gameObject.SetActive(true);
