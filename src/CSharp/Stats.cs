@@ -48,6 +48,7 @@ public class HeadStats {
         this.groundReceptions += toMerge.groundReceptions;
         this.lost += toMerge.lost;
         this.onTheFly += toMerge.onTheFly;
+        this.outOfBounds += toMerge.outOfBounds;
         this.rightPasses += toMerge.rightPasses;
         this.skadiFreezesCaused += toMerge.skadiFreezesCaused;
         this.skadiFreezesReceived += toMerge.skadiFreezesReceived;
