@@ -393,8 +393,11 @@ public class EasingController : MonoBehaviour
     {
         if (OnTargetReached != null)
         {
-            OnTargetReached -= NotificationCallback;
-            NotificationCallback();
+            TargetReachedCallback callback = NotificationCallback;
+            OnTargetReached = null;
+            NotificationCallback = null;
+            if (callback != null)
+                callback();
         }
     }
 
