@@ -43,7 +43,6 @@ public class FSM : MonoBehaviour {
 
     public void RestoreLastState() {
         ChangeState(lastState);
-        stateMap[state].OnEnter();
     }
 
     public void UpdateState() {
