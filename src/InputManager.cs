@@ -18,6 +18,7 @@ public class InputManager : MonoBehaviour
 	public ControllerGlyphs controllerGlyphs;
 
 	private MappingType lastMapping;
+	private int lastMappingPlayerId = -1;
 	private List<Rewired.Player> mainPlayers = new List<Rewired.Player>();
 	private List<Rewired.Player> keyboardPlayers = new List<Rewired.Player>();
 
@@ -453,7 +454,7 @@ public class InputManager : MonoBehaviour
 	// Loads the last applied mapping
 	void LoadLastMapping()
 	{
-		ApplyMapping(lastMapping);
+		ApplyMapping(lastMapping, lastMappingPlayerId);
 	}
 
 
@@ -461,5 +462,6 @@ public class InputManager : MonoBehaviour
 	void StoreLastMapping(MappingType type, int playerId)
 	{
 		lastMapping = type;
+		lastMappingPlayerId = playerId;
 	}
 }
