@@ -97,7 +97,7 @@ public class LocomotionTasks
 
         Vector3 point = Vector3.zero;
 
-        if( AIHelpers.RandomPoint( away, radius, out point ) ){
+        if( AIHelpers.RandomPoint( position + away * radius, radius, out point ) ){
             player.memory.SetValue( "RandomObjective", point );
             ret = NodeResult.Succeed;
         }
@@ -623,7 +623,7 @@ public class LocomotionTasks
         List<PlayerController> teamList = team.players;
         
         int idx          = UnityEngine.Random.Range( 0, teamList.Count );
-        var randomEnemy = teamList[ idx ];
+        var randomEnemy = 0 < teamList.Count ? teamList[ idx ] : null;
         if( randomEnemy != null && randomEnemy.characterHealth.IsTargetSelectable() ){
             player.memory.SetValue( "EnemyTarget", randomEnemy );
             ret = NodeResult.Succeed;
