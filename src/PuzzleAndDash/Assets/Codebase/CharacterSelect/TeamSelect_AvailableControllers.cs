@@ -212,7 +212,7 @@ public class TeamSelect_AvailableControllers : MonoBehaviour
             }
         }
 
-        for( int i = result.Count; i < 3; i++ )
+        for( int i = result.Count; i < 3 && availablePlayerNumbers.Count > 0; i++ )
         {
             TeamInputSetup teamInputSetup = new TeamInputSetup();
             teamInputSetup.Initialize( null, availablePlayerNumbers[0], teamColor );
