@@ -100,7 +100,7 @@ public class CameraShake : MonoBehaviour {
             }
         }
 
-        if (midPointCamera.fixedCamera) {
+        if (midPointCamera && midPointCamera.fixedCamera) {
             return;
         }
 
