@@ -37,7 +37,7 @@ public class CameraWaypointController : MonoBehaviour {
     IEnumerator ProcessWaypoint(CameraWaypoint waypoint) {
         target = waypoint.trans.position;
         waypointType = waypoint.waypointType;
-        rotateAround = waypoint.rotateAround.position;
+        if (waypoint.rotateAround != null) rotateAround = waypoint.rotateAround.position;
         startTime = Time.time;
         startPosition = transform.position;
         journeyLength = Vector3.Distance(startPosition, target);
