@@ -27,6 +27,7 @@ public class PlayerSetup
 	{
 		playerType 			= setup.playerType;
 		playerNumber 		= setup.playerNumber;
+		playerName 			= setup.playerName;
 		characterSetup 		= setup.characterSetup;
 		inputSetup 			= setup.inputSetup;
 		teamSetup 			= setup.teamSetup;
