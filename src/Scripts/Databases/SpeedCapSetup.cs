@@ -19,6 +19,7 @@ public class SpeedCapSetup
 	// METHODS ----------------------------
 	public void ApplyCap (float speedCap)
 	{
+		speedCapOvertime = null;
 		this.speedCap = speedCap;
 	}
 
