@@ -44,6 +44,7 @@ public class KaliEffect : MonoBehaviour
         {
             alpha = 0f;
             fadeIn = true;
+            fadeOut = false;
         }
         state = KaliEffectState.Slow;
         leftImage.color = slowColor;
@@ -60,6 +61,7 @@ public class KaliEffect : MonoBehaviour
         {
             fadeIn = true;
             alpha = 0f;
+            fadeOut = false;
         }
         state = KaliEffectState.Fast;
         leftImage.color = fastColor;
