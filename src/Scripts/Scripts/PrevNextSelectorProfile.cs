@@ -50,6 +50,7 @@ public class PrevNextSelectorProfile : PrevNextSelector {
 
     internal void SelectGuestProfile() {
         SelectProfile(0);
+        UpdateUI();
     }
 
     protected override int GetNextIdx() {
