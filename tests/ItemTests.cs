@@ -114,10 +114,16 @@ public class ItemTests
 		ThrowableItem namazu = PickUpAndThrow(ItemType.NamazuArtifact);
 		Land(namazu);
 		Host.RunUntil(() => namazu == null, 120);
-		Assert.NotNull(Object.FindObjectOfType<Watermageddon>());
+		Watermageddon rain = Object.FindObjectOfType<Watermageddon>();
+		Assert.NotNull(rain);
 
-		Assert.True(Host.RunUntil(() => Object.FindObjectOfType<FishDrop>() != null, 120));
-		Assert.True(Host.RunUntil(() => blue.characterHealth.IsDead(), 600));
+		HashSet<FishDrop> fish = new HashSet<FishDrop>();
+		bool Falling() { fish.UnionWith(Object.FindObjectsOfType<FishDrop>()); return fish.Count > 0; }
+		Assert.True(Host.RunUntil(Falling, 120));
+		Assert.True(Host.RunUntil(() => Falling() && blue.characterHealth.IsDead(), 600));
+		// the rain ends only after its ten fish have fallen, the last one too
+		Assert.True(Host.RunUntil(() => Falling() && rain == null, 1200));
+		Assert.Equal(10, fish.Count);
 		NoNewErrors();
 	}
 

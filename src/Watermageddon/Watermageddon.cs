@@ -48,7 +48,7 @@ public class Watermageddon : MonoBehaviour, IRestartable
         if (!initialized)
             return;
 
-        if (nextThrowingTime < Time.time)
+        if (spawned < TOTAL_AMOUNT && nextThrowingTime < Time.time)
         {
             Vector3 spawnPosition, impactPoint;
             GetTrajectoryPoints(out spawnPosition, out impactPoint);
@@ -62,8 +62,19 @@ public class Watermageddon : MonoBehaviour, IRestartable
             spawned++;
         }
 
-        if (TOTAL_AMOUNT <= spawned)
+        if (TOTAL_AMOUNT <= spawned && AllDropsFinished())
             Destroy(this.gameObject);
+    }
+
+    bool AllDropsFinished()
+    {
+        for (int i = 0; i < fishDrops.Length; i++)
+        {
+            if (fishDrops[i] != null)
+                return false;
+        }
+
+        return true;
     }
 
     public void Restart()
