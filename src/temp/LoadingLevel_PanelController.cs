@@ -55,7 +55,7 @@ public class LoadingLevel_PanelController : MonoBehaviour
     {
         bool isPressedJump = inputManager.IsButtonDownForMainPlayer(9);
 
-        if(isPressedJump)
+        if(isPressedJump && canvas.activeSelf && pressAnyButtonBanner.activeSelf)
         {
             GameManager.instance.audioManager.PlayLevelThm();
             Hide();
