@@ -27,7 +27,7 @@ public class TeamHeadTasks : LocomotionTasks
 		Vector3 vector = playerBaseBehaviour.common.GetVector("Head");
 		Vector3 v = (position - vector).normalized;
 		Vector3 zero = Vector3.zero;
-		if (AIHelpers.RandomPoint(v, playerBaseBehaviour.data.agyoSafeDistance, out zero))
+		if (AIHelpers.RandomPoint(position + v * playerBaseBehaviour.data.agyoSafeDistance, playerBaseBehaviour.data.agyoSafeDistance, out zero))
 		{
 			playerBaseBehaviour.memory.SetValue("RandomObjective", zero);
 			result = Behaviours.NodeResult.Succeed;
@@ -43,7 +43,7 @@ public class TeamHeadTasks : LocomotionTasks
 		Vector3 vector = playerBaseBehaviour.common.GetVector("Head");
 		Vector3 v = (position - vector).normalized;
 		Vector3 zero = Vector3.zero;
-		if (AIHelpers.RandomPoint(v, playerBaseBehaviour.data.skadiSafeDistance, out zero))
+		if (AIHelpers.RandomPoint(position + v * playerBaseBehaviour.data.skadiSafeDistance, playerBaseBehaviour.data.skadiSafeDistance, out zero))
 		{
 			playerBaseBehaviour.memory.SetValue("RandomObjective", zero);
 			result = Behaviours.NodeResult.Succeed;
@@ -59,7 +59,7 @@ public class TeamHeadTasks : LocomotionTasks
 		Vector3 vector = playerBaseBehaviour.common.GetVector("Head");
 		Vector3 v = (position - vector).normalized;
 		Vector3 zero = Vector3.zero;
-		if (AIHelpers.RandomPoint(v, playerBaseBehaviour.data.zeusSafeDistance, out zero))
+		if (AIHelpers.RandomPoint(position + v * playerBaseBehaviour.data.zeusSafeDistance, playerBaseBehaviour.data.zeusSafeDistance, out zero))
 		{
 			playerBaseBehaviour.memory.SetValue("RandomObjective", zero);
 			result = Behaviours.NodeResult.Succeed;
@@ -400,7 +400,7 @@ public class TeamHeadTasks : LocomotionTasks
 			Vector3 position2 = playerController.model.position;
 			Vector3 v = position2 - position;
 			v *= -1f;
-			bool flag2 = AIHelpers.RandomPoint(v, 6f, out zero);
+			bool flag2 = AIHelpers.RandomPoint(position + v, 6f, out zero);
 			if (flag2)
 			{
 				playerBaseBehaviour.memory.SetValue("HeadRandomObjective", zero);
