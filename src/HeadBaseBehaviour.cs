@@ -26,7 +26,7 @@ public class HeadBaseBehaviour : BaseTreeAgent
 	protected override void OnEnable()
 	{
 		base.OnEnable();
-		if ((bool)locomotion)
+		if (locomotion)
 		{
 			memory.Reset();
 		}
@@ -34,7 +34,7 @@ public class HeadBaseBehaviour : BaseTreeAgent
 
 	protected override bool IsBehaviourEnabled()
 	{
-		if ((bool)locomotion && !locomotion.waitingToStart)
+		if (locomotion && !locomotion.waitingToStart)
 		{
 			return matchController.matchStage == MatchStage.Playing;
 		}

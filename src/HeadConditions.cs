@@ -6,7 +6,7 @@ public class HeadConditions
 {
 	internal static bool HasRandomObjective(BaseTreeAgent ia, float elapsed)
 	{
-		return ((HeadBaseBehaviour)ia).memory.GetVector("RandomObjective") != Vector3.zero;
+		return ia.memory.GetVector("RandomObjective") != Vector3.zero;
 	}
 
 	internal static bool IsBeingCarried(BaseTreeAgent ia, float elapsed)
@@ -36,7 +36,7 @@ public class HeadConditions
 
 	internal static bool IsJumping(BaseTreeAgent ia, float elapsed)
 	{
-		return ((HeadBaseBehaviour)ia).memory.GetBool("IsJumping");
+		return ia.memory.GetBool("IsJumping");
 	}
 
 	internal static bool IsRandomObjectiveInvalid(BaseTreeAgent ia, float elapsed)

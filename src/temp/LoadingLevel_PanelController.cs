@@ -53,9 +53,9 @@ public class LoadingLevel_PanelController : MonoBehaviour
 
     void Update()
     {
-        bool isPressedJump = inputManager.IsButtonDownForMainPlayer(9);
+        bool isPressedSubmit = inputManager.IsButtonDownForMainPlayer((int)GameInput.SUBMIT);
 
-        if(isPressedJump && canvas.activeSelf && pressAnyButtonBanner.activeSelf)
+        if(isPressedSubmit && canvas.activeSelf && pressAnyButtonBanner.activeSelf)
         {
             GameManager.instance.audioManager.PlayLevelThm();
             Hide();

@@ -129,11 +129,11 @@ public abstract class UINavigator<HightlightableSection> : MonoBehaviour {
 
     void ProcessButtons() {
         if(player != null) {
-            if(player.GetButtonDown(9)) {
+            if(player.GetButtonDown((int)GameInput.SUBMIT)) {
                 AcceptPressed();
             }
 
-            if(player.GetButtonDown(10)) {
+            if(player.GetButtonDown(Actions.Escape)) {
                 CancelPressed();
             }
         }

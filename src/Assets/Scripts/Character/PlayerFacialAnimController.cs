@@ -14,7 +14,7 @@ public class PlayerFacialAnimController : MonoBehaviour
 
 	private void Awake()
 	{
-		meshRenderer = GetComponent<SkinnedMeshRenderer>() as SkinnedMeshRenderer;
+		meshRenderer = GetComponent<SkinnedMeshRenderer>();
 		if (null == meshRenderer)
 			Debug.LogError(this + "Skinned mesh renderer component not found");
 	}

@@ -133,7 +133,7 @@ public class MidPointCamera : MonoBehaviour, IRestartable {
 		Mover mover = null;
 
 		for(int i = 0; i < targets.Count; i++) {
-			mover = (targets[i].GetComponent<Mover>() as Mover);
+			mover = targets[i].GetComponent<Mover>();
 
 			if(mover != null) {
 				mover.SetMidPointAsTarget();
