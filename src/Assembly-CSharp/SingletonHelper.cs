@@ -82,11 +82,11 @@ public abstract class SingletonHelper<T> : MonoBehaviour where T : MonoBehaviour
         string prefabName;
         PrefabAttribute prefabNameAttribute = System.Attribute.GetCustomAttribute(classType, typeof(PrefabAttribute)) as PrefabAttribute;
 
-        GameObject obj;
+        GameObject instanceObject;
         if (prefabNameAttribute == null || String.IsNullOrEmpty(prefabNameAttribute.Name))
         {
             prefabName = classType.ToString();
-            obj = new GameObject();
+            instanceObject = new GameObject();
         }
         else
         {
@@ -99,17 +99,17 @@ public abstract class SingletonHelper<T> : MonoBehaviour where T : MonoBehaviour
                 throw new Exception("Could not find the requested prefab under Resource. Expected prefab: \"" + prefabName
                   + "\" of type: \"" + classType + "\".");
 
-            obj = (GameObject)Instantiate(prefab);
+            instanceObject = Instantiate(prefab);
         }
-        obj.name = prefabName;
+        instanceObject.name = prefabName;
 
         if (_instance == null)
         {
             // Set _instance so that it is not null when respective Awake() methods are invoked later
             // (Awake() may use Instance property, that calls CreateInstance())
-            T component = obj.GetComponent<T>();
+            T component = instanceObject.GetComponent<T>();
             if (component == null)
-                component = obj.AddComponent<T>();
+                component = instanceObject.AddComponent<T>();
 
             _instance = component;
         }
