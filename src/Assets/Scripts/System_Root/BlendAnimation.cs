@@ -144,9 +144,9 @@ public class BlendAnimation
     private void UpdateBlendKeyFramesMode()
     {
         currentTime += Time.deltaTime;
-        float num = (float)(animKeys.Length - 1) * currentTime / blendingTo.blendInTime;
+        float keyPosition = (animKeys.Length - 1) * currentTime / blendingTo.blendInTime;
 
-        if (num > animKeys.Length - 1)
+        if (keyPosition > animKeys.Length - 1)
         {
             blendFinished = true;
             blendingTo = null;
@@ -154,18 +154,17 @@ public class BlendAnimation
             return;
         }
 
-        int num2 = Mathf.FloorToInt(num);
-        float num3 = num - (float)num2;
-        if (num3 == 0f)
+        int keyIndex = Mathf.FloorToInt(keyPosition);
+        float fraction = keyPosition - keyIndex;
+        if (fraction == 0f)
         {
-            currentWeight = animKeys[num2];
+            currentWeight = animKeys[keyIndex];
         }
         else
         {
-            float num4 = 1f - num3;
-            currentWeight = animKeys[num2] * num4 + animKeys[num2 + 1] * num3;
+            currentWeight = animKeys[keyIndex] * (1f - fraction) + animKeys[keyIndex + 1] * fraction;
         }
-        currentWeight = Mathf.Clamp(currentWeight, 0f, MAX_WEIGHT);
+        currentWeight = Mathf.Clamp(currentWeight, MIN_WEIGHT, MAX_WEIGHT);
     }
 
     #endregion
