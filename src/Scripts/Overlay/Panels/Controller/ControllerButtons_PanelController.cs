@@ -13,8 +13,8 @@ public class ControllerButtons_PanelController : MonoBehaviour {
 		EnableKeyboardWASDImages(false);
 	}
 
-	public void SetActive(bool flag) {
-		gameObject.SetActive(flag);
+	public void SetActive(bool active) {
+		gameObject.SetActive(active);
 	}
 
 	public void SetImages(PlayerType playerType, ControllerType type) {
@@ -47,21 +47,21 @@ public class ControllerButtons_PanelController : MonoBehaviour {
 		}
 	}
 
-	void EnableControllerImages(bool flag) {
+	void EnableControllerImages(bool active) {
 		for (int i = 0; i < controllerImages.Length; i++) {
-			controllerImages[i].SetActive(flag);
+			controllerImages[i].SetActive(active);
 		}
 	}
 
-	void EnableKeyboardWASDImages(bool flag) {
+	void EnableKeyboardWASDImages(bool active) {
 		for (int i = 0; i < keyboardWASDImages.Length; i++) {
-			keyboardWASDImages[i].SetActive(flag);
+			keyboardWASDImages[i].SetActive(active);
 		}
 	}
 
-	void EnableKeyboardArrowImages(bool flag) {
+	void EnableKeyboardArrowImages(bool active) {
 		for (int i = 0; i < keyboardArrowImages.Length; i++) {
-			keyboardArrowImages[i].SetActive(flag);
+			keyboardArrowImages[i].SetActive(active);
 		}
 	}
 }
