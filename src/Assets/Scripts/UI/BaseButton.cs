@@ -88,25 +88,25 @@ public class BaseButton : MonoBehaviour
 		}
 	}
 
-	private void EnableControllerButtons(bool flag)
+	private void EnableControllerButtons(bool active)
     {
 		if (controllerButton != null) 
         {	
-			controllerButton.transform.parent.gameObject.SetActive(flag);
+			controllerButton.transform.parent.gameObject.SetActive(active);
 		}
 	}
 
-	private void EnableArrowButtons(bool flag)
+	private void EnableArrowButtons(bool active)
     {
 		if (arrowsTextPlaceholder != null) {
-			arrowsTextPlaceholder.transform.parent.gameObject.SetActive(flag);
+			arrowsTextPlaceholder.transform.parent.gameObject.SetActive(active);
 		}
 	}
 
-	private void EnableWASDButtons(bool flag)
+	private void EnableWASDButtons(bool active)
     {
 		if (keyboardTextPlaceholder != null) {
-			keyboardTextPlaceholder.transform.parent.gameObject.SetActive(flag);
+			keyboardTextPlaceholder.transform.parent.gameObject.SetActive(active);
 		}
 	}
 
