@@ -131,14 +131,14 @@ public class TitleMenu_PanelController : MonoBehaviour {
         gameObject.SetActive(false);
     }
 
-    internal void EnableEmblem(bool flag) {
-        header.SetActive(flag);
+    internal void EnableEmblem(bool active) {
+        header.SetActive(active);
     }
 
-    internal void Enable(bool flag = true) {
-        EnableEmblem(flag);
-        gameObject.SetActive(flag);
-        footer.SetActive(flag);
+    internal void Enable(bool active = true) {
+        EnableEmblem(active);
+        gameObject.SetActive(active);
+        footer.SetActive(active);
     }
 
     #endregion
