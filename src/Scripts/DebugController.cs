@@ -56,12 +56,12 @@ public class DebugController : MonoBehaviour
         }
     }
 
-    public void ShowDebugUI(bool flag) {
-        showDebug = flag;
+    public void ShowDebugUI(bool show) {
+        showDebug = show;
 
         foreach (KeyValuePair<DebugLevel, List<GameObject>> list in this.goFilters) {
             if(IsLevelEnabled(list.Key)) {
-                list.Value.ForEach((go) => go.SetActive(flag));
+                list.Value.ForEach((go) => go.SetActive(show));
             }
             else {
                 list.Value.ForEach((go) => go.SetActive(false));
