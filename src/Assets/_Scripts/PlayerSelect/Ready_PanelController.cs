@@ -66,8 +66,8 @@ public class Ready_PanelController : MonoBehaviour {
         player = null;
     }
 
-    internal void SetActive(bool flag) {
-        gameObject.SetActive(flag);
+    internal void SetActive(bool active) {
+        gameObject.SetActive(active);
     }
 
     internal void SetCardHeader(string header) {

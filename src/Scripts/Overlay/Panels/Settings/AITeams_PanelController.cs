@@ -17,8 +17,8 @@ public class AITeams_PanelController : MonoBehaviour {
 		RefreshTeams();
 	}
 
-	internal void SetActive(bool flag) {
-		gameObject.SetActive(flag);
+	internal void SetActive(bool active) {
+		gameObject.SetActive(active);
 	}
 
 	internal void SetPlayerId(int playerId) {

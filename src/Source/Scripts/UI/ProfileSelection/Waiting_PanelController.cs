@@ -48,8 +48,8 @@ public class Waiting_PanelController : MonoBehaviour
         }
     }
 
-    internal void SetActive(bool flag)
+    internal void SetActive(bool active)
     {
-        gameObject.SetActive(flag);
+        gameObject.SetActive(active);
     }
 }
