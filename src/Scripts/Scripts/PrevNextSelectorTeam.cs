@@ -46,10 +46,10 @@ public class PrevNextSelectorTeam : PrevNextSelector {
         UpdateUI();
     }
 
-    internal void EnableTeamFullMode(bool flag, TeamController team) {
-        fullTeam.SetActive(flag);
+    internal void EnableTeamFullMode(bool active, TeamController team) {
+        fullTeam.SetActive(active);
 
-        if (flag) {
+        if (active) {
             fullTeamImage.color = team.teamSetup.color;
         } else {
             teamNameBackgroundImage.color = team.teamSetup.color;
@@ -75,8 +75,7 @@ public class PrevNextSelectorTeam : PrevNextSelector {
     }
 
     protected override bool HasNextElement() {
-        bool hasNext = false;
-        return hasNext;
+        return false;
     }
 
     protected override bool HasPrevElement() {
