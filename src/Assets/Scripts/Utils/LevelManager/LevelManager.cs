@@ -76,12 +76,12 @@ public class LevelManager : MonoBehaviour
         return result;
     }
 
-    public void IsFirstTimeLoading(bool flag)
+    public void IsFirstTimeLoading(bool firstTime)
     {
         Levels currentLevel = GetCurrentLevel();
         if (firstTimeLoading.ContainsKey(currentLevel))
         {
-            firstTimeLoading[currentLevel] = flag;
+            firstTimeLoading[currentLevel] = firstTime;
         }
     }
 
@@ -183,11 +183,11 @@ public class LevelManager : MonoBehaviour
 
     internal void LoadPlayableLevel(Levels scene)
     {
-        string variable = "Level";
+        string eventName = "Level";
         AnalyticsResult result;
         Dictionary<string, object> parameters = new Dictionary<string, object>();
         parameters.Add("Name", scene.ToString());
-        result = Analytics.CustomEvent(variable, parameters);
+        result = Analytics.CustomEvent(eventName, parameters);
         if (result != AnalyticsResult.Ok)
         {
             Debug.Log("Could not send Level loaded data to UA, error: " + result);
