@@ -23,13 +23,13 @@ public class TeamHeadTasks : LocomotionTasks
 	{
 		Behaviours.NodeResult result = Behaviours.NodeResult.Fail;
 		PlayerBaseBehaviour playerBaseBehaviour = (PlayerBaseBehaviour)ia;
-		Vector3 position = playerBaseBehaviour.playerController.model.position;
-		Vector3 vector = playerBaseBehaviour.common.GetVector("Head");
-		Vector3 v = (position - vector).normalized;
-		Vector3 zero = Vector3.zero;
-		if (AIHelpers.RandomPoint(position + v * playerBaseBehaviour.data.agyoSafeDistance, playerBaseBehaviour.data.agyoSafeDistance, out zero))
+		Vector3 ownPosition = playerBaseBehaviour.playerController.model.position;
+		Vector3 headPosition = playerBaseBehaviour.common.GetVector("Head");
+		Vector3 awayFromHead = (ownPosition - headPosition).normalized;
+		Vector3 escapePoint;
+		if (AIHelpers.RandomPoint(ownPosition + awayFromHead * playerBaseBehaviour.data.agyoSafeDistance, playerBaseBehaviour.data.agyoSafeDistance, out escapePoint))
 		{
-			playerBaseBehaviour.memory.SetValue("RandomObjective", zero);
+			playerBaseBehaviour.memory.SetValue("RandomObjective", escapePoint);
 			result = Behaviours.NodeResult.Succeed;
 		}
 		return result;
@@ -39,13 +39,13 @@ public class TeamHeadTasks : LocomotionTasks
 	{
 		Behaviours.NodeResult result = Behaviours.NodeResult.Fail;
 		PlayerBaseBehaviour playerBaseBehaviour = (PlayerBaseBehaviour)ia;
-		Vector3 position = playerBaseBehaviour.playerController.model.position;
-		Vector3 vector = playerBaseBehaviour.common.GetVector("Head");
-		Vector3 v = (position - vector).normalized;
-		Vector3 zero = Vector3.zero;
-		if (AIHelpers.RandomPoint(position + v * playerBaseBehaviour.data.skadiSafeDistance, playerBaseBehaviour.data.skadiSafeDistance, out zero))
+		Vector3 ownPosition = playerBaseBehaviour.playerController.model.position;
+		Vector3 headPosition = playerBaseBehaviour.common.GetVector("Head");
+		Vector3 awayFromHead = (ownPosition - headPosition).normalized;
+		Vector3 escapePoint;
+		if (AIHelpers.RandomPoint(ownPosition + awayFromHead * playerBaseBehaviour.data.skadiSafeDistance, playerBaseBehaviour.data.skadiSafeDistance, out escapePoint))
 		{
-			playerBaseBehaviour.memory.SetValue("RandomObjective", zero);
+			playerBaseBehaviour.memory.SetValue("RandomObjective", escapePoint);
 			result = Behaviours.NodeResult.Succeed;
 		}
 		return result;
@@ -55,13 +55,13 @@ public class TeamHeadTasks : LocomotionTasks
 	{
 		Behaviours.NodeResult result = Behaviours.NodeResult.Fail;
 		PlayerBaseBehaviour playerBaseBehaviour = (PlayerBaseBehaviour)ia;
-		Vector3 position = playerBaseBehaviour.playerController.model.position;
-		Vector3 vector = playerBaseBehaviour.common.GetVector("Head");
-		Vector3 v = (position - vector).normalized;
-		Vector3 zero = Vector3.zero;
-		if (AIHelpers.RandomPoint(position + v * playerBaseBehaviour.data.zeusSafeDistance, playerBaseBehaviour.data.zeusSafeDistance, out zero))
+		Vector3 ownPosition = playerBaseBehaviour.playerController.model.position;
+		Vector3 headPosition = playerBaseBehaviour.common.GetVector("Head");
+		Vector3 awayFromHead = (ownPosition - headPosition).normalized;
+		Vector3 escapePoint;
+		if (AIHelpers.RandomPoint(ownPosition + awayFromHead * playerBaseBehaviour.data.zeusSafeDistance, playerBaseBehaviour.data.zeusSafeDistance, out escapePoint))
 		{
-			playerBaseBehaviour.memory.SetValue("RandomObjective", zero);
+			playerBaseBehaviour.memory.SetValue("RandomObjective", escapePoint);
 			result = Behaviours.NodeResult.Succeed;
 		}
 		return result;
@@ -306,19 +306,17 @@ public class TeamHeadTasks : LocomotionTasks
 	{
 		PlayerBaseBehaviour playerBaseBehaviour = (PlayerBaseBehaviour)ia;
 		Behaviours.NodeResult result = Behaviours.NodeResult.Fail;
-		PlayerController playerController = playerBaseBehaviour.memory.GetBehaviour("ClosestEnemy") as PlayerController;
-		Vector3 zero = Vector3.zero;
-		bool flag = playerController != null;
-		if (flag)
+		PlayerController enemy = playerBaseBehaviour.memory.GetBehaviour("ClosestEnemy") as PlayerController;
+		Vector3 escapePoint;
+		if (enemy != null)
 		{
-			Vector3 position = playerBaseBehaviour.playerController.model.position;
-			Vector3 position2 = playerController.model.position;
-			zero = (position - position2) * 100f;
-			zero = AIHelpers.GetFurthestValidPoint(position, zero);
-			bool flag2 = zero != Vector3.zero;
-			if (flag2)
+			Vector3 ownPosition = playerBaseBehaviour.playerController.model.position;
+			Vector3 enemyPosition = enemy.model.position;
+			escapePoint = (ownPosition - enemyPosition) * 100f;
+			escapePoint = AIHelpers.GetFurthestValidPoint(ownPosition, escapePoint);
+			if (escapePoint != Vector3.zero)
 			{
-				playerBaseBehaviour.memory.SetValue("HeadRandomObjective", zero);
+				playerBaseBehaviour.memory.SetValue("HeadRandomObjective", escapePoint);
 				result = Behaviours.NodeResult.Succeed;
 			}
 		}
@@ -347,14 +345,13 @@ public class TeamHeadTasks : LocomotionTasks
 	{
 		PlayerBaseBehaviour playerBaseBehaviour = (PlayerBaseBehaviour)ia;
 		Behaviours.NodeResult result = Behaviours.NodeResult.Fail;
-		PlayerController playerController = playerBaseBehaviour.common.GetBehaviour("HeadClosestEnemy") as PlayerController;
-		Vector3 v = Vector3.zero;
-		bool flag = playerController != null && playerController.characterHealth.IsTargetSelectable() && AIHelpers.IsOverValidPoint(playerController.model.position, out v);
-		if (flag)
+		PlayerController enemy = playerBaseBehaviour.common.GetBehaviour("HeadClosestEnemy") as PlayerController;
+		Vector3 enemyPoint;
+		if (enemy != null && enemy.characterHealth.IsTargetSelectable() && AIHelpers.IsOverValidPoint(enemy.model.position, out enemyPoint))
 		{
 			playerBaseBehaviour.locomotion.StopAgent();
-			playerBaseBehaviour.memory.SetValue("RandomObjective", v);
-			playerBaseBehaviour.memory.SetValue("RandomObjective", playerController);
+			playerBaseBehaviour.memory.SetValue("RandomObjective", enemyPoint);
+			playerBaseBehaviour.memory.SetValue("RandomObjective", enemy);
 			result = Behaviours.NodeResult.Succeed;
 		}
 		return result;
@@ -364,15 +361,13 @@ public class TeamHeadTasks : LocomotionTasks
 	{
 		PlayerBaseBehaviour playerBaseBehaviour = (PlayerBaseBehaviour)ia;
 		Behaviours.NodeResult result = Behaviours.NodeResult.Fail;
-		PlayerController playerController = playerBaseBehaviour.memory.GetBehaviour("ClosestEnemy") as PlayerController;
-		Vector3 zero = Vector3.zero;
-		bool flag = playerController != null && playerController.characterHealth.IsTargetSelectable();
-		if (flag)
+		PlayerController enemy = playerBaseBehaviour.memory.GetBehaviour("ClosestEnemy") as PlayerController;
+		Vector3 evadePoint;
+		if (enemy != null && enemy.characterHealth.IsTargetSelectable())
 		{
-			bool flag2 = AIHelpers.RandomPoint(playerController.model.position, 6f, out zero);
-			if (flag2)
+			if (AIHelpers.RandomPoint(enemy.model.position, 6f, out evadePoint))
 			{
-				playerBaseBehaviour.memory.SetValue("RandomObjective", zero);
+				playerBaseBehaviour.memory.SetValue("RandomObjective", evadePoint);
 				result = Behaviours.NodeResult.Succeed;
 			}
 			else
@@ -391,19 +386,17 @@ public class TeamHeadTasks : LocomotionTasks
 	{
 		PlayerBaseBehaviour playerBaseBehaviour = (PlayerBaseBehaviour)ia;
 		Behaviours.NodeResult result = Behaviours.NodeResult.Fail;
-		PlayerController playerController = playerBaseBehaviour.memory.GetBehaviour("ClosestEnemy") as PlayerController;
-		Vector3 zero = Vector3.zero;
-		bool flag = playerController != null && playerController.characterHealth.IsTargetSelectable();
-		if (flag)
+		PlayerController enemy = playerBaseBehaviour.memory.GetBehaviour("ClosestEnemy") as PlayerController;
+		Vector3 evadePoint;
+		if (enemy != null && enemy.characterHealth.IsTargetSelectable())
 		{
-			Vector3 position = playerBaseBehaviour.playerController.model.position;
-			Vector3 position2 = playerController.model.position;
-			Vector3 v = position2 - position;
-			v *= -1f;
-			bool flag2 = AIHelpers.RandomPoint(position + v, 6f, out zero);
-			if (flag2)
+			Vector3 ownPosition = playerBaseBehaviour.playerController.model.position;
+			Vector3 enemyPosition = enemy.model.position;
+			Vector3 awayFromEnemy = enemyPosition - ownPosition;
+			awayFromEnemy *= -1f;
+			if (AIHelpers.RandomPoint(ownPosition + awayFromEnemy, 6f, out evadePoint))
 			{
-				playerBaseBehaviour.memory.SetValue("HeadRandomObjective", zero);
+				playerBaseBehaviour.memory.SetValue("HeadRandomObjective", evadePoint);
 				result = Behaviours.NodeResult.Succeed;
 			}
 			else
