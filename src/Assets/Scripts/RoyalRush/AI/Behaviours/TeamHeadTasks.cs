@@ -70,9 +70,8 @@ public class TeamHeadTasks : LocomotionTasks
 	internal static Behaviours.NodeResult ResetActionsOnDeath(BaseTreeAgent ia, float elapsed)
 	{
 		PlayerBaseBehaviour playerBaseBehaviour = (PlayerBaseBehaviour)ia;
-		PlayerController playerController = playerBaseBehaviour.common.GetBehaviour("PassHead") as PlayerController;
-		bool flag = playerController != null && playerController == playerBaseBehaviour.playerController;
-		if (flag)
+		PlayerController passReceiver = playerBaseBehaviour.common.GetBehaviour("PassHead") as PlayerController;
+		if (passReceiver != null && passReceiver == playerBaseBehaviour.playerController)
 		{
 			playerBaseBehaviour.common.Reset("PassHead");
 		}
@@ -87,20 +86,18 @@ public class TeamHeadTasks : LocomotionTasks
 	{
 		PlayerBaseBehaviour playerBaseBehaviour = (PlayerBaseBehaviour)ia;
 		Behaviours.NodeResult result = Behaviours.NodeResult.Running;
-		PlayerController playerController = playerBaseBehaviour.memory.GetBehaviour("EnemyTarget") as PlayerController;
-		Vector3 position = playerBaseBehaviour.playerController.model.position;
-		Transform model = playerController.model;
-		Vector3 position2 = model.position;
-		playerBaseBehaviour.locomotion.GoToTarget(model);
-		bool flag = AIHelpers.IsOnRange(position, position2, 6.25f);
-		if (flag)
+		PlayerController enemyTarget = playerBaseBehaviour.memory.GetBehaviour("EnemyTarget") as PlayerController;
+		Vector3 ownPosition = playerBaseBehaviour.playerController.model.position;
+		Transform targetModel = enemyTarget.model;
+		Vector3 targetPosition = targetModel.position;
+		playerBaseBehaviour.locomotion.GoToTarget(targetModel);
+		if (AIHelpers.IsOnRange(ownPosition, targetPosition, 6.25f))
 		{
 			result = Behaviours.NodeResult.Succeed;
 		}
 		else
 		{
-			bool flag2 = Conditions.MustReceiveHead(playerBaseBehaviour, elapsed);
-			if (flag2)
+			if (Conditions.MustReceiveHead(playerBaseBehaviour, elapsed))
 			{
 				playerBaseBehaviour.memory.Reset("EnemyTarget");
 				playerBaseBehaviour.memory.Reset("RandomObjective");
@@ -113,8 +110,8 @@ public class TeamHeadTasks : LocomotionTasks
 	internal static Behaviours.NodeResult GetHead(BaseTreeAgent ia, float elapsed)
 	{
 		PlayerBaseBehaviour playerBaseBehaviour = (PlayerBaseBehaviour)ia;
-		Vector3 vector = playerBaseBehaviour.common.GetVector("Head");
-		playerBaseBehaviour.locomotion.GoToTarget(vector);
+		Vector3 headPosition = playerBaseBehaviour.common.GetVector("Head");
+		playerBaseBehaviour.locomotion.GoToTarget(headPosition);
 		playerBaseBehaviour.memory.Reset("EnemyTarget");
 		playerBaseBehaviour.memory.Reset("RandomObjective");
 		return Behaviours.NodeResult.Succeed;
@@ -124,19 +121,17 @@ public class TeamHeadTasks : LocomotionTasks
 	{
 		PlayerBaseBehaviour playerBaseBehaviour = (PlayerBaseBehaviour)ia;
 		Behaviours.NodeResult result = Behaviours.NodeResult.Running;
-		Vector3 vector = playerBaseBehaviour.memory.GetVector("HeadRandomObjective");
-		PlayerController playerController = playerBaseBehaviour.memory.GetBehaviour("HeadRandomObjective") as PlayerController;
-		playerBaseBehaviour.locomotion.GoToTarget(vector);
-		bool flag = playerBaseBehaviour.locomotion.HasReachedTarget(vector);
-		if (flag)
+		Vector3 objective = playerBaseBehaviour.memory.GetVector("HeadRandomObjective");
+		PlayerController objectivePlayer = playerBaseBehaviour.memory.GetBehaviour("HeadRandomObjective") as PlayerController;
+		playerBaseBehaviour.locomotion.GoToTarget(objective);
+		if (playerBaseBehaviour.locomotion.HasReachedTarget(objective))
 		{
 			playerBaseBehaviour.memory.Reset("HeadRandomObjective");
 			result = Behaviours.NodeResult.Succeed;
 		}
 		else
 		{
-			bool flag2 = playerController != null && !playerController.characterHealth.IsTargetSelectable();
-			if (flag2)
+			if (objectivePlayer != null && !objectivePlayer.characterHealth.IsTargetSelectable())
 			{
 				playerBaseBehaviour.memory.Reset("HeadRandomObjective");
 				result = Behaviours.NodeResult.Fail;
@@ -149,16 +144,14 @@ public class TeamHeadTasks : LocomotionTasks
 	{
 		Behaviours.NodeResult result = Behaviours.NodeResult.Fail;
 		PlayerBaseBehaviour playerBaseBehaviour = (PlayerBaseBehaviour)ia;
-		Transform model = playerBaseBehaviour.playerController.model;
-		PlayerController playerController = playerBaseBehaviour.memory.GetBehaviour("ClosestEnemy") as PlayerController;
-		bool flag = playerController != null;
-		if (flag)
+		Transform ownModel = playerBaseBehaviour.playerController.model;
+		PlayerController enemy = playerBaseBehaviour.memory.GetBehaviour("ClosestEnemy") as PlayerController;
+		if (enemy != null)
 		{
-			Transform model2 = playerController.model;
-			playerBaseBehaviour.locomotion.GoToTarget(model2);
+			Transform enemyModel = enemy.model;
+			playerBaseBehaviour.locomotion.GoToTarget(enemyModel);
 			result = Behaviours.NodeResult.Running;
-			bool flag2 = AIHelpers.IsFacing(model, model2, playerBaseBehaviour.data.throwHeadAngle);
-			if (flag2)
+			if (AIHelpers.IsFacing(ownModel, enemyModel, playerBaseBehaviour.data.throwHeadAngle))
 			{
 				playerBaseBehaviour.locomotion.ThrowHead(true, false);
 				playerBaseBehaviour.memory.SetValue("HeadEvilStartTime", float.MaxValue);
@@ -186,11 +179,10 @@ public class TeamHeadTasks : LocomotionTasks
 	{
 		Behaviours.NodeResult result = Behaviours.NodeResult.Fail;
 		PlayerBaseBehaviour playerBaseBehaviour = (PlayerBaseBehaviour)ia;
-		Transform model = playerBaseBehaviour.playerController.model;
+		Transform ownModel = playerBaseBehaviour.playerController.model;
 		Head head = playerBaseBehaviour.common.GetBehaviour("Head") as Head;
-		PlayerController playerController = playerBaseBehaviour.common.GetBehaviour("HeadClosestEnemy") as PlayerController;
-		bool flag = !head.evil;
-		if (flag)
+		PlayerController enemy = playerBaseBehaviour.common.GetBehaviour("HeadClosestEnemy") as PlayerController;
+		if (!head.evil)
 		{
 			playerBaseBehaviour.locomotion.ThrowHead(true, false);
 			playerBaseBehaviour.memory.Reset("HeadEvilDetected");
@@ -198,14 +190,12 @@ public class TeamHeadTasks : LocomotionTasks
 		}
 		else
 		{
-			bool flag2 = playerController != null;
-			if (flag2)
+			if (enemy != null)
 			{
-				Transform model2 = playerController.model;
-				playerBaseBehaviour.locomotion.GoToTarget(model2);
+				Transform enemyModel = enemy.model;
+				playerBaseBehaviour.locomotion.GoToTarget(enemyModel);
 				result = Behaviours.NodeResult.Running;
-				bool flag3 = AIHelpers.IsFacing(model, model2, playerBaseBehaviour.data.throwHeadAngle);
-				if (flag3)
+				if (AIHelpers.IsFacing(ownModel, enemyModel, playerBaseBehaviour.data.throwHeadAngle))
 				{
 					playerBaseBehaviour.locomotion.ThrowHead(true, false);
 					playerBaseBehaviour.memory.Reset("HeadEvilDetected");
@@ -219,18 +209,16 @@ public class TeamHeadTasks : LocomotionTasks
 	internal static Behaviours.NodeResult HandleZeus(BaseTreeAgent ia, float elapsed)
 	{
 		PlayerBaseBehaviour playerBaseBehaviour = (PlayerBaseBehaviour)ia;
-		PlayerController playerController = playerBaseBehaviour.common.GetBehaviour("HeadClosestEnemy") as PlayerController;
-		bool flag = playerController == null;
+		PlayerController enemy = playerBaseBehaviour.common.GetBehaviour("HeadClosestEnemy") as PlayerController;
 		Behaviours.NodeResult result;
-		if (flag)
+		if (enemy == null)
 		{
 			result = Behaviours.NodeResult.Fail;
 		}
 		else
 		{
 			float zeusSafeDistance = 80f;
-			bool flag2 = AIHelpers.IsOnRange(playerBaseBehaviour.playerController.model.position, playerController.model.position, zeusSafeDistance);
-			if (flag2)
+			if (AIHelpers.IsOnRange(playerBaseBehaviour.playerController.model.position, enemy.model.position, zeusSafeDistance))
 			{
 				playerBaseBehaviour.locomotion.Attack(true);
 			}
@@ -242,8 +230,7 @@ public class TeamHeadTasks : LocomotionTasks
 	internal static Behaviours.NodeResult JumpToAvoidAttack(BaseTreeAgent ia, float elapsed)
 	{
 		PlayerBaseBehaviour playerBaseBehaviour = (PlayerBaseBehaviour)ia;
-		bool flag = playerBaseBehaviour.physController.CanJump();
-		if (flag)
+		if (playerBaseBehaviour.physController.CanJump())
 		{
 			playerBaseBehaviour.memory.SetValue("IsJumping", true);
 		}
@@ -254,15 +241,13 @@ public class TeamHeadTasks : LocomotionTasks
 	{
 		PlayerBaseBehaviour playerBaseBehaviour = (PlayerBaseBehaviour)ia;
 		Head head = playerBaseBehaviour.common.GetBehaviour("Head") as Head;
-		Vector3 vector = playerBaseBehaviour.common.GetVector("PassHead");
-		bool flag = !head.wasThrown;
-		if (flag)
+		Vector3 receivePosition = playerBaseBehaviour.common.GetVector("PassHead");
+		if (!head.wasThrown)
 		{
-			vector = head.transform.position;
+			receivePosition = head.transform.position;
 		}
-		playerBaseBehaviour.locomotion.GoToTarget(vector);
-		bool flag2 = playerBaseBehaviour.locomotion.HasReachedTarget(vector) || playerBaseBehaviour.playerController.useHead.holding;
-		if (flag2)
+		playerBaseBehaviour.locomotion.GoToTarget(receivePosition);
+		if (playerBaseBehaviour.locomotion.HasReachedTarget(receivePosition) || playerBaseBehaviour.playerController.useHead.holding)
 		{
 			playerBaseBehaviour.common.Reset("PassHead");
 		}
@@ -291,12 +276,11 @@ public class TeamHeadTasks : LocomotionTasks
 	{
 		PlayerBaseBehaviour playerBaseBehaviour = (PlayerBaseBehaviour)ia;
 		Behaviours.NodeResult result = Behaviours.NodeResult.Fail;
-		PlayerController playerController = playerBaseBehaviour.common.GetBehaviour("HeadClosestEnemy") as PlayerController;
-		bool flag = playerController != null && playerController.characterHealth.IsTargetSelectable();
-		if (flag)
+		PlayerController enemy = playerBaseBehaviour.common.GetBehaviour("HeadClosestEnemy") as PlayerController;
+		if (enemy != null && enemy.characterHealth.IsTargetSelectable())
 		{
 			playerBaseBehaviour.locomotion.StopAgent();
-			playerBaseBehaviour.memory.SetValue("EnemyTarget", playerController);
+			playerBaseBehaviour.memory.SetValue("EnemyTarget", enemy);
 			result = Behaviours.NodeResult.Succeed;
 		}
 		return result;
@@ -331,11 +315,10 @@ public class TeamHeadTasks : LocomotionTasks
 	{
 		PlayerBaseBehaviour playerBaseBehaviour = (PlayerBaseBehaviour)ia;
 		Behaviours.NodeResult result = Behaviours.NodeResult.Fail;
-		PlayerController playerController = playerBaseBehaviour.common.GetBehaviour("PlayerOwningHead") as PlayerController;
-		bool flag = playerController != null && playerController.teamColor != playerBaseBehaviour.playerController.teamColor && playerController.characterHealth.IsAlive();
-		if (flag)
+		PlayerController headHolder = playerBaseBehaviour.common.GetBehaviour("PlayerOwningHead") as PlayerController;
+		if (headHolder != null && headHolder.teamColor != playerBaseBehaviour.playerController.teamColor && headHolder.characterHealth.IsAlive())
 		{
-			playerBaseBehaviour.memory.SetValue("EnemyTarget", playerController);
+			playerBaseBehaviour.memory.SetValue("EnemyTarget", headHolder);
 			result = Behaviours.NodeResult.Succeed;
 		}
 		return result;
@@ -416,8 +399,7 @@ public class TeamHeadTasks : LocomotionTasks
 		Behaviours.NodeResult result = Behaviours.NodeResult.Fail;
 		PlayerBaseBehaviour playerBaseBehaviour = (PlayerBaseBehaviour)ia;
 		List<AIWaypoint> waypoints = playerBaseBehaviour.common.GetWaypoints("WptsGetAway");
-		bool flag = 0 < waypoints.Count;
-		if (flag)
+		if (0 < waypoints.Count)
 		{
 			int index = Random.Range(0, waypoints.Count);
 			playerBaseBehaviour.memory.SetValue("RandomObjective", waypoints[index].transform.position);
@@ -429,8 +411,8 @@ public class TeamHeadTasks : LocomotionTasks
 	internal static Behaviours.NodeResult SelectPositionHead(BaseTreeAgent ia, float elapsed)
 	{
 		PlayerBaseBehaviour playerBaseBehaviour = (PlayerBaseBehaviour)ia;
-		Vector3 vector = playerBaseBehaviour.common.GetVector("Head");
-		playerBaseBehaviour.memory.SetValue("RandomObjective", vector);
+		Vector3 headPosition = playerBaseBehaviour.common.GetVector("Head");
+		playerBaseBehaviour.memory.SetValue("RandomObjective", headPosition);
 		return Behaviours.NodeResult.Succeed;
 	}
 
@@ -438,13 +420,12 @@ public class TeamHeadTasks : LocomotionTasks
 	{
 		Behaviours.NodeResult result = Behaviours.NodeResult.Fail;
 		PlayerBaseBehaviour playerBaseBehaviour = (PlayerBaseBehaviour)ia;
-		PlayerController playerController = playerBaseBehaviour.memory.GetBehaviour("ClosestTeammate") as PlayerController;
-		bool flag = playerController != null;
-		if (flag)
+		PlayerController teammate = playerBaseBehaviour.memory.GetBehaviour("ClosestTeammate") as PlayerController;
+		if (teammate != null)
 		{
-			Transform model = playerController.model;
-			playerBaseBehaviour.memory.SetValue("HeadRandomObjective", playerController);
-			playerBaseBehaviour.memory.SetValue("HeadRandomObjective", model.position);
+			Transform teammateModel = teammate.model;
+			playerBaseBehaviour.memory.SetValue("HeadRandomObjective", teammate);
+			playerBaseBehaviour.memory.SetValue("HeadRandomObjective", teammateModel.position);
 			result = Behaviours.NodeResult.Succeed;
 		}
 		return result;
@@ -475,15 +456,13 @@ public class TeamHeadTasks : LocomotionTasks
 	{
 		PlayerBaseBehaviour playerBaseBehaviour = (PlayerBaseBehaviour)ia;
 		Behaviours.NodeResult result = Behaviours.NodeResult.Running;
-		PlayerController playerController = playerBaseBehaviour.memory.GetBehaviour("ClosestTeammate") as PlayerController;
-		bool flag = playerController != null;
-		if (flag)
+		PlayerController teammate = playerBaseBehaviour.memory.GetBehaviour("ClosestTeammate") as PlayerController;
+		if (teammate != null)
 		{
-			Transform model = playerController.model;
-			playerBaseBehaviour.locomotion.GoToTarget(model.position);
-			Transform model2 = playerBaseBehaviour.playerController.model;
-			bool flag2 = AIHelpers.IsFacing(model2, model, playerBaseBehaviour.data.throwHeadAngle);
-			if (flag2)
+			Transform teammateModel = teammate.model;
+			playerBaseBehaviour.locomotion.GoToTarget(teammateModel.position);
+			Transform ownModel = playerBaseBehaviour.playerController.model;
+			if (AIHelpers.IsFacing(ownModel, teammateModel, playerBaseBehaviour.data.throwHeadAngle))
 			{
 				playerBaseBehaviour.locomotion.ThrowHead(true, false);
 				result = Behaviours.NodeResult.Succeed;
