@@ -91,7 +91,7 @@ public class TeamHeadTasks : LocomotionTasks
 		Transform targetModel = enemyTarget.model;
 		Vector3 targetPosition = targetModel.position;
 		playerBaseBehaviour.locomotion.GoToTarget(targetModel);
-		if (AIHelpers.IsOnRange(ownPosition, targetPosition, 6.25f))
+		if (AIHelpers.IsOnRange(ownPosition, targetPosition, AIHelpers.ATTACK_DISTANCE_SQR))
 		{
 			result = Behaviours.NodeResult.Succeed;
 		}
