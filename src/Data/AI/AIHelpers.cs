@@ -99,7 +99,7 @@ public class AIHelpers : MonoBehaviour
     {
         bool result = false;
         PlayerController playerController = null;
-        Vector3 vector = basePos - agentPos;
+        Vector3 toBase = basePos - agentPos;
         for (int i = 0; i < enemies.Count && !result; i++)
         {
             playerController = enemies[i];
@@ -107,35 +107,35 @@ public class AIHelpers : MonoBehaviour
             {
                 continue;
             }
-            result = IsFacing(vector, agentPos, enemies[i].transform.position, 80f);
+            result = IsFacing(toBase, agentPos, enemies[i].transform.position, FACING_ENEMY_ANGLE);
         }
         return result;
     }
 
     public static int GetNavMeshMask(params string[] navList)
     {
-        int num = 0;
+        int mask = 0;
         for (int i = 0; i < navList.Length; i++)
         {
-            num |= 1 << NavMesh.GetAreaFromName(navList[i]);
+            mask |= 1 << NavMesh.GetAreaFromName(navList[i]);
         }
-        return num;
+        return mask;
     }
 
     internal static PlayerController GetClosestPlayer(List<PlayerController> players, Vector3 point)
     {
-        float num = float.MaxValue;
-        float num2 = float.MaxValue;
+        float closestSqrDistance = float.MaxValue;
+        float sqrDistance = float.MaxValue;
         PlayerController result = null;
         for (int i = 0; i < players.Count; i++)
         {
             PlayerController playerController = players[i];
             if (playerController.characterHealth.IsTargetSelectable())
             {
-                num2 = (point - playerController.model.position).sqrMagnitude;
-                if (num2 < num)
+                sqrDistance = (point - playerController.model.position).sqrMagnitude;
+                if (sqrDistance < closestSqrDistance)
                 {
-                    num = num2;
+                    closestSqrDistance = sqrDistance;
                     result = playerController;
                 }
             }
@@ -145,19 +145,19 @@ public class AIHelpers : MonoBehaviour
 
     internal static PlayerController GetClosestPlayer(List<PlayerController> players, PlayerController player)
     {
-        float num = float.MaxValue;
-        float num2 = float.MaxValue;
+        float closestSqrDistance = float.MaxValue;
+        float sqrDistance = float.MaxValue;
         PlayerController result = null;
         Vector3 position = player.model.position;
         for (int i = 0; i < players.Count; i++)
         {
             PlayerController playerController = players[i];
-            if (!((Object)playerController == (Object)player) && playerController.characterHealth.IsTargetSelectable())
+            if (playerController != player && playerController.characterHealth.IsTargetSelectable())
             {
-                num2 = (position - playerController.model.position).sqrMagnitude;
-                if (num2 < num)
+                sqrDistance = (position - playerController.model.position).sqrMagnitude;
+                if (sqrDistance < closestSqrDistance)
                 {
-                    num = num2;
+                    closestSqrDistance = sqrDistance;
                     result = playerController;
                 }
             }
@@ -167,8 +167,8 @@ public class AIHelpers : MonoBehaviour
 
     internal static ItemSpawner GetClosestItemSpawner(ItemSpawner[] spawners, PlayerController player)
     {
-        float num = float.MaxValue;
-        float num2 = float.MaxValue;
+        float closestSqrDistance = float.MaxValue;
+        float sqrDistance = float.MaxValue;
         ItemSpawner result = null;
         if (spawners == null || spawners.Length == 0)
         {
@@ -180,10 +180,10 @@ public class AIHelpers : MonoBehaviour
             ItemSpawner itemSpawner = spawners[i];
             if (itemSpawner.HasItem())
             {
-                num2 = (position - itemSpawner.transform.position).sqrMagnitude;
-                if (num2 < num)
+                sqrDistance = (position - itemSpawner.transform.position).sqrMagnitude;
+                if (sqrDistance < closestSqrDistance)
                 {
-                    num = num2;
+                    closestSqrDistance = sqrDistance;
                     result = itemSpawner;
                 }
             }
@@ -193,17 +193,17 @@ public class AIHelpers : MonoBehaviour
 
     internal static int GetClosestWaypoint(WaypointRoute route, PlayerController player)
     {
-        float num = float.MaxValue;
-        float num2 = float.MaxValue;
+        float closestSqrDistance = float.MaxValue;
+        float sqrDistance = float.MaxValue;
         int result = 0;
         Vector3 position = player.model.position;
         for (int i = 0; i < route.Waypoints.Length; i++)
         {
-            Vector3 position2 = route.Waypoints[i].position;
-            num2 = (position - position2).sqrMagnitude;
-            if (num2 < num)
+            Vector3 waypointPosition = route.Waypoints[i].position;
+            sqrDistance = (position - waypointPosition).sqrMagnitude;
+            if (sqrDistance < closestSqrDistance)
             {
-                num = num2;
+                closestSqrDistance = sqrDistance;
                 result = i;
             }
         }
@@ -224,12 +224,12 @@ public class AIHelpers : MonoBehaviour
     internal static Vector3 GetFurthestValidPoint(Vector3 source, Vector3 target)
     {
         NavMeshHit hit = default(NavMeshHit);
-        Vector3 zero = Vector3.zero;
+        Vector3 result = Vector3.zero;
         if (NavMesh.Raycast(source, target, out hit, WalkableMask))
         {
-            zero = hit.position;
+            result = hit.position;
         }
-        return zero;
+        return result;
     }
 
     internal static AIProfile GetAIProfile(AILevel level)
@@ -295,8 +295,8 @@ public class AIHelpers : MonoBehaviour
     internal static bool HasReachedTarget(Vector3 agentPos, Vector3 targetPos, float stoppingDistance)
     {
         bool result = false;
-        float num = Vector3.Distance(agentPos, targetPos);
-        if (num <= stoppingDistance)
+        float distance = Vector3.Distance(agentPos, targetPos);
+        if (distance <= stoppingDistance)
         {
             result = true;
         }
@@ -305,31 +305,31 @@ public class AIHelpers : MonoBehaviour
 
     internal static bool IsFacing(Vector3 sourceForward, Vector3 sourcePos, Vector3 targetPos, float threshold = 80f)
     {
-        float num = Vector3.Angle(sourceForward, targetPos - sourcePos);
-        return num <= threshold;
+        float angle = Vector3.Angle(sourceForward, targetPos - sourcePos);
+        return angle <= threshold;
     }
 
     internal static bool IsFacing(Transform source, Transform target, float threshold = 80f)
     {
-        float num = Vector3.Angle(source.forward, target.position - source.position);
-        return num <= threshold;
+        float angle = Vector3.Angle(source.forward, target.position - source.position);
+        return angle <= threshold;
     }
 
     internal static bool IsFacingBase(Transform source, Transform target)
     {
-        return IsFacing(source, target, 20f);
+        return IsFacing(source, target, FACING_GOAL_ANGLE);
     }
 
     internal static bool IsInsideItemEffectRange(PlayerBaseBehaviour agent, ThrowableItem throwable, out float effectRange)
     {
         effectRange = 0f;
-        if ((Object)throwable == (Object)null)
+        if (throwable == null)
         {
             return false;
         }
-        Vector3 position = agent.transform.position;
-        Vector3 position2 = throwable.transform.position;
-        float num = Vector3.Distance(position, position2);
+        Vector3 agentPosition = agent.transform.position;
+        Vector3 itemPosition = throwable.transform.position;
+        float distance = Vector3.Distance(agentPosition, itemPosition);
         switch (throwable.itemType)
         {
             case ItemType.AgyoArtifact:
@@ -342,7 +342,7 @@ public class AIHelpers : MonoBehaviour
                 effectRange = agent.data.skadiArtifactSafeDistance;
                 break;
         }
-        return num < effectRange;
+        return distance < effectRange;
     }
 
     internal static bool IsOnRange(Vector3 pos1, Vector3 pos2, float minRange)
@@ -352,15 +352,13 @@ public class AIHelpers : MonoBehaviour
 
     internal static bool IsOnRange(Vector3 pos1, Vector3 pos2, MinMaxRange range)
     {
-        Vector3 vector = pos1 - pos2;
-        float sqrMagnitude = vector.sqrMagnitude;
+        float sqrMagnitude = (pos1 - pos2).sqrMagnitude;
         return range.rangeStartSqr <= sqrMagnitude && sqrMagnitude <= range.rangeEndSqr;
     }
 
     internal static bool IsOnRange(Vector3 pos1, Vector3 pos2, MinMaxRange range, float randomness)
     {
-        Vector3 vector = pos1 - pos2;
-        float sqrMagnitude = vector.sqrMagnitude;
+        float sqrMagnitude = (pos1 - pos2).sqrMagnitude;
         return range.rangeStartSqr + randomness <= sqrMagnitude && sqrMagnitude <= range.rangeEndSqr + randomness;
     }
 
@@ -379,10 +377,9 @@ public class AIHelpers : MonoBehaviour
         for (int i = 0; i < 30; i++)
         {
             Vector3 insideUnitSphere = Random.insideUnitSphere;
-            Vector3 vector = center + insideUnitSphere * range;
+            Vector3 candidate = center + insideUnitSphere * range;
             NavMeshHit hit = default(NavMeshHit);
-            bool num = NavMesh.SamplePosition(vector, out hit, 2f, WalkableMask);
-            if (num)
+            if (NavMesh.SamplePosition(candidate, out hit, 2f, WalkableMask))
             {
                 result = hit.position;
                 return true;
@@ -394,11 +391,11 @@ public class AIHelpers : MonoBehaviour
 
     internal static void TurnToLookAtTarget(Transform trAgent, Vector3 target)
     {
-        Vector3 vector = target - trAgent.position;
-        vector.y = 0f;
+        Vector3 direction = target - trAgent.position;
+        direction.y = 0f;
         float maxRadiansDelta = 20f * Time.deltaTime;
-        Vector3 vector2 = Vector3.RotateTowards(trAgent.forward, vector, maxRadiansDelta, 0f);
-        trAgent.rotation = Quaternion.LookRotation(vector2);
+        Vector3 newForward = Vector3.RotateTowards(trAgent.forward, direction, maxRadiansDelta, 0f);
+        trAgent.rotation = Quaternion.LookRotation(newForward);
     }
 
     internal static bool IsOverValidPoint(Vector3 position, out Vector3 corrected)
