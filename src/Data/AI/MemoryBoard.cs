@@ -28,8 +28,8 @@ public class MemoryBoard : MonoBehaviour
             Debug.LogError("An invalid value was provided as Memory value");
             return;
         }
-        Element value = null;
-        if (mMemoryMap.TryGetValue(key, out value))
+        Element existing = null;
+        if (mMemoryMap.TryGetValue(key, out existing))
         {
             Debug.LogError("Trying to override an existing element from memory");
         }
@@ -76,14 +76,14 @@ public class MemoryBoard : MonoBehaviour
 
     public float IncValue(string key, float num)
     {
-        Element value = null;
-        if (!TryGetValue(key, out value))
+        Element element = null;
+        if (!TryGetValue(key, out element))
         {
-            value = new Element();
-            AddElement(key, value);
+            element = new Element();
+            AddElement(key, element);
         }
-        value.mNum += num;
-        return value.mNum;
+        element.mNum += num;
+        return element.mNum;
     }
 
     public void InitializeMemory()
@@ -137,92 +137,92 @@ public class MemoryBoard : MonoBehaviour
 
     public void SetValue(string key, bool flag)
     {
-        Element value = null;
-        if (!TryGetValue(key, out value))
+        Element element = null;
+        if (!TryGetValue(key, out element))
         {
-            value = new Element();
-            AddElement(key, value);
+            element = new Element();
+            AddElement(key, element);
         }
-        value.mFlag = flag;
+        element.mFlag = flag;
     }
 
     public void SetValue(string key, float num)
     {
-        Element value = null;
-        if (!TryGetValue(key, out value))
+        Element element = null;
+        if (!TryGetValue(key, out element))
         {
-            value = new Element();
-            AddElement(key, value);
+            element = new Element();
+            AddElement(key, element);
         }
-        value.mNum = num;
+        element.mNum = num;
     }
 
     public void SetValue(string key, string str)
     {
-        Element value = null;
-        if (!TryGetValue(key, out value))
+        Element element = null;
+        if (!TryGetValue(key, out element))
         {
-            value = new Element();
-            AddElement(key, value);
+            element = new Element();
+            AddElement(key, element);
         }
-        value.mString = str;
+        element.mString = str;
     }
 
     public void SetValue(string key, MonoBehaviour behaviour)
     {
-        Element value = null;
-        if (!TryGetValue(key, out value))
+        Element element = null;
+        if (!TryGetValue(key, out element))
         {
-            value = new Element();
-            AddElement(key, value);
+            element = new Element();
+            AddElement(key, element);
         }
-        value.mBehaviour = behaviour;
+        element.mBehaviour = behaviour;
     }
 
     public void SetValue(string key, Vector3 position)
     {
-        Element value = null;
-        if (!TryGetValue(key, out value))
+        Element element = null;
+        if (!TryGetValue(key, out element))
         {
-            value = new Element();
-            AddElement(key, value);
+            element = new Element();
+            AddElement(key, element);
         }
-        value.mPosition = position;
+        element.mPosition = position;
     }
 
     public void SetValue(string key, List<PlinthSwitch> switches)
     {
-        Element value = null;
-        if (!TryGetValue(key, out value))
+        Element element = null;
+        if (!TryGetValue(key, out element))
         {
-            value = new Element();
-            AddElement(key, value);
+            element = new Element();
+            AddElement(key, element);
         }
-        value.mPlinthSwitches = switches;
+        element.mPlinthSwitches = switches;
     }
 
     public void SetValue(string key, List<AIWaypoint> waypoints)
     {
-        Element value = null;
-        if (!TryGetValue(key, out value))
+        Element element = null;
+        if (!TryGetValue(key, out element))
         {
-            value = new Element();
-            AddElement(key, value);
+            element = new Element();
+            AddElement(key, element);
         }
-        value.mWaypoints = waypoints;
+        element.mWaypoints = waypoints;
     }
 
     public void SetValue(string key, float x, float y, float z)
     {
-        Element value = null;
-        if (!TryGetValue(key, out value))
+        Element element = null;
+        if (!TryGetValue(key, out element))
         {
-            value = new Element();
-            AddElement(key, value);
+            element = new Element();
+            AddElement(key, element);
         }
-        value.mPosition.x = x;
-        value.mPosition.y = y;
-        value.mPosition.z = z;
+        element.mPosition.x = x;
+        element.mPosition.y = y;
+        element.mPosition.z = z;
     }
 
     private void Awake()
@@ -232,12 +232,12 @@ public class MemoryBoard : MonoBehaviour
 
     private Element GetElement(string key)
     {
-        Element value = null;
-        if (!TryGetValue(key, out value))
+        Element element = null;
+        if (!TryGetValue(key, out element))
         {
             Debug.LogError("Memory value requested by could not be found, key: " + key);
         }
-        return value;
+        return element;
     }
 
     private void OnDestroy()
