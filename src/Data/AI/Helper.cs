@@ -5,11 +5,11 @@ public static class Helper
     // Mask of the physics layers with the given names
     public static int GetLayerMask(params string[] layerNames)
     {
-        int num = 0;
+        int mask = 0;
         for (int i = 0; i < layerNames.Length; i++)
         {
-            num |= 1 << LayerMask.NameToLayer(layerNames[i]);
+            mask |= 1 << LayerMask.NameToLayer(layerNames[i]);
         }
-        return num;
+        return mask;
     }
 }
