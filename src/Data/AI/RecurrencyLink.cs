@@ -20,7 +20,7 @@ public class RecurrencyLink : IRestartable
     {
         bool result = false;
         LinkUsage linkUsage = GetLinkUsage(agentId);
-        if (linkUsage.times.Count < 2)
+        if (linkUsage.times.Count < maxRecurreny)
         {
             result = true;
         }
@@ -49,7 +49,7 @@ public class RecurrencyLink : IRestartable
 
     public void UpdateLinkState()
     {
-        float beforeTime = Time.time - 5f;
+        float beforeTime = Time.time - maxRecurrenyTime;
         for (int i = 0; i < usageTimes.Count; i++)
         {
             usageTimes[i].RemoveOldEntries(beforeTime);
@@ -94,11 +94,11 @@ public class RecurrencyLink : IRestartable
 
         public void RemoveOldEntries(float beforeTime)
         {
-            for (int num = times.Count - 1; num >= 0; num--)
+            for (int i = times.Count - 1; i >= 0; i--)
             {
-                if (times[num] < beforeTime)
+                if (times[i] < beforeTime)
                 {
-                    times.RemoveAt(num);
+                    times.RemoveAt(i);
                 }
             }
         }
