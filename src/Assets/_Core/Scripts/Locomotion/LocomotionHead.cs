@@ -75,8 +75,8 @@ public class LocomotionHead : MonoBehaviour {
 		return this.onGround;
 	}
 
-	public void IsOnGround(Boolean flag) {
-		this.onGround = flag;
+	public void IsOnGround(Boolean onGround) {
+		this.onGround = onGround;
 	}
 
 	public void MoveToRandomPosition() {
