@@ -218,7 +218,7 @@ public class LocomotionAI : LocomotionController {
 
     protected override void UpdateData() {
         var needsSpeed = false;
-        var p = this.playerController.model.position;
+        var pos = this.playerController.model.position;
         var destination = this.enemySight.GetTarget();
 
         desiredVelocity = Vector3.zero;
@@ -229,7 +229,7 @@ public class LocomotionAI : LocomotionController {
             }
             HandleOffMeshLinks();
             if(!isTraversing) {
-                if (!((destination - p).sqrMagnitude < Mathf.Pow(navAgent.stoppingDistance, 2))) {
+                if (!((destination - pos).sqrMagnitude < Mathf.Pow(navAgent.stoppingDistance, 2))) {
                     desiredVelocity = navAgent.desiredVelocity;                
                 }
             }
