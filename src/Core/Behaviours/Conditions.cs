@@ -263,7 +263,7 @@ public class Conditions {
         bool isTezcatlipoca = enemy.useHead.holding && enemy.useHead.head.headType == HeadType.Tezcatlipoca;
         float dMarginOfError = isTezcatlipoca ? baseBehaviour.memory.GetFloat("DistanceMarginOfError") : 0;
 
-        if (AIHelpers.IsOnRange(teamPosition, enemyPosition, 6.25f + dMarginOfError) &&
+        if (AIHelpers.IsOnRange(teamPosition, enemyPosition, AIHelpers.ATTACK_DISTANCE_SQR + dMarginOfError) &&
             baseBehaviour.locomotion.CanSlashAttack()) {
             ableToMelee = true;
         }
@@ -690,11 +690,11 @@ public class Conditions {
             return false;
         }
 
-        Vector3 castPoint = selfTransform.forward * 12f;
+        Vector3 castPoint = selfTransform.forward * AIHelpers.THROW_DISTANCE;
         castPoint += selfTransform.position;
 
         float distSqr = (scoringBase.transform.position - selfTransform.position).sqrMagnitude;
-        if (144f * mod > distSqr) {
+        if (AIHelpers.THROW_DISTANCE_SQR * mod > distSqr) {
             return false;
         }
 
