@@ -141,7 +141,7 @@ public class AIDirector : MonoBehaviour
         Transform playerTransform = from.model;
 
         // Pass the ball infront of the model to a possible allied receiver
-        Vector3 receiverPosition = (playerTransform.forward * 12.0f);
+        Vector3 receiverPosition = (playerTransform.forward * AIHelpers.THROW_DISTANCE);
 
         // Compute it in world space
         receiverPosition += playerTransform.position;
