@@ -148,6 +148,8 @@ public class MenuTests
 		Press("1");                           // anisotropic filtering: per texture -> forced on
 		Press("0");
 		Assert.Equal(AnisotropicFiltering.ForceEnable, QualitySettings.anisotropicFiltering);
+		for (int i = 0; i < 5; i++) Press("1");
+		Push("UIHorizontal", -1);             // shadows off
 		Press("Escape");                      // back to the title, in French
 		Assert.Equal("Play", Selected);
 		Assert.Equal("Jouer", Object.FindObjectOfType<TitleMenu_PanelController>().txtPlay.text);
@@ -170,6 +172,13 @@ public class MenuTests
 		Assert.Equal("Difficile", Find("selAILevel").GetComponent<AILevelSelector>().targetText.text);
 		for (int i = 0; i < 3; i++) Press("61");
 		Assert.Equal("Custom", Find("selGameQuality").GetComponent<GameQualitySelector>().targetText.text);
+		for (int i = 0; i < 4; i++) Press("1");
+		Press("0");                           // Fastest, with shadows off: no distance is kept
+		Press("1");
+		Press("1");
+		Press("0");                           // shadows on again, at the default distance
+		Assert.Equal(40f, QualitySettings.shadowDistance);
+		Assert.Equal(40f, settings.graphics.shadowDistance);
 		Press("Escape");
 		Assert.Equal(AILevel.Hard, settings.general.cpuLevel);
 		Assert.Equal(Language.French, settings.general.language);

@@ -156,8 +156,8 @@ public class GraphicsTabController : OptionsTabController
       settings.graphics.shadows = value;
       if (value)
       {
-        QualitySettings.shadowDistance = settings.graphics.shadowDistance == 0
-          ? previousShadowDistance
+        QualitySettings.shadowDistance = settings.graphics.shadowDistance = settings.graphics.shadowDistance == 0
+          ? (previousShadowDistance == 0 ? settings.DefaultShadowDistance : previousShadowDistance)
           : settings.graphics.shadowDistance;
       }
       else

@@ -70,7 +70,7 @@ public class GameSettings : MonoBehaviour {
 	[SerializeField, Range(0,2)] int DefaultBlendWeight = 1;
 	[SerializeField, Range(0,7)] internal int DefaultQuality = 7;
 	[SerializeField] internal int DefaultParticleRaycastBudget = 256;
-	[SerializeField, Range(0,100)] int DefaultShadowDistance = 40;
+	[SerializeField, Range(0,100)] internal int DefaultShadowDistance = 40;
 	[SerializeField, Range(0,2f)] int DefaultVSync = 1;
 
 	#endregion
